@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace EvneRel
+{
+    public partial class frmBillPayment : Form
+    {
+    }
+}
