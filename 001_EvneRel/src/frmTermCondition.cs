@@ -1,0 +1,12 @@
+using System.Windows.Forms;
+
+namespace EvneRel
+{
+    public partial class frmTermCondition : Form
+    {
+        public frmTermCondition()
+        {
+            InitializeComponent();
+        }
+    }
+}
