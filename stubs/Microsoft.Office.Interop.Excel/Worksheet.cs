@@ -37,18 +37,21 @@ namespace Microsoft.Office.Interop.Excel
 
         public Shapes Shapes { get; private set; }
 
-        /// <summary>From A1 to the last row and column that hold a cell (written, blank or formatted).</summary>
+        /// <summary>From A1 to the last row and column that hold a cell (written, blank or formatted); a row with no
+        /// cell and no format does not count, as in Excel.</summary>
         public Range UsedRange
         {
             get
             {
-                int cols = 1;
+                int rows = 1, cols = 1;
                 for (int r = sheet.FirstRowNum; r <= sheet.LastRowNum; r++)
                 {
                     IRow row = sheet.GetRow(r);
-                    if (row != null) cols = Math.Max(cols, (int)row.LastCellNum);
+                    if (row == null || (row.LastCellNum <= 0 && !row.IsFormatted)) continue;
+                    rows = r + 1;
+                    cols = Math.Max(cols, (int)row.LastCellNum);
                 }
-                return new Range(this, 1, 1, Math.Max(1, sheet.LastRowNum + 1), cols, RangeKind.Cells);
+                return new Range(this, 1, 1, rows, cols, RangeKind.Cells);
             }
         }
 
