@@ -31,7 +31,7 @@ namespace Microsoft.Office.Interop.Excel
                 if (kind == RangeKind.Columns)
                 {
                     int c = RowIndex is string ? CellReference.ConvertColStringToIndex((string)RowIndex) + 1 : Convert.ToInt32(RowIndex);
-                    return new Range(ws, r1, c1 + c - 1, r2, c1 + c - 1, RangeKind.Cells);
+                    return new Range(ws, r1, c1 + c - 1, r2, c1 + c - 1, RangeKind.Columns);
                 }
                 if (RowIndex is Range || kind == RangeKind.Address)
                 {
@@ -147,7 +147,7 @@ namespace Microsoft.Office.Interop.Excel
         /// style with one change.</summary>
         internal void Format(string key, Action<ICellStyle> change)
         {
-            if (kind == RangeKind.Columns || r2 - r1 + 1 == ws.sheet.Workbook.SpreadsheetVersion.MaxRows)
+            if (kind == RangeKind.Columns)
             {
                 for (int c = c1; c <= c2; c++)
                 {
