@@ -28,9 +28,9 @@ namespace EvneRel
                 }
                 // The sheets, workbook and application are released in that order. Excel can only
                 // exit once every COM reference to it has been released.
-                if (_worksheets != null) { System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_worksheets); }
-                if (_workbook != null) { System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_workbook); }
-                if (_xlsapp != null) { System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_xlsapp); }
+                if (_worksheets != null && System.Runtime.InteropServices.Marshal.IsComObject(_worksheets)) { System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_worksheets); }
+                if (_workbook != null && System.Runtime.InteropServices.Marshal.IsComObject(_workbook)) { System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_workbook); }
+                if (_xlsapp != null && System.Runtime.InteropServices.Marshal.IsComObject(_xlsapp)) { System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_xlsapp); }
 
                 // These only clear the local parameters; the caller's fields still point at the
                 // released objects.

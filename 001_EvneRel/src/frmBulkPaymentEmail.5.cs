@@ -20,7 +20,6 @@ using System.Security.Principal;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 
-using EvneRel.Helper_Class;
 
 namespace EvneRel
 {

@@ -9,9 +9,21 @@ namespace EvneRel
 	using System.Text;
 	using System.IO;
 	using System.Data.SqlClient;
+	using System.Diagnostics;
+	using System.Configuration;
 
 public partial class frmBulkPaymentNoEmail : System.Windows.Forms.Form
 {
+    private static string LogPath = Application.StartupPath + "\\Log";
+
+    private static int ExcelColumnCount = 7;
+
+    private static int ExcelCompanyColumn = 2;
+
+    private static int ExcelBNMColumn = 2;
+
+    private static string sheetname = "Bulk Payments - Without Email";
+
     private bool KillExcel(
         Microsoft.Office.Interop.Excel.Application _xlsapp,
         Microsoft.Office.Interop.Excel.Workbook _workbook,
@@ -28,13 +40,13 @@ public partial class frmBulkPaymentNoEmail : System.Windows.Forms.Form
                 _xlsapp.Quit();
             }
 
-            if (_worksheets != null)
+            if (_worksheets != null && System.Runtime.InteropServices.Marshal.IsComObject(_worksheets))
                 System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_worksheets);
 
-            if (_workbook != null)
+            if (_workbook != null && System.Runtime.InteropServices.Marshal.IsComObject(_workbook))
                 System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_workbook);
 
-            if (_xlsapp != null)
+            if (_xlsapp != null && System.Runtime.InteropServices.Marshal.IsComObject(_xlsapp))
                 System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_xlsapp);
 
             _worksheets = null;
@@ -254,7 +266,7 @@ public partial class frmBulkPaymentNoEmail : System.Windows.Forms.Form
     {
         try
         {
-            xlsApp = (Microsoft.Office.Interop.Excel.Application)System.Activator.CreateInstance(System.Runtime.InteropServices.Marshal.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+            xlsApp = new Microsoft.Office.Interop.Excel.Application();
             if (this.xlsApp == null)
             {
                 _status = "EXCEL could not be started. Check that your office installation and project references are correct.";
@@ -317,6 +329,104 @@ public partial class frmBulkPaymentNoEmail : System.Windows.Forms.Form
 
         _status = "Success";
         return true;
+    }
+
+    /// <summary>
+    /// Sends the saved upload file through the external checksum tool and writes the result
+    /// back over it. The tool gets relative paths, so the batch file runs with the application
+    /// folder as its working directory. On failure message holds the exception text; if the
+    /// file or lib\ext.jar is missing it stays empty and nothing is changed.
+    /// </summary>
+    private void GenerateCrcCheckSum(string outputpath, string filename, string pin, out string message)
+    {
+        if (!Directory.Exists(outputpath))
+        {
+            Directory.CreateDirectory(outputpath);
+        }
+        // The tool writes into "out", so this folder must exist before the batch file runs.
+        if (!Directory.Exists("out"))
+        {
+            Directory.CreateDirectory("out");
+        }
+        message = "";
+        var flag = false;
+        // Setting IsDebug to true keeps the console window visible and adds a pause so the
+        // tool's output can be read; a value that is not a boolean makes Convert throw here,
+        // outside the try.
+        var appSetting = GetAppSetting("IsDebug");
+        if (!string.IsNullOrEmpty(appSetting))
+        {
+            flag = Convert.ToBoolean(appSetting);
+        }
+        filename += ".txt";
+        try
+        {
+            string text = Path.Combine("lib", "ext.jar");
+            string text2 = Path.Combine(outputpath, filename);
+            string text3 = Path.Combine("lib", filename);
+            string text4 = Path.Combine("out", filename);
+            string text5 = Path.Combine(new string[]
+				{
+					"batchfile.bat"
+				});
+            if (File.Exists(text2) && File.Exists(text))
+            {
+                // Work on a copy in lib so the file in the output folder is replaced only once
+                // the tool has produced a result.
+                File.Copy(text2, text3, true);
+                if (File.Exists(text5))
+                {
+                    File.Delete(text5);
+                }
+                string text6 = "@echo off" + Environment.NewLine;
+                // Paths use forward slashes and each argument is quoted, so folder names with
+                // spaces reach the tool whole.
+                text6 = text6 + _createSum + " \"" + text3.Replace("\\", "/") + "\" \"" + text4.Replace("\\", "/") + "\" \"" + pin + "\"" + Environment.NewLine;
+                if (flag)
+                {
+                    text6 = text6 + "pause" + Environment.NewLine;
+                }
+                using (var streamWriter = new StreamWriter(text5, false))
+                {
+                    streamWriter.Write(text6);
+                    streamWriter.Flush();
+                }
+                var processStartInfo = new ProcessStartInfo();
+                processStartInfo.WorkingDirectory = Application.StartupPath;
+                processStartInfo.FileName = text5;
+                processStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                if (flag)
+                {
+                    processStartInfo.WindowStyle = ProcessWindowStyle.Normal;
+                }
+                Process process = new Process();
+                process = Process.Start(processStartInfo);
+                // Blocks the form until the tool exits; copying back earlier would pick up a
+                // missing or half-written file.
+                process.WaitForExit();
+                // Without output from the tool the unstamped file in the output folder is left
+                // as it was.
+                if (File.Exists(text4))
+                {
+                    File.Copy(text4, text2, true);
+                    File.Delete(text4);
+                }
+                if (File.Exists(text3))
+                {
+                    File.Delete(text3);
+                }
+                File.Delete(text5);
+            }
+        }
+        catch (Exception ex)
+        {
+            message = ex.Message;
+        }
+    }
+
+    private string GetAppSetting(string _appkey)
+    {
+        return ConfigurationManager.AppSettings[_appkey];
     }
 }
 
