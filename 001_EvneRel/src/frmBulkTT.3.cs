@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using System.Linq;
-using EvneRel.DAC;
 
 namespace EvneRel
 {

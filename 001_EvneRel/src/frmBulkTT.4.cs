@@ -8,19 +8,6 @@ namespace EvneRel
 {
     public partial class frmBulkTT : Form
     {
-        private Microsoft.Office.Interop.Excel.Application xlsApp;
-        private Workbook xlsWB;
-        private Sheets xlsWSs;
-        private Worksheet thisSheet;
-
-        private DateTime PaymentDate;
-        private FileInfo ExcelFile;
-        private string StatusMessage;
-        private string OutputPath;
-        private int ExcelError;
-        private int TotalCount;
-        private decimal TotalAmount;
-        private static string sheetname;
         private bool GenerateBulkTTReport(
           System.Data.DataTable _dt,
           string _filename,

@@ -7,7 +7,6 @@ namespace EvneRel
     using System.Text;
     using System.Windows.Forms;
     using System.IO;
-    using CommonLib;
     using Excel = Microsoft.Office.Interop.Excel;
 
     public partial class frmBulkTT : Form

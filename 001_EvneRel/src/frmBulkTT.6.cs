@@ -146,9 +146,9 @@ namespace EvneRel
                 }
                 // Each COM wrapper is released before GC.Collect so the Excel process can exit; if
                 // any release is skipped, EXCEL.EXE can stay running in the background.
-                if (_worksheets != null) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_worksheets);
-                if (_workbook != null) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_workbook);
-                if (_xlsapp != null) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_xlsapp);
+                if (_worksheets != null && System.Runtime.InteropServices.Marshal.IsComObject(_worksheets)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_worksheets);
+                if (_workbook != null && System.Runtime.InteropServices.Marshal.IsComObject(_workbook)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_workbook);
+                if (_xlsapp != null && System.Runtime.InteropServices.Marshal.IsComObject(_xlsapp)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_xlsapp);
 
                 // These assignments clear only the local parameters; the fields passed in still
                 // hold the released objects.

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Net.Mail;
 using System.Windows.Forms;
-using WinSCP;
-using EvneRel.Win;
 
 namespace EvneRel
 {

@@ -137,9 +137,9 @@ namespace EvneRel
                 }
                 // COM references are released child first: the sheets, then the workbook, then the
                 // application. This lets the Excel process exit.
-                if (_worksheets != null) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_worksheets);
-                if (_workbook != null) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_workbook);
-                if (_xlsapp != null) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_xlsapp);
+                if (_worksheets != null && System.Runtime.InteropServices.Marshal.IsComObject(_worksheets)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_worksheets);
+                if (_workbook != null && System.Runtime.InteropServices.Marshal.IsComObject(_workbook)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_workbook);
+                if (_xlsapp != null && System.Runtime.InteropServices.Marshal.IsComObject(_xlsapp)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_xlsapp);
                 _worksheets = null;
                 _workbook = null;
                 _xlsapp = null;

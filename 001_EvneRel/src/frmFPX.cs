@@ -5,9 +5,6 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using Excel = Microsoft.Office.Interop.Excel;
-using Syntax = ObjectLibrary.Syntax;
-using Logger = ObjectLibrary.Log;
-using Operation = ObjectLibrary.CALDANODataOperation;
 
 namespace EvneRel
 {
