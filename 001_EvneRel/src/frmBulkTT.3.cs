@@ -58,7 +58,7 @@ namespace EvneRel
                                 fieldlength = new List<int>();
 
                                 string valuecheck = string.Empty;
-                                // Columns 1 and 11 to 15 are skipped here and in both row loops
+                                // Only columns 1 and 11 to 15 are read here and in both row loops
                                 // below. This keeps fieldname, fieldlength and txtvalue aligned by
                                 // position, which InitFieldInfoHeader depends on. A change to the
                                 // skip list must be made in all three loops.
@@ -69,7 +69,7 @@ namespace EvneRel
                                      * EXCEL_COL_FLD_RULE_ID
                                      */
 
-                                    if (c == 1 || c == 11 || c == 12 || c == 13 || c == 14 || c == 15) continue; //column DISABLE
+                                    if (c != 1 && c != 11 && c != 12 && c != 13 && c != 14 && c != 15) continue; //column DISABLE
 
                                     // A header column only adds to fieldlength when its length
                                     // cell is filled and numeric. Any miss is counted in fieldErr
@@ -128,7 +128,7 @@ namespace EvneRel
                                          * Field Column only adding user defined column
                                          * EXCEL_COL_FLD_RULE_ID
                                          */
-                                        if (c == 1 || c == 11 || c == 12 || c == 13 || c == 14 || c == 15) continue; //column DISABLE
+                                        if (c != 1 && c != 11 && c != 12 && c != 13 && c != 14 && c != 15) continue; //column DISABLE
 
                                         if (usedRange.Cells[r, c].Value != null)
                                         {
@@ -155,7 +155,7 @@ namespace EvneRel
                                          * Field Column only adding user defined column
                                          * EXCEL_COL_FLD_RULE_ID
                                          */
-                                        if (c == 1 || c == 11 || c == 12 || c == 13 || c == 14 || c == 15) continue; //column DISABLE
+                                        if (c != 1 && c != 11 && c != 12 && c != 13 && c != 14 && c != 15) continue; //column DISABLE
 
                                         if (usedRange.Cells[r, c].Value != null)
                                         {
@@ -200,7 +200,7 @@ namespace EvneRel
                                         row[j] = txtvalue[j];
                                     }
                                     _dt.Rows.Add(row);
-                                    // Index 0 and 1 are sheet columns 2 and 3, the first two kept
+                                    // Index 0 and 1 are sheet columns 1 and 11, the first two kept
                                     // columns. For example, values "ABC" and "123" appear as "ABC
                                     // (123)".
                                     comboCompanyCode.Items.Add(txtvalue[0] + " (" + txtvalue[1] + ")");

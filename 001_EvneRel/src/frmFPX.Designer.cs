@@ -8,7 +8,7 @@ namespace EvneRel
     {
         private static string LogPath = Application.StartupPath + "\\Log";
 
-        private static string sheetname = "Direct Debit - CALDANO (Paynet DD)";
+        private static string sheetname = "Direct Debit-CALDANO(Paynet DD)";
 
         private static int ExcelColumnCount = 8;
 
