@@ -42,7 +42,7 @@ namespace EvneRel
                 // GetCompanyCode must return at least two entries: the name, then the Bulk TT
                 // organisation code.
                 thisSheet.Cells[9, 3] = (object)(companyCode[0] + " (Bulk TT Org Code - " + companyCode[1] + ")");
-                thisSheet.Cells[9, 8].Font.Bold = (object)true;
+                thisSheet.Cells[9, 9].Font.Bold = (object)true;
                 thisSheet.Cells[9, 9] = (object)"For Period :";
                 thisSheet.Cells[9, 11] = (object)PaymentDate.ToString("dd/MM/yyyy");
                 thisSheet.Cells[11, 1].Font.Bold = (object)true;

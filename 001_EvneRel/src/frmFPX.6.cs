@@ -51,7 +51,7 @@ namespace EvneRel
                 // ID.
                 thisSheet.Cells[9, 3] = _compDetail[0] + " (FPX Seller ID - " + _compDetail[1] + ")";
 
-                thisSheet.Cells[9, 8].Font.Bold = true;
+                thisSheet.Cells[9, 9].Font.Bold = true;
                 thisSheet.Cells[9, 9] = "For Period :";
                 thisSheet.Cells[9, 11] = PaymentDate.ToString("dd/MM/yyyy");
 
