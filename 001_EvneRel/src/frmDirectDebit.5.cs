@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Excel = Microsoft.Office.Interop.Excel;
-using kt = EvneRel.quateRen;
 namespace EvneRel
 {
     public partial class frmDirectDebit : Form

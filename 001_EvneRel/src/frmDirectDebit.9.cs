@@ -1,4 +1,3 @@
-using EvneRel.Operation;
 using System;
 using System.Drawing;
 using System.IO;

@@ -1,0 +1,303 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace EvneRel
+{
+	public partial class frmDirectDebit : Form
+	{
+		private static string LogPath = Application.StartupPath + "\\Log";
+
+		private static int ExcelCompanyColumn = 3;
+
+		private static int compfieldengthrow = 1;
+
+		private static int compfieldnamerow = 4;
+
+		private static int compexcelstartread = 5;
+
+		private static int companyusedcol = 17;
+
+		private void InitializeComponent()
+		{
+			this.label8 = new Label();
+			this.cmdBrowseFolder = new Button();
+			this.txtOutputPath = new TextBox();
+			this.label4 = new Label();
+			this.label5 = new Label();
+			this.lblOrgCode = new Label();
+			this.comboCompanyCode = new ComboBox();
+			this.label3 = new Label();
+			this.cmdBrowseFile = new Button();
+			this.txtInputFile = new TextBox();
+			this.label2 = new Label();
+			this.dtpPaymentDate = new DateTimePicker();
+			this.label6 = new Label();
+			this.lblTitle = new Label();
+			this.cmdClose = new Button();
+			this.cmdGenerate = new Button();
+			this.openFileDialog1 = new OpenFileDialog();
+			this.folderBrowserDialog1 = new FolderBrowserDialog();
+			this.chkReport = new CheckBox();
+			this.label7 = new Label();
+			this.rdoMandate = new RadioButton();
+			this.rdoBilling = new RadioButton();
+			this.lblStatus = new Label();
+			this.SuspendLayout();
+			// 
+			// label8
+			// 
+			this.label8.AutoSize = true;
+			this.label8.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.label8.Location = new Point(356, 57);
+			this.label8.Name = "label8";
+			this.label8.Size = new Size(101, 16);
+			this.label8.TabIndex = 3;
+			this.label8.Text = "(DD/MM/YYYY)";
+			// 
+			// cmdBrowseFolder
+			// 
+			this.cmdBrowseFolder.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.cmdBrowseFolder.Location = new Point(558, 192);
+			this.cmdBrowseFolder.Name = "cmdBrowseFolder";
+			this.cmdBrowseFolder.Size = new Size(75, 25);
+			this.cmdBrowseFolder.TabIndex = 15;
+			this.cmdBrowseFolder.Text = "Browse";
+			this.cmdBrowseFolder.UseVisualStyleBackColor = true;
+			this.cmdBrowseFolder.Click += new EventHandler(this.cmdBrowseFolder_Click);
+			// 
+			// txtOutputPath
+			// 
+			this.txtOutputPath.BackColor = SystemColors.InactiveCaption;
+			this.txtOutputPath.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.txtOutputPath.Location = new Point(150, 196);
+			this.txtOutputPath.Name = "txtOutputPath";
+			this.txtOutputPath.ReadOnly = true;
+			this.txtOutputPath.Size = new Size(399, 22);
+			this.txtOutputPath.TabIndex = 14;
+			// 
+			// label4
+			// 
+			this.label4.AutoSize = true;
+			this.label4.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.label4.Location = new Point(13, 196);
+			this.label4.Name = "label4";
+			this.label4.Size = new Size(64, 16);
+			this.label4.TabIndex = 13;
+			this.label4.Text = "Save As :";
+			// 
+			// label5
+			// 
+			this.label5.AutoSize = true;
+			this.label5.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.label5.Location = new Point(13, 138);
+			this.label5.Name = "label5";
+			this.label5.Size = new Size(74, 16);
+			this.label5.TabIndex = 9;
+			this.label5.Text = "Org. Code :";
+			// 
+			// lblOrgCode
+			// 
+			this.lblOrgCode.AutoSize = true;
+			this.lblOrgCode.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.lblOrgCode.Location = new Point(150, 141);
+			this.lblOrgCode.Name = "lblOrgCode";
+			this.lblOrgCode.Size = new Size(37, 16);
+			this.lblOrgCode.TabIndex = 10;
+			this.lblOrgCode.Text = "label";
+			// 
+			// comboCompanyCode
+			// 
+			this.comboCompanyCode.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.comboCompanyCode.FormattingEnabled = true;
+			this.comboCompanyCode.Location = new Point(150, 107);
+			this.comboCompanyCode.Name = "comboCompanyCode";
+			this.comboCompanyCode.Size = new Size(399, 24);
+			this.comboCompanyCode.TabIndex = 8;
+			this.comboCompanyCode.SelectedIndexChanged += new EventHandler(this.comboCompanyCode_SelectedIndexChanged);
+			// 
+			// label3
+			// 
+			this.label3.AutoSize = true;
+			this.label3.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.label3.Location = new Point(13, 107);
+			this.label3.Name = "label3";
+			this.label3.Size = new Size(111, 16);
+			this.label3.TabIndex = 7;
+			this.label3.Text = "Company Name :";
+			// 
+			// cmdBrowseFile
+			// 
+			this.cmdBrowseFile.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.cmdBrowseFile.Location = new Point(558, 78);
+			this.cmdBrowseFile.Name = "cmdBrowseFile";
+			this.cmdBrowseFile.Size = new Size(75, 25);
+			this.cmdBrowseFile.TabIndex = 6;
+			this.cmdBrowseFile.Text = "Browse";
+			this.cmdBrowseFile.UseVisualStyleBackColor = true;
+			this.cmdBrowseFile.Click += new EventHandler(this.cmdBrowseFile_Click);
+			// 
+			// txtInputFile
+			// 
+			this.txtInputFile.BackColor = SystemColors.InactiveCaption;
+			this.txtInputFile.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.txtInputFile.Location = new Point(150, 79);
+			this.txtInputFile.Name = "txtInputFile";
+			this.txtInputFile.ReadOnly = true;
+			this.txtInputFile.Size = new Size(399, 22);
+			this.txtInputFile.TabIndex = 5;
+			// 
+			// label2
+			// 
+			this.label2.AutoSize = true;
+			this.label2.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.label2.Location = new Point(13, 82);
+			this.label2.Name = "label2";
+			this.label2.Size = new Size(81, 16);
+			this.label2.TabIndex = 4;
+			this.label2.Text = "Source File :";
+			// 
+			// dtpPaymentDate
+			// 
+			this.dtpPaymentDate.CustomFormat = "dd/MM/yyyy";
+			this.dtpPaymentDate.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.dtpPaymentDate.Format = DateTimePickerFormat.Custom;
+			this.dtpPaymentDate.Location = new Point(150, 51);
+			this.dtpPaymentDate.Name = "dtpPaymentDate";
+			this.dtpPaymentDate.Size = new Size(200, 22);
+			this.dtpPaymentDate.TabIndex = 2;
+			// 
+			// label6
+			// 
+			this.label6.AutoSize = true;
+			this.label6.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.label6.Location = new Point(13, 53);
+			this.label6.Name = "label6";
+			this.label6.Size = new Size(92, 16);
+			this.label6.TabIndex = 1;
+			this.label6.Text = "Payment Date";
+			// 
+			// lblTitle
+			// 
+			this.lblTitle.AutoSize = true;
+			this.lblTitle.Font = new Font("Microsoft Sans Serif", 14.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+			this.lblTitle.Location = new Point(12, 9);
+			this.lblTitle.Name = "lblTitle";
+			this.lblTitle.Size = new Size(226, 24);
+			this.lblTitle.TabIndex = 32;
+			this.lblTitle.Text = "Direct Debit - CALDANO";
+			// 
+			// cmdClose
+			// 
+			this.cmdClose.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.cmdClose.Location = new Point(432, 352);
+			this.cmdClose.Name = "cmdClose";
+			this.cmdClose.Size = new Size(75, 25);
+			this.cmdClose.TabIndex = 17;
+			this.cmdClose.Text = "&Close";
+			this.cmdClose.UseVisualStyleBackColor = true;
+			this.cmdClose.Click += new EventHandler(this.cmdClose_Click);
+			// 
+			// cmdGenerate
+			// 
+			this.cmdGenerate.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.cmdGenerate.Location = new Point(558, 352);
+			this.cmdGenerate.Name = "cmdGenerate";
+			this.cmdGenerate.Size = new Size(75, 25);
+			this.cmdGenerate.TabIndex = 18;
+			this.cmdGenerate.Text = "&Generate";
+			this.cmdGenerate.UseVisualStyleBackColor = true;
+			this.cmdGenerate.Click += new EventHandler(this.cmdGenerate_Click);
+			// 
+			// openFileDialog1
+			// 
+			this.openFileDialog1.FileName = "openFileDialog1";
+			// 
+			// chkReport
+			// 
+			this.chkReport.AutoSize = true;
+			this.chkReport.Location = new Point(150, 254);
+			this.chkReport.Name = "chkReport";
+			this.chkReport.Size = new Size(58, 17);
+			this.chkReport.TabIndex = 16;
+			this.chkReport.Text = "Report";
+			this.chkReport.UseVisualStyleBackColor = true;
+			// 
+			// label7
+			// 
+			this.label7.AutoSize = true;
+			this.label7.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.label7.Location = new Point(13, 168);
+			this.label7.Name = "label7";
+			this.label7.Size = new Size(55, 16);
+			this.label7.TabIndex = 11;
+			this.label7.Text = "Output :";
+			// 
+			// rdoMandate
+			// 
+			this.rdoMandate.AutoSize = true;
+			this.rdoMandate.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.rdoMandate.Location = new Point(150, 166);
+			this.rdoMandate.Name = "rdoMandate";
+			this.rdoMandate.Size = new Size(76, 20);
+			this.rdoMandate.TabIndex = 12;
+			this.rdoMandate.TabStop = true;
+			this.rdoMandate.Text = "Mandate";
+			this.rdoMandate.UseVisualStyleBackColor = true;
+			// 
+			// rdoBilling
+			// 
+			this.rdoBilling.AutoSize = true;
+			this.rdoBilling.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.rdoBilling.Location = new Point(250, 166);
+			this.rdoBilling.Name = "rdoBilling";
+			this.rdoBilling.Size = new Size(61, 20);
+			this.rdoBilling.TabIndex = 13;
+			this.rdoBilling.TabStop = true;
+			this.rdoBilling.Text = "Billing";
+			this.rdoBilling.UseVisualStyleBackColor = true;
+			// 
+			// lblStatus
+			// 
+			this.lblStatus.AutoSize = true;
+			this.lblStatus.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.lblStatus.Location = new Point(147, 288);
+			this.lblStatus.Name = "lblStatus";
+			this.lblStatus.Size = new Size(44, 16);
+			this.lblStatus.TabIndex = 33;
+			this.lblStatus.Text = "label1";
+			// 
+			// frmDirectDebit
+			// 
+			this.AutoScaleDimensions = new SizeF(6F, 13F);
+			this.AutoScaleMode = AutoScaleMode.Font;
+			this.ClientSize = new Size(709, 389);
+			this.Controls.Add(this.lblStatus);
+			this.Controls.Add(this.rdoBilling);
+			this.Controls.Add(this.rdoMandate);
+			this.Controls.Add(this.label7);
+			this.Controls.Add(this.chkReport);
+			this.Controls.Add(this.cmdClose);
+			this.Controls.Add(this.cmdGenerate);
+			this.Controls.Add(this.label8);
+			this.Controls.Add(this.cmdBrowseFolder);
+			this.Controls.Add(this.txtOutputPath);
+			this.Controls.Add(this.label4);
+			this.Controls.Add(this.label5);
+			this.Controls.Add(this.lblOrgCode);
+			this.Controls.Add(this.comboCompanyCode);
+			this.Controls.Add(this.label3);
+			this.Controls.Add(this.cmdBrowseFile);
+			this.Controls.Add(this.txtInputFile);
+			this.Controls.Add(this.label2);
+			this.Controls.Add(this.dtpPaymentDate);
+			this.Controls.Add(this.label6);
+			this.Controls.Add(this.lblTitle);
+			this.Name = "frmDirectDebit";
+			this.Text = "Direct Debit - CALDANO";
+			this.Load += new EventHandler(this.frmDirectDebit_Load);
+			this.ResumeLayout(false);
+			this.PerformLayout();
+		}
+	}
+}
