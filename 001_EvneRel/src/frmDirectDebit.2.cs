@@ -89,7 +89,7 @@ namespace EvneRel
                                 errorMessageExcel(ReadError.ToString(), ExcelFile.Name, ws.Name, "0", ws.Name + " Sheet has invalid column.");
                                 continue;
                             }
-                            else if (UserRange.Rows.Count < topfieldrow)
+                            else if (UserRange.Rows.Count < comptopfieldrow)
                             {
                                 continue;
                             }
@@ -101,10 +101,10 @@ namespace EvneRel
                                 string str = string.Empty;
                                 for (int iCol = 1; iCol <= companyusedcol; iCol++)
                                 {
-                                    // Columns 1, 16 and 17 are skipped in every column loop, so
+                                    // Only columns 1, 16 and 17 are kept in every column loop, so
                                     // list positions follow the kept columns only and the rule
                                     // lists above must line up with that order.
-                                    if (iCol == 1 || iCol == 16 || iCol == 17)
+                                    if (!(iCol == 1 || iCol == 16 || iCol == 17))
                                         continue;
                                     if (UserRange.Cells[compfieldengthrow, iCol].Value != null)
                                     {
@@ -158,7 +158,7 @@ namespace EvneRel
                                     // filled.
                                     for (int j = 1; j <= companyusedcol; j++)
                                     {
-                                        if (j == 1 || j == 16 || j == 17)
+                                        if (!(j == 1 || j == 16 || j == 17))
                                             continue;
                                         if (UserRange.Cells[i, j].Value != null)
                                         {
@@ -176,7 +176,7 @@ namespace EvneRel
                                     txtvalue = new List<string>();
                                     for (int j = 1; j <= companyusedcol; j++)
                                     {
-                                        if (j == 1 || j == 16 || j == 17)
+                                        if (!(j == 1 || j == 16 || j == 17))
                                             continue;
                                         if (UserRange.Cells[i, j].Value != null)
                                             txtvalue.Add(UserRange.Cells[i, j].Value.ToString().Trim());

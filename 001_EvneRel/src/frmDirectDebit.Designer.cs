@@ -14,6 +14,8 @@ namespace EvneRel
 
 		private static int compfieldnamerow = 4;
 
+		private static int comptopfieldrow = 4;
+
 		private static int compexcelstartread = 5;
 
 		private static int companyusedcol = 17;
