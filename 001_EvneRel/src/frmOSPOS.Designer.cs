@@ -2,6 +2,34 @@ namespace EvneRel
 {
     partial class frmOSPOS
     {
+        private static string LogPath = System.Windows.Forms.Application.StartupPath + "\\Log";
+
+        private static int ExcelColumnCount = 13;
+
+        private static int OutputColumnCount = 18;
+
+        private static int ExcelCompanyColumn = 3;
+
+        private static string sheetname = "OSPOS";
+
+        private static int fieldlengthrow = 1;
+
+        private static int fieldnamerow = 4;
+
+        private static int topfieldrow = 4;
+
+        private static int excelstartread = 5;
+
+        private static int compfieldengthrow = 1;
+
+        private static int compfieldnamerow = 4;
+
+        private static int comptopfieldrow = 4;
+
+        private static int compexcelstartread = 5;
+
+        private static int companyusedcol = 21;
+
         /// <summary>
         /// Required designer variable.
         /// </summary>
@@ -28,268 +56,259 @@ namespace EvneRel
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmOSPOS));
-            this.button1 = new System.Windows.Forms.Button();
-            this.btnConvert = new System.Windows.Forms.Button();
-            this.lblConvert = new System.Windows.Forms.Label();
-            this.txtConvert = new System.Windows.Forms.TextBox();
-            this.txtSave = new System.Windows.Forms.TextBox();
-            this.lblSave = new System.Windows.Forms.Label();
-            this.btnSave = new System.Windows.Forms.Button();
-            this.btnCancel = new System.Windows.Forms.Button();
-            this.label1 = new System.Windows.Forms.Label();
-            this.txtSource = new System.Windows.Forms.TextBox();
-            this.openFile1 = new System.Windows.Forms.OpenFileDialog();
-            this.pictureBox1 = new System.Windows.Forms.PictureBox();
-            this.saveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
+            this.label8 = new System.Windows.Forms.Label();
+            this.cmdBrowseFolder = new System.Windows.Forms.Button();
+            this.txtOutputPath = new System.Windows.Forms.TextBox();
+            this.label4 = new System.Windows.Forms.Label();
+            this.label5 = new System.Windows.Forms.Label();
+            this.lblOrgCode = new System.Windows.Forms.Label();
+            this.comboCompanyCode = new System.Windows.Forms.ComboBox();
+            this.label3 = new System.Windows.Forms.Label();
+            this.cmdBrowseFile = new System.Windows.Forms.Button();
+            this.txtInputFile = new System.Windows.Forms.TextBox();
+            this.label2 = new System.Windows.Forms.Label();
+            this.dtpPaymentDate = new System.Windows.Forms.DateTimePicker();
+            this.label6 = new System.Windows.Forms.Label();
+            this.lblTitle = new System.Windows.Forms.Label();
+            this.cmdClose = new System.Windows.Forms.Button();
+            this.cmdGenerate = new System.Windows.Forms.Button();
+            this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
+            this.folderBrowserDialog1 = new System.Windows.Forms.FolderBrowserDialog();
+            this.chkReport = new System.Windows.Forms.CheckBox();
+            this.chkEncryption = new System.Windows.Forms.CheckBox();
             this.lblStatus = new System.Windows.Forms.Label();
-            this.txtExcelTab = new System.Windows.Forms.TextBox();
-            this.lblDataWorksheet = new System.Windows.Forms.Label();
-            this.chkUseOldFile = new System.Windows.Forms.CheckBox();
-            this.btnFileLogs = new System.Windows.Forms.Button();
-            ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
             this.SuspendLayout();
             // 
-            // button1
+            // label8
             // 
-            this.button1.Enabled = false;
-            this.button1.Location = new System.Drawing.Point(64, 52);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(75, 23);
-            this.button1.TabIndex = 85;
-            this.button1.Text = "Convert";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Visible = false;
+            this.label8.AutoSize = true;
+            this.label8.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.label8.Location = new System.Drawing.Point(356, 57);
+            this.label8.Name = "label8";
+            this.label8.Size = new System.Drawing.Size(101, 16);
+            this.label8.TabIndex = 3;
+            this.label8.Text = "(DD/MM/YYYY)";
             // 
-            // btnConvert
+            // cmdBrowseFolder
             // 
-            this.btnConvert.BackColor = System.Drawing.Color.YellowGreen;
-            this.btnConvert.Font = new System.Drawing.Font("Calibri", 9F, ((System.Drawing.FontStyle)((System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic))), System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.btnConvert.Location = new System.Drawing.Point(169, 10);
-            this.btnConvert.Name = "btnConvert";
-            this.btnConvert.Size = new System.Drawing.Size(95, 23);
-            this.btnConvert.TabIndex = 84;
-            this.btnConvert.Text = "Convert";
-            this.btnConvert.UseVisualStyleBackColor = false;
-            this.btnConvert.Click += new System.EventHandler(this.btnConvert_Click);
+            this.cmdBrowseFolder.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.cmdBrowseFolder.Location = new System.Drawing.Point(558, 165);
+            this.cmdBrowseFolder.Name = "cmdBrowseFolder";
+            this.cmdBrowseFolder.Size = new System.Drawing.Size(75, 25);
+            this.cmdBrowseFolder.TabIndex = 13;
+            this.cmdBrowseFolder.Text = "Browse";
+            this.cmdBrowseFolder.UseVisualStyleBackColor = true;
+            this.cmdBrowseFolder.Click += new System.EventHandler(this.cmdBrowseFolder_Click);
             // 
-            // lblConvert
+            // txtOutputPath
             // 
-            this.lblConvert.AutoSize = true;
-            this.lblConvert.BackColor = System.Drawing.Color.OliveDrab;
-            this.lblConvert.Font = new System.Drawing.Font("Calibri", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lblConvert.ForeColor = System.Drawing.Color.White;
-            this.lblConvert.Location = new System.Drawing.Point(1, 15);
-            this.lblConvert.Name = "lblConvert";
-            this.lblConvert.Size = new System.Drawing.Size(160, 13);
-            this.lblConvert.TabIndex = 82;
-            this.lblConvert.Text = "Please select the Batch file: ";
+            this.txtOutputPath.BackColor = System.Drawing.SystemColors.InactiveCaption;
+            this.txtOutputPath.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.txtOutputPath.Location = new System.Drawing.Point(150, 169);
+            this.txtOutputPath.Name = "txtOutputPath";
+            this.txtOutputPath.ReadOnly = true;
+            this.txtOutputPath.Size = new System.Drawing.Size(399, 22);
+            this.txtOutputPath.TabIndex = 12;
             // 
-            // txtConvert
+            // label4
             // 
-            this.txtConvert.BackColor = System.Drawing.SystemColors.GrayText;
-            this.txtConvert.Font = new System.Drawing.Font("Calibri", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.txtConvert.Location = new System.Drawing.Point(305, 10);
-            this.txtConvert.Name = "txtConvert";
-            this.txtConvert.ReadOnly = true;
-            this.txtConvert.Size = new System.Drawing.Size(158, 23);
-            this.txtConvert.TabIndex = 83;
+            this.label4.AutoSize = true;
+            this.label4.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.label4.Location = new System.Drawing.Point(13, 169);
+            this.label4.Name = "label4";
+            this.label4.Size = new System.Drawing.Size(64, 16);
+            this.label4.TabIndex = 11;
+            this.label4.Text = "Save As :";
             // 
-            // txtSave
+            // label5
             // 
-            this.txtSave.BackColor = System.Drawing.SystemColors.GrayText;
-            this.txtSave.Font = new System.Drawing.Font("Calibri", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.txtSave.Location = new System.Drawing.Point(347, 63);
-            this.txtSave.Name = "txtSave";
-            this.txtSave.ReadOnly = true;
-            this.txtSave.Size = new System.Drawing.Size(161, 23);
-            this.txtSave.TabIndex = 94;
+            this.label5.AutoSize = true;
+            this.label5.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.label5.Location = new System.Drawing.Point(13, 138);
+            this.label5.Name = "label5";
+            this.label5.Size = new System.Drawing.Size(102, 16);
+            this.label5.TabIndex = 9;
+            this.label5.Text = "Sponsor Code :";
             // 
-            // lblSave
+            // lblOrgCode
             // 
-            this.lblSave.AutoSize = true;
-            this.lblSave.BackColor = System.Drawing.Color.OliveDrab;
-            this.lblSave.Font = new System.Drawing.Font("Calibri", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lblSave.ForeColor = System.Drawing.Color.White;
-            this.lblSave.Location = new System.Drawing.Point(1, 47);
-            this.lblSave.Name = "lblSave";
-            this.lblSave.Size = new System.Drawing.Size(200, 13);
-            this.lblSave.TabIndex = 92;
-            this.lblSave.Text = "Please select the Output destination: ";
+            this.lblOrgCode.AutoSize = true;
+            this.lblOrgCode.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblOrgCode.Location = new System.Drawing.Point(150, 141);
+            this.lblOrgCode.Name = "lblOrgCode";
+            this.lblOrgCode.Size = new System.Drawing.Size(37, 16);
+            this.lblOrgCode.TabIndex = 10;
+            this.lblOrgCode.Text = "label";
             // 
-            // btnSave
+            // comboCompanyCode
             // 
-            this.btnSave.BackColor = System.Drawing.Color.YellowGreen;
-            this.btnSave.Font = new System.Drawing.Font("Calibri", 9F, ((System.Drawing.FontStyle)((System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic))), System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.btnSave.Location = new System.Drawing.Point(211, 63);
-            this.btnSave.Name = "btnSave";
-            this.btnSave.Size = new System.Drawing.Size(135, 23);
-            this.btnSave.TabIndex = 93;
-            this.btnSave.Text = "Save as";
-            this.btnSave.UseVisualStyleBackColor = false;
-            this.btnSave.Click += new System.EventHandler(this.btnSave_Click);
+            this.comboCompanyCode.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.comboCompanyCode.FormattingEnabled = true;
+            this.comboCompanyCode.Location = new System.Drawing.Point(150, 107);
+            this.comboCompanyCode.Name = "comboCompanyCode";
+            this.comboCompanyCode.Size = new System.Drawing.Size(399, 24);
+            this.comboCompanyCode.TabIndex = 8;
+            this.comboCompanyCode.SelectedIndexChanged += new System.EventHandler(this.comboCompanyCode_SelectedIndexChanged);
             // 
-            // btnCancel
+            // label3
             // 
-            this.btnCancel.BackColor = System.Drawing.Color.IndianRed;
-            this.btnCancel.Font = new System.Drawing.Font("Calibri", 9F, ((System.Drawing.FontStyle)((System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic))), System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.btnCancel.Location = new System.Drawing.Point(602, 77);
-            this.btnCancel.Name = "btnCancel";
-            this.btnCancel.Size = new System.Drawing.Size(100, 23);
-            this.btnCancel.TabIndex = 100;
-            this.btnCancel.Text = "Exit";
-            this.btnCancel.UseVisualStyleBackColor = false;
-            this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
+            this.label3.AutoSize = true;
+            this.label3.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.label3.Location = new System.Drawing.Point(13, 107);
+            this.label3.Name = "label3";
+            this.label3.Size = new System.Drawing.Size(105, 16);
+            this.label3.TabIndex = 7;
+            this.label3.Text = "Sponsor Name :";
             // 
-            // label1
+            // cmdBrowseFile
             // 
-            this.label1.AutoSize = true;
-            this.label1.BackColor = System.Drawing.Color.OliveDrab;
-            this.label1.Font = new System.Drawing.Font("Calibri", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label1.ForeColor = System.Drawing.Color.White;
-            this.label1.Location = new System.Drawing.Point(3, 80);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(202, 13);
-            this.label1.TabIndex = 98;
-            this.label1.Text = "Please select the Output source folder:";
+            this.cmdBrowseFile.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.cmdBrowseFile.Location = new System.Drawing.Point(558, 78);
+            this.cmdBrowseFile.Name = "cmdBrowseFile";
+            this.cmdBrowseFile.Size = new System.Drawing.Size(75, 25);
+            this.cmdBrowseFile.TabIndex = 6;
+            this.cmdBrowseFile.Text = "Browse";
+            this.cmdBrowseFile.UseVisualStyleBackColor = true;
+            this.cmdBrowseFile.Click += new System.EventHandler(this.cmdBrowseFile_Click);
             // 
-            // txtSource
+            // txtInputFile
             // 
-            this.txtSource.BackColor = System.Drawing.SystemColors.GrayText;
-            this.txtSource.Font = new System.Drawing.Font("Calibri", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.txtSource.Location = new System.Drawing.Point(347, 96);
-            this.txtSource.Name = "txtSource";
-            this.txtSource.ReadOnly = true;
-            this.txtSource.Size = new System.Drawing.Size(161, 23);
-            this.txtSource.TabIndex = 99;
+            this.txtInputFile.BackColor = System.Drawing.SystemColors.InactiveCaption;
+            this.txtInputFile.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.txtInputFile.Location = new System.Drawing.Point(150, 79);
+            this.txtInputFile.Name = "txtInputFile";
+            this.txtInputFile.ReadOnly = true;
+            this.txtInputFile.Size = new System.Drawing.Size(399, 22);
+            this.txtInputFile.TabIndex = 5;
             // 
-            // openFile1
+            // label2
             // 
-            this.openFile1.Filter = "csv files (*.csv)|*.csv|All files (*.*)|*.*";
+            this.label2.AutoSize = true;
+            this.label2.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.label2.Location = new System.Drawing.Point(13, 82);
+            this.label2.Name = "label2";
+            this.label2.Size = new System.Drawing.Size(81, 16);
+            this.label2.TabIndex = 4;
+            this.label2.Text = "Source File :";
             // 
-            // pictureBox1
+            // dtpPaymentDate
             // 
-            this.pictureBox1.Image = ((System.Drawing.Image)(resources.GetObject("pictureBox1.Image")));
-            this.pictureBox1.Location = new System.Drawing.Point(11, 75);
-            this.pictureBox1.Name = "pictureBox1";
-            this.pictureBox1.Size = new System.Drawing.Size(68, 23);
-            this.pictureBox1.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
-            this.pictureBox1.TabIndex = 89;
-            this.pictureBox1.TabStop = false;
+            this.dtpPaymentDate.CustomFormat = "dd/MM/yyyy";
+            this.dtpPaymentDate.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.dtpPaymentDate.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
+            this.dtpPaymentDate.Location = new System.Drawing.Point(150, 51);
+            this.dtpPaymentDate.Name = "dtpPaymentDate";
+            this.dtpPaymentDate.Size = new System.Drawing.Size(200, 22);
+            this.dtpPaymentDate.TabIndex = 2;
+            // 
+            // label6
+            // 
+            this.label6.AutoSize = true;
+            this.label6.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.label6.Location = new System.Drawing.Point(13, 53);
+            this.label6.Name = "label6";
+            this.label6.Size = new System.Drawing.Size(92, 16);
+            this.label6.TabIndex = 1;
+            this.label6.Text = "Payment Date";
+            // 
+            // lblTitle
+            // 
+            this.lblTitle.AutoSize = true;
+            this.lblTitle.Font = new System.Drawing.Font("Microsoft Sans Serif", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblTitle.Location = new System.Drawing.Point(12, 9);
+            this.lblTitle.Name = "lblTitle";
+            this.lblTitle.Size = new System.Drawing.Size(76, 24);
+            this.lblTitle.TabIndex = 32;
+            this.lblTitle.Text = "OSPOS";
+            // 
+            // cmdClose
+            // 
+            this.cmdClose.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.cmdClose.Location = new System.Drawing.Point(432, 352);
+            this.cmdClose.Name = "cmdClose";
+            this.cmdClose.Size = new System.Drawing.Size(75, 25);
+            this.cmdClose.TabIndex = 17;
+            this.cmdClose.Text = "&Close";
+            this.cmdClose.UseVisualStyleBackColor = true;
+            this.cmdClose.Click += new System.EventHandler(this.cmdClose_Click);
+            // 
+            // cmdGenerate
+            // 
+            this.cmdGenerate.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.cmdGenerate.Location = new System.Drawing.Point(558, 352);
+            this.cmdGenerate.Name = "cmdGenerate";
+            this.cmdGenerate.Size = new System.Drawing.Size(75, 25);
+            this.cmdGenerate.TabIndex = 18;
+            this.cmdGenerate.Text = "&Generate";
+            this.cmdGenerate.UseVisualStyleBackColor = true;
+            this.cmdGenerate.Click += new System.EventHandler(this.cmdGenerate_Click);
+            // 
+            // openFileDialog1
+            // 
+            this.openFileDialog1.FileName = "openFileDialog1";
+            // 
+            // chkReport
+            // 
+            this.chkReport.AutoSize = true;
+            this.chkReport.Location = new System.Drawing.Point(150, 227);
+            this.chkReport.Name = "chkReport";
+            this.chkReport.Size = new System.Drawing.Size(58, 17);
+            this.chkReport.TabIndex = 15;
+            this.chkReport.Text = "Report";
+            this.chkReport.UseVisualStyleBackColor = true;
+            // 
+            // chkEncryption
+            // 
+            this.chkEncryption.AutoSize = true;
+            this.chkEncryption.Location = new System.Drawing.Point(230, 227);
+            this.chkEncryption.Name = "chkEncryption";
+            this.chkEncryption.Size = new System.Drawing.Size(76, 17);
+            this.chkEncryption.TabIndex = 16;
+            this.chkEncryption.Text = "Encryption";
+            this.chkEncryption.UseVisualStyleBackColor = true;
             // 
             // lblStatus
             // 
-            this.lblStatus.BackColor = System.Drawing.Color.Transparent;
-            this.lblStatus.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.lblStatus.Font = new System.Drawing.Font("Calibri", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lblStatus.ForeColor = System.Drawing.Color.Black;
-            this.lblStatus.Location = new System.Drawing.Point(0, -2);
+            this.lblStatus.AutoSize = true;
+            this.lblStatus.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblStatus.Location = new System.Drawing.Point(147, 288);
             this.lblStatus.Name = "lblStatus";
-            this.lblStatus.Size = new System.Drawing.Size(713, 25);
-            this.lblStatus.TabIndex = 13;
-            this.lblStatus.Text = "ready...";
-            // 
-            // txtExcelTab
-            // 
-            this.txtExcelTab.BackColor = System.Drawing.SystemColors.GrayText;
-            this.txtExcelTab.Font = new System.Drawing.Font("Calibri", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.txtExcelTab.Location = new System.Drawing.Point(520, 10);
-            this.txtExcelTab.Name = "txtExcelTab";
-            this.txtExcelTab.ReadOnly = true;
-            this.txtExcelTab.Size = new System.Drawing.Size(160, 23);
-            this.txtExcelTab.TabIndex = 101;
-            this.txtExcelTab.Visible = false;
-            // 
-            // lblDataWorksheet
-            // 
-            this.lblDataWorksheet.AutoSize = true;
-            this.lblDataWorksheet.BackColor = System.Drawing.Color.OliveDrab;
-            this.lblDataWorksheet.Font = new System.Drawing.Font("Calibri", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lblDataWorksheet.ForeColor = System.Drawing.Color.White;
-            this.lblDataWorksheet.Location = new System.Drawing.Point(487, 15);
-            this.lblDataWorksheet.Name = "lblDataWorksheet";
-            this.lblDataWorksheet.Size = new System.Drawing.Size(33, 13);
-            this.lblDataWorksheet.TabIndex = 102;
-            this.lblDataWorksheet.Text = "Tab: ";
-            this.lblDataWorksheet.Visible = false;
-            // 
-            // chkUseOldFile
-            // 
-            this.chkUseOldFile.AutoSize = true;
-            this.chkUseOldFile.BackColor = System.Drawing.Color.Transparent;
-            this.chkUseOldFile.Font = new System.Drawing.Font("Calibri", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.chkUseOldFile.Location = new System.Drawing.Point(520, 67);
-            this.chkUseOldFile.Name = "chkUseOldFile";
-            this.chkUseOldFile.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
-            this.chkUseOldFile.Size = new System.Drawing.Size(82, 17);
-            this.chkUseOldFile.TabIndex = 103;
-            this.chkUseOldFile.Text = "Use old file";
-            this.chkUseOldFile.UseVisualStyleBackColor = false;
-            // 
-            // btnFileLogs
-            // 
-            this.btnFileLogs.BackColor = System.Drawing.Color.YellowGreen;
-            this.btnFileLogs.Font = new System.Drawing.Font("Calibri", 9F, ((System.Drawing.FontStyle)((System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic))), System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.btnFileLogs.Location = new System.Drawing.Point(210, 94);
-            this.btnFileLogs.Name = "btnFileLogs";
-            this.btnFileLogs.Size = new System.Drawing.Size(136, 25);
-            this.btnFileLogs.TabIndex = 96;
-            this.btnFileLogs.Text = "Select folder...";
-            this.btnFileLogs.UseVisualStyleBackColor = false;
-            this.btnFileLogs.Click += new System.EventHandler(this.btnFileLogs_Click);
+            this.lblStatus.Size = new System.Drawing.Size(44, 16);
+            this.lblStatus.TabIndex = 33;
+            this.lblStatus.Text = "label1";
             // 
             // frmOSPOS
             // 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
-            this.BackColor = System.Drawing.Color.AntiqueWhite;
-            this.ClientSize = new System.Drawing.Size(713, 152);
-            this.Controls.Add(this.lblDataWorksheet);
-            this.Controls.Add(this.chkUseOldFile);
-            this.Controls.Add(this.txtExcelTab);
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(709, 389);
             this.Controls.Add(this.lblStatus);
-            this.Controls.Add(this.pictureBox1);
-            this.Controls.Add(this.txtSource);
-            this.Controls.Add(this.label1);
-            this.Controls.Add(this.btnCancel);
-            this.Controls.Add(this.txtSave);
-            this.Controls.Add(this.lblSave);
-            this.Controls.Add(this.btnFileLogs);
-            this.Controls.Add(this.btnSave);
-            this.Controls.Add(this.button1);
-            this.Controls.Add(this.btnConvert);
-            this.Controls.Add(this.lblConvert);
-            this.Controls.Add(this.txtConvert);
-            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
+            this.Controls.Add(this.chkEncryption);
+            this.Controls.Add(this.chkReport);
+            this.Controls.Add(this.cmdClose);
+            this.Controls.Add(this.cmdGenerate);
+            this.Controls.Add(this.label8);
+            this.Controls.Add(this.cmdBrowseFolder);
+            this.Controls.Add(this.txtOutputPath);
+            this.Controls.Add(this.label4);
+            this.Controls.Add(this.label5);
+            this.Controls.Add(this.lblOrgCode);
+            this.Controls.Add(this.comboCompanyCode);
+            this.Controls.Add(this.label3);
+            this.Controls.Add(this.cmdBrowseFile);
+            this.Controls.Add(this.txtInputFile);
+            this.Controls.Add(this.label2);
+            this.Controls.Add(this.dtpPaymentDate);
+            this.Controls.Add(this.label6);
+            this.Controls.Add(this.lblTitle);
             this.Name = "frmOSPOS";
-            this.WindowState = System.Windows.Forms.FormWindowState.Minimized;
-            this.Click += new System.EventHandler(this.btnCancel_Click);
-            ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
+            this.Text = "OSPOS";
+            this.Load += new System.EventHandler(this.frmOSPOS_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
 
         }
 
         #endregion
-
-        private System.Windows.Forms.Button button1;
-        private System.Windows.Forms.Button btnConvert;
-        private System.Windows.Forms.Label lblConvert;
-        private System.Windows.Forms.TextBox txtConvert;
-        private System.Windows.Forms.TextBox txtSave;
-        private System.Windows.Forms.Label lblSave;
-        private System.Windows.Forms.Button btnSave;
-        private System.Windows.Forms.Button btnCancel;
-        private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.TextBox txtSource;
-        private System.Windows.Forms.OpenFileDialog openFile1;
-        private System.Windows.Forms.PictureBox pictureBox1;
-        private System.Windows.Forms.SaveFileDialog saveFileDialog1;
-        private System.Windows.Forms.Label lblStatus;
-        private System.Windows.Forms.TextBox txtExcelTab;
-        private System.Windows.Forms.Label lblDataWorksheet;
-        private System.Windows.Forms.CheckBox chkUseOldFile;
-        private System.Windows.Forms.Button btnFileLogs;
     }
 }

@@ -99,7 +99,6 @@ namespace EvneRel
         private System.Windows.Forms.CheckBox chkReport;
         private System.Windows.Forms.CheckBox chkEncryption;
         private System.Windows.Forms.Label lblStatus;
-        private System.ComponentModel.IContainer components = null;
 
         private void displayencoding()
         {
@@ -114,6 +113,48 @@ namespace EvneRel
             getText = DecryptOSPOSText(getText, out chksum, Encoding.GetEncoding(1252));
             MessageBox.Show(getText);
 
+        }
+
+        /// <summary>
+        /// Encrypts the upload file in place with EncryptText, in its code page 1252, and keeps
+        /// the plain text's checksum in chksum. A file that does not exist is left alone and
+        /// gives false.
+        /// </summary>
+        private bool EncryptOSPOSFile(string _filepath, string _filename)
+        {
+            string fullpath = Path.Combine(_filepath, _filename);
+            if (!File.Exists(fullpath)) return false;
+            try
+            {
+                Encoding _oriencoding = Encoding.GetEncoding(1252);
+                string _encrypted = EncryptText(File.ReadAllText(fullpath, _oriencoding), out chksum, _oriencoding);
+                File.WriteAllText(fullpath, _encrypted, _oriencoding);
+            }
+            catch (Exception e)
+            {
+                StatusMessage = "Unexpected Error: " + e.Message;
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The checksum is the sum of the plain text's bytes, so EncryptText and DecryptOSPOSText
+        /// give the same checksum for the same text.
+        /// </summary>
+        private string EncryptText(string _data, out long _checksum, Encoding _oriencoding)
+        {
+            _checksum = 0;
+            foreach (byte b in _oriencoding.GetBytes(_data)) _checksum += b;
+            return clsCom.EncryptData(_data, _oriencoding);
+        }
+
+        private string DecryptOSPOSText(string _data, out long _checksum, Encoding _oriencoding)
+        {
+            string _text = clsCom.DecryptData(_data, _oriencoding);
+            _checksum = 0;
+            foreach (byte b in _oriencoding.GetBytes(_text)) _checksum += b;
+            return _text;
         }
 
         /// <summary>
