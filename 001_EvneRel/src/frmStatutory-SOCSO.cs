@@ -1,4 +1,3 @@
-using EvneRel.Class;
 using Microsoft.Office.Interop.Excel;
 using System;
 using System.Data;

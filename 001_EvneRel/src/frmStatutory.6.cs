@@ -4,7 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 
-using EvneRel.Class;
 
 namespace EvneRel
 {

@@ -36,11 +36,11 @@ namespace EvneRel
                 //Clean up the unmanaged COM resources within excel file/process
 
                 if (_worksheets != null)
-                    Marshal.FinalReleaseComObject(_worksheets);
+                    if (Marshal.IsComObject(_worksheets)) Marshal.FinalReleaseComObject(_worksheets);
                 if (_workbook != null)
-                    Marshal.FinalReleaseComObject(_workbook);
+                    if (Marshal.IsComObject(_workbook)) Marshal.FinalReleaseComObject(_workbook);
                 if (_xlsapp != null)
-                    Marshal.FinalReleaseComObject(_xlsapp);
+                    if (Marshal.IsComObject(_xlsapp)) Marshal.FinalReleaseComObject(_xlsapp);
                 // These only clear the local parameters; the caller's variables still hold the
                 // released objects.
                 _worksheets = null;

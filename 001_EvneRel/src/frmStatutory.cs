@@ -131,8 +131,6 @@ namespace EvneRel
         private TextBox txtFCP1;
         private Label label11;
 
-        private static string LogPath;
-
         public frmStatutory()
         {
             InitializeComponent();
