@@ -411,8 +411,8 @@ namespace EvneRel
                                         HeaderLine = "01" + "EPF MONTHLY FORM A".PadRight(20) + strCompanyCode[3].PadLeft(19, '0')
                                         + PaymentDate.ToString("MMyyyy") + "ITB" + "03".PadLeft(9, '0')
                                         + StateCode.PadLeft(3, '0') + strCompanyCode[4].PadRight(40) + strCompanyCode[5].PadRight(20)
-                                        + StrPaymentIndicator + SeqNo.ToString().PadLeft(2, '0') + ConvertDate.ToString("yyyyMMdd") + ConvertDate.ToString("hhmmss").PadRight(8, '0')
-                                        + ConvertDate.ToString("yyyyMMddhhmmss").PadRight(16, '0') + EPFTesting;
+                                        + StrPaymentIndicator + SeqNo.ToString().PadLeft(2, '0') + ConvertDate.ToString("yyyyMMdd") + ConvertDate.ToString("HHmmss").PadRight(8, '0')
+                                        + ConvertDate.ToString("yyyyMMddHHmmss").PadRight(16, '0') + EPFTesting;
 
                                         //Generate Footer
                                         FooterLine = "99" + EPFCount.ToString().PadLeft(7, '0') + EPFRAmount.ToString().PadLeft(15, '0')

@@ -1159,6 +1159,7 @@ namespace EvneRel
                                     #region Validate data and write LHDN into staging table
                                     if (chk3LHDN.Checked)
                                     {
+                                        if (string.IsNullOrEmpty(txtvalue[7])) txtvalue[7] = "0";
                                         strLHDNvalue = new List<string>();
                                         strLHDNvalue.Add("D");
                                         strLHDNvalue.Add(txtvalue[5]);
@@ -1225,10 +1226,6 @@ namespace EvneRel
                                                     );
                                                 }
 
-                                                // CP38 (7) is parsed only for rows that reach this
-                                                // point. An empty CP38 cell in an otherwise staged
-                                                // row makes Convert.ToInt64 throw, which ends the
-                                                // sheet through the catch block.
                                                 if (Convert.ToInt64(txtvalue[7]) > 0)
                                                 {
                                                     CP38Count += 1;
