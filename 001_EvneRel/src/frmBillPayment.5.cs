@@ -4,16 +4,7 @@ using System.Data.OleDb;
 using System.Data.SqlClient;
 using System.IO;
 using System.Windows.Forms;
-using Common;
-using OfficeOpenXml;
-using Common.Logging;
-using Common.ReportGen;
-using Comms.SFTP;
-using ConfigManager;
-using ImportExport;
 using Microsoft.Office.Interop.Excel;
-using DataTypes;
-using Constant;
 
 namespace EvneRel
 {

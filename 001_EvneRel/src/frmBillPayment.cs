@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.IO;
 
 using Excel = Microsoft.Office.Interop.Excel;
-using Excel_Library;
 
 namespace EvneRel
 {
@@ -73,6 +72,19 @@ namespace EvneRel
         List<char> strpattern;
         List<string> strpadding;
         List<bool> strpadspace;
+
+        static string LogPath = Application.StartupPath + "\\Log";
+        static string sheetname = "Bulk Bill Payment";
+
+        static int ExcelColumnCount = 9;
+        static int OutputColumnCount = 9;
+        static int ExcelBNMColumn = 2;
+        static int ExcelCompanyColumn = 2;
+
+        static int fieldlengthrow = 1;
+        static int fieldnamerow = 4;
+        static int topfieldrow = 4;
+        static int excelstartread = 5;
         #endregion
 
         private System.ComponentModel.IContainer components = null;

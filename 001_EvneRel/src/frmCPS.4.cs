@@ -5,8 +5,6 @@ using System.Data;
 using System.Globalization;
 using System.Net.Mail;
 using System.Windows.Forms;
-using Dapper;
-using Oracle.ManagedDataAccess.Client;
 using System.Runtime;
 using Microsoft.Office.Interop.Excel;
 using Excel = Microsoft.Office.Interop.Excel; //Excel Object

@@ -2,7 +2,6 @@ using Excel = Microsoft.Office.Interop.Excel;
 using System;
 using System.Windows.Forms;
 using System.Data;
-using NCS.Collection;
 using System.IO;
 using System.Reflection;
 
@@ -193,9 +192,9 @@ namespace EvneRel
                 // Released in reverse order of creation (sheets, workbook, application) so the
                 // Excel process can exit. Nulling the parameters below only clears local copies,
                 // not the caller's fields.
-                if (_worksheets != null) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_worksheets);
-                if (_workbook != null) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_workbook);
-                if (_xlsapp != null) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_xlsapp);
+                if (_worksheets != null && System.Runtime.InteropServices.Marshal.IsComObject(_worksheets)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_worksheets);
+                if (_workbook != null && System.Runtime.InteropServices.Marshal.IsComObject(_workbook)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_workbook);
+                if (_xlsapp != null && System.Runtime.InteropServices.Marshal.IsComObject(_xlsapp)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(_xlsapp);
 
                 _worksheets = null;
                 _workbook = null;

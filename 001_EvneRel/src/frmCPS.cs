@@ -80,6 +80,20 @@ namespace EvneRel
         private OpenFileDialog openFileDialog1;
         private IContainer components = null;
 
+        private static string LogPath = Application.StartupPath + @"\Log";
+        private static string sheetname = "CPS";
+        private static int ExcelColumnCount1 = 12;
+        private static int ExcelColumnCount2 = 15;
+        private static int detailColumnCount = 12;
+        private static int paymentColumnCount = 3;
+        private static int DetailOutPut = 19;
+        private static int PaymentOutPut = 4;
+        private static int ExcelBNMColumn = 2;
+        private static int fieldlengthrow = 1;
+        private static int fieldnamerow = 4;
+        private static int topfieldrow = 4;
+        private static int excelstartread = 5;
+
         public frmCPS()
         {
             InitializeComponent();
@@ -455,6 +469,67 @@ namespace EvneRel
             // Generate is disabled after every run, so the user must browse again before
             // converting a second time.
             cmdGenerate.Enabled = false;
+        }
+
+        private bool CreateOutputFile(string _outputpath, string _filename, string _header, StringBuilder _detail, string _footer, out string _message)
+        {
+            if (!Directory.Exists(_outputpath))
+            {
+                Directory.CreateDirectory(_outputpath);
+            }
+
+            // Callers only read this on failure; on success it stays "success".
+            _message = "success";
+            string fileextension = ".txt";
+            try
+            {
+                // Passing false to StreamWriter truncates any existing file of the same name
+                // rather than appending to it.
+                using (StreamWriter sw = new StreamWriter(_outputpath + "\\" + _filename + fileextension, false))
+                {
+                    if (_header != null)
+                    {
+                        sw.WriteLine(_header);
+                    }
+                    if (_detail != null)
+                    {
+                        // The detail is written with Write, not WriteLine, so every line in it
+                        // must carry its own line break. Header and footer get one added.
+                        sw.Write(_detail.ToString());
+                    }
+                    if (_footer != null)
+                    {
+                        sw.WriteLine(_footer);
+                    }
+                    sw.Flush();
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                // Write errors are returned as the exception text for the caller to log, not
+                // thrown.
+                _message = ex.Message;
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Replaces every character in oldchars with newchar, one at a time. A null or empty val is
+        /// returned as it is; a null oldchars throws when val is not empty.
+        /// </summary>
+        private string ReplaceSpecialCharacter(string val, char[] oldchars, char newchar)
+        {
+            if (!string.IsNullOrEmpty(val))
+            {
+                if (oldchars.Length > 0)
+                {
+                    foreach (char r in oldchars)
+                        val = val.Replace(r, newchar);
+                }
+            }
+
+            return val;
         }
     }
 }
