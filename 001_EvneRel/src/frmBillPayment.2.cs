@@ -138,9 +138,7 @@ namespace EvneRel
                 if (!allokay2)
                 {
                     ReadError = ReadError + 1;
-                    // This is logged against the field-length row number even though it reports a
-                    // missing field name.
-                    errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, fieldlengthrow.ToString(CultureInfo.InvariantCulture), "There is missing field name.");
+                    errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, fieldnamerow.ToString(CultureInfo.InvariantCulture), "There is missing field name.");
                     
                 }
 

@@ -591,7 +591,7 @@ namespace EvneRel
                 }
                 else
                 {
-                    _status = "The columns of the sheet is less than " + ExcelColumnCount1.ToString() + ".";
+                    _status = "The columns of the sheet is less than " + ExcelColumnCount2.ToString() + ".";
                     return false;
                 }
                 //END OF READ FILE
