@@ -196,9 +196,9 @@ namespace EvneRel
 
                 // The COM objects are released after Quit so the Excel process can end instead of
                 // staying open in the background.
-                Marshal.FinalReleaseComObject(_worksheets);
-                Marshal.FinalReleaseComObject(_workbook);
-                Marshal.FinalReleaseComObject(_xlsapp);
+                if (Marshal.IsComObject(_worksheets)) Marshal.FinalReleaseComObject(_worksheets);
+                if (Marshal.IsComObject(_workbook)) Marshal.FinalReleaseComObject(_workbook);
+                if (Marshal.IsComObject(_xlsapp)) Marshal.FinalReleaseComObject(_xlsapp);
 
                 _worksheets = null;
                 _workbook = null;

@@ -903,9 +903,9 @@ namespace EvneRel
                 }
                 // The COM objects are released from the innermost outward: sheets, then the
                 // workbook, then the application.
-                if (_worksheets != null) Marshal.FinalReleaseComObject(_worksheets);
-                if (_workbook != null) Marshal.FinalReleaseComObject(_workbook);
-                if (_xlsapp != null) Marshal.FinalReleaseComObject(_xlsapp);
+                if (_worksheets != null && Marshal.IsComObject(_worksheets)) Marshal.FinalReleaseComObject(_worksheets);
+                if (_workbook != null && Marshal.IsComObject(_workbook)) Marshal.FinalReleaseComObject(_workbook);
+                if (_xlsapp != null && Marshal.IsComObject(_xlsapp)) Marshal.FinalReleaseComObject(_xlsapp);
 
                 _worksheets = null;
                 _workbook = null;
