@@ -157,7 +157,7 @@ namespace EvneRel
                                             if (clsCom.ReformatData(ExcelBNMColumn, txtvalue, needformat, datatype, needconvert, dataformat, fieldlength, truncate, out StatusMessage) == false)
                                             {
                                                 errCount++;
-                                                errorMessageExcel(errCount.ToString(), ExcelFile.Name, thisSheet.Name, i.ToString(), StatusMessage);
+                                                errorMessageExcel(errCount.ToString(), ExcelFile.Name, ws.Name, i.ToString(), StatusMessage);
                                             }
 
                                             DataRow dr = dtBNM.NewRow();
@@ -256,7 +256,7 @@ namespace EvneRel
                                                 err++;
                                                 errorMessageExcel(errCount.ToString(),
                                                                     ExcelFile.Name,
-                                                                    thisSheet.Name,
+                                                                    ws.Name,
                                                                     "1",
                                                                     "Field length at column " + i.ToString() + " not a valid numeric.");
                                             }
@@ -267,7 +267,7 @@ namespace EvneRel
                                             err++;
                                             errorMessageExcel(errCount.ToString(),
                                                                 ExcelFile.Name,
-                                                                thisSheet.Name,
+                                                                ws.Name,
                                                                 "1",
                                                                 "Field length at column " + i.ToString() + " is empty.");
                                         }
@@ -285,7 +285,7 @@ namespace EvneRel
                                             err++;
                                             errorMessageExcel(errCount.ToString(),
                                                               ExcelFile.Name,
-                                                              thisSheet.Name,
+                                                              ws.Name,
                                                               "1",
                                                               "Field Name at column " + i.ToString() + " is empty.");
                                         }
@@ -364,7 +364,7 @@ namespace EvneRel
                                             if (clsCom.ReformatData(ExcelCompanyColumn, txtvalue, needformat, datatype, needconvert, dataformat, fieldlength, truncate, out StatusMessage) == false)
                                             {
                                                 errCount++;
-                                                errorMessageExcel(errCount.ToString(), ExcelFile.Name, thisSheet.Name, i.ToString(), StatusMessage);
+                                                errorMessageExcel(errCount.ToString(), ExcelFile.Name, ws.Name, i.ToString(), StatusMessage);
                                             }
 
                                             DataRow dr = dtCompany.NewRow();

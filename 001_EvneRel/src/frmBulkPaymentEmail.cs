@@ -389,7 +389,7 @@ namespace EvneRel
                         ShowStatus("Generating Excel File");
                         // The Excel report is built from the same table that ConvertExcel filled.
                         // A failure here is logged but does not undo the text file.
-                        if (!GenerateExcelReport(dtexcel, OutputName, out StatusMessage))
+                        if (chkExcelReport.Checked && !GenerateExcelReport(dtexcel, OutputName, out StatusMessage))
                         {
                             errCount++;
                             errorMessageExcel(errCount.ToString(), ExcelFile.Name, sheetname, "0", StatusMessage);

@@ -125,7 +125,7 @@ namespace EvneRel
                                                 if (!clsCom.ReformatData(ExcelBNMColumn, txtvalue, needformat, datatype, needconvert, dataformat, fieldlength, truncate, out StatusMessage))
                                                 {
                                                     errCount = errCount + 1;
-                                                    errorMessageExcel(errCount.ToString(), ExcelFile.Name, thisSheet.Name, ExcelRecord.ToString(), StatusMessage);
+                                                    errorMessageExcel(errCount.ToString(), ExcelFile.Name, ws.Name, ExcelRecord.ToString(), StatusMessage);
                                                 }
                                                 DataRow dr = dtBNM.NewRow();
                                                 dr["BNMCODE"] = txtvalue[0];
@@ -222,7 +222,7 @@ namespace EvneRel
                                             {
                                                 errCount = errCount + 1;
                                                 errorRecordField = errorRecordField + 1;
-                                                errorMessageExcel((errCount).ToString(), ExcelFile.Name, thisSheet.Name, "1", "Field length at column " + ExcelField.ToString() + " not a valid numeric.");
+                                                errorMessageExcel((errCount).ToString(), ExcelFile.Name, ws.Name, "1", "Field length at column " + ExcelField.ToString() + " not a valid numeric.");
                                             }
 
 
@@ -231,7 +231,7 @@ namespace EvneRel
                                         {
                                             errCount = errCount + 1;
                                             errorRecordField = errorRecordField + 1;
-                                            errorMessageExcel((errCount).ToString(), ExcelFile.Name, thisSheet.Name, "1", "Field length at column " + ExcelField.ToString() + " is empty.");
+                                            errorMessageExcel((errCount).ToString(), ExcelFile.Name, ws.Name, "1", "Field length at column " + ExcelField.ToString() + " is empty.");
                                         }
 
                                         if (range.Cells[4, ExcelField].Value != null)
@@ -242,7 +242,7 @@ namespace EvneRel
                                         {
                                             errCount = errCount + 1;
                                             errorRecordField = errorRecordField + 1;
-                                            errorMessageExcel((errCount).ToString(), ExcelFile.Name, thisSheet.Name, "1", "Field Name at column " + ExcelField.ToString() + " is empty.");
+                                            errorMessageExcel((errCount).ToString(), ExcelFile.Name, ws.Name, "1", "Field Name at column " + ExcelField.ToString() + " is empty.");
                                         }
 
                                     }
@@ -299,7 +299,7 @@ namespace EvneRel
                                             if (!clsCom.ReformatData(ExcelCompanyColumn, txtvalue, needformat, datatype, needconvert, dataformat, fieldlength, truncate, out StatusMessage))
                                             {
                                                 errCount = errCount + 1;
-                                                errorMessageExcel(errCount.ToString(), ExcelFile.Name, thisSheet.Name, ExcelRecord.ToString(), StatusMessage);
+                                                errorMessageExcel(errCount.ToString(), ExcelFile.Name, ws.Name, ExcelRecord.ToString(), StatusMessage);
                                             }
                                             // As with the bank sheet, the row is still stored
                                             // after a failed reformat.

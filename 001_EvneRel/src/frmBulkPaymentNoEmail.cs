@@ -344,7 +344,7 @@ namespace EvneRel
                         // A failed Excel report is counted in errCount and logged, but the
                         // checksum is still created and the result message still reads success,
                         // because errCount is not checked again after this point.
-                        if (!GenerateExcelReport(dtexcel, OutputName, out StatusMessage))
+                        if (chkExcelReport.Checked && !GenerateExcelReport(dtexcel, OutputName, out StatusMessage))
                         {
                             errCount++;
                             errorMessageExcel(errCount.ToString(), ExcelFile.Name, sheetname, "0", StatusMessage);
