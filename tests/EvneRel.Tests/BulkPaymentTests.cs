@@ -40,12 +40,18 @@ namespace EvneRel.Tests
             return form;
         }
 
-        /// <summary>Sets what the folder dialog, the company list, the PIN boxes and the Report box give, then Generates.</summary>
+        /// <summary>Picks the output folder through the Browse button's folder dialog.</summary>
+        static void Folder(Form form, string output)
+        {
+            FormDriver.Field<FolderBrowserDialog>(form, "folderBrowserDialog1").SelectedPath = output;
+            Assert.Equal(new[] { "Browse For Folder|" }, FormDriver.Click(form, "cmdBrowseFolder"));
+            Assert.Equal(output, FormDriver.Field<TextBox>(form, "txtOutputPath").Text);
+        }
+
+        /// <summary>Picks the folder and the company, types the PIN, sets the Report box, then Generates.</summary>
         static List<string> Generate(Form form, string output, bool report = true)
         {
-            FormDriver.Field<TextBox>(form, "txtOutputPath").Text = output;
-            FormDriver.SetField(form, "OutputFolder", new DirectoryInfo(output));
-            FormDriver.Field<Button>(form, "cmdGenerate").Enabled = true;
+            Folder(form, output);
             FormDriver.Field<ComboBox>(form, "comboCompanyCode").SelectedIndex = 0;
             for (int i = 1; i <= 6; i++) FormDriver.Field<TextBox>(form, "txtFCP" + i).Text = i.ToString();
             FormDriver.Field<CheckBox>(form, "chkExcelReport").Checked = report;
@@ -189,8 +195,7 @@ namespace EvneRel.Tests
                 FormDriver.Call(form, "txtFCP1_KeyUp", pin1, new KeyEventArgs(Keys.D7));
                 Assert.Same(FormDriver.Field<TextBox>(form, "txtFCP2"), form.ActiveControl);
 
-                FormDriver.Field<TextBox>(form, "txtOutputPath").Text = Workbook.NewFolder();
-                FormDriver.SetField(form, "OutputFolder", new DirectoryInfo(FormDriver.Field<TextBox>(form, "txtOutputPath").Text));
+                Folder(form, Workbook.NewFolder());
                 FormDriver.Field<ComboBox>(form, "comboCompanyCode").SelectedIndex = 0;
                 Assert.Equal(new[] { "Invalid Input File|Please Insert Security PIN." }, FormDriver.Click(form, "cmdGenerate"));
             }
@@ -207,6 +212,7 @@ namespace EvneRel.Tests
                 Assert.Empty(browse);
                 Assert.Equal(NoEmail, form.Text);
                 Assert.Equal(new[] { "Convert Summary|Converted Successfully." }, Generate(form, output));
+                Assert.Equal("12345", FormDriver.Field<Label>(form, "lblOrgCode").Text);
 
                 string txt = Assert.Single(Directory.GetFiles(output, "*.txt"));
                 string name = Path.GetFileNameWithoutExtension(txt);
