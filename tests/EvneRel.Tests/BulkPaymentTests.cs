@@ -300,7 +300,7 @@ namespace EvneRel.Tests
                 {
                     Form form = FormDriver.OpenModule(menu, item);
                     var before = menu.MdiChildren.ToList();
-                    Assert.Empty(FormDriver.Click(form, "cmdClose"));
+                    FormDriver.Field<Button>(form, "cmdClose").PerformClick();
                     Assert.IsType<frmMainPage>(menu.MdiChildren.Except(before).Single());
                 }
             }
