@@ -179,7 +179,7 @@ namespace EvneRel.Tests
         }
 
         [Fact]
-        public void WithEmailPinBoxesTakeDigitsAndAreRequired()
+        public void WithEmailPinBoxesTakeDigitsAndGenerateChecksPinAndDate()
         {
             string input = Workbook.Filled("CompanyInfo", 5, Company, WithEmail, 4, EmailRows);
             using (var menu = FormDriver.StartMenu())
@@ -198,6 +198,8 @@ namespace EvneRel.Tests
                 Folder(form, Workbook.NewFolder());
                 FormDriver.Field<ComboBox>(form, "comboCompanyCode").SelectedIndex = 0;
                 Assert.Equal(new[] { "Invalid Input File|Please Insert Security PIN." }, FormDriver.Click(form, "cmdGenerate"));
+                FormDriver.Field<DateTimePicker>(form, "dtpPaymentDate").Value = DateTime.Now.AddDays(-2);
+                Assert.Equal(new[] { "Invalid Date|You are now allowed to select back date one day before." }, FormDriver.Click(form, "cmdGenerate"));
             }
         }
 
