@@ -266,7 +266,7 @@ namespace EvneRel
                 // The date stamp is ddMMyy, so a run on 5 March 2024 gives "050324". Runs on the
                 // same day reuse the name: the text file is overwritten and the log is appended
                 // to.
-                OutputName = "BillPymt" + ConvertDate.ToString("ddMMyy");
+                OutputName = "GSTPymt" + ConvertDate.ToString("ddMMyy");
 
                 // The column order here must match the order of strvalue, because rows are filled
                 // by position rather than by name. Amount is deliberately last.
@@ -282,8 +282,6 @@ namespace EvneRel
                 dtGST.Columns.Add("Amount");
 
                 ShowStatus("Validating Source File");
-                // If the sheet cannot be read, the log keeps the BillPymt name, because the
-                // GSTPymt name is assigned only after a successful read.
                 if (!ConvertGSTExcel(sheetname, out StatusMessage))
                 {
                     ReadError++;
@@ -320,7 +318,7 @@ namespace EvneRel
                                 }
                             }
                         }
-                        msg = "Converted Successfully.";
+                        msg = ReadError > 0 ? StatusMessage : "Converted Successfully.";
                     }
                 }
                 ShowStatus("Finished Converting");
@@ -679,15 +677,15 @@ namespace EvneRel
 
                 foreach (DataRow dr in dt.Rows)
                 {
-                    // FilingPeriod holds yyyyMMdd text at this point. Any other form throws, and
-                    // the catch below reports it.
-                    DateTime paymentDate = DateTime.ParseExact(dr["FilingPeriod"].ToString(), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
+                    // FilingPeriod holds yyyyMMdd text at this point, or nothing when the optional
+                    // column was left blank; a blank period stays blank in the report.
+                    DateTime paymentDate = dr["FilingPeriod"].ToString() == string.Empty ? DateTime.MinValue : DateTime.ParseExact(dr["FilingPeriod"].ToString(), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
                     // Amounts are stored as hundredths, so "1250" becomes 12.50.
                     decimal inputPaymentAmt = Convert.ToDecimal(dr["Amount"].ToString()) / 100;
                     thisSheet.Cells[lastrow, 1] = dr["BillerName"].ToString();
                     thisSheet.Cells[lastrow, 2] = dr["SourceAccount"].ToString();
                     thisSheet.Cells[lastrow, 3] = dr["GSTNo"].ToString();
-                    thisSheet.Cells[lastrow, 4] = paymentDate.ToString("dd/MM/yyyy", (new CultureInfo("en-US")));
+                    thisSheet.Cells[lastrow, 4] = paymentDate == DateTime.MinValue ? string.Empty : paymentDate.ToString("dd/MM/yyyy", (new CultureInfo("en-US")));
                     thisSheet.Cells[lastrow, 5] = dr["MediaNo"].ToString();
                     thisSheet.Cells[lastrow, 6] = clsCom.FormatDecimaltoString(inputPaymentAmt.ToString(), 2, true);
                     lastrow++;
@@ -722,7 +720,7 @@ namespace EvneRel
             {
                 MessageBox.Show("Unexpected Error: " + ex.Message, "Excel Report Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
-                status = StatusMessage;
+                status = "Unexpected Error: " + ex.Message;
                 return false;
             }
         }
@@ -758,11 +756,11 @@ namespace EvneRel
                 }
                 thisSheet.Shapes.AddPicture(Path.Combine(Application.StartupPath, @"Resources\ATT00287.gif"), MsoTriState.msoFalse, MsoTriState.msoCTrue, 0f, 0f, 165, 46);
                 thisSheet.Shapes.AddPicture(Path.Combine(Application.StartupPath, @"Resources\ATT00290.gif"), MsoTriState.msoFalse, MsoTriState.msoCTrue, 150f, 0f, 207, 42);
-                thisSheet.Cells[2, 8].Font.Bold = true;
-                thisSheet.Cells[2, 8].HorizontalAlignment = Excel.XlHAlign.xlHAlignRight;
+                thisSheet.Cells[2, 6].Font.Bold = true;
+                thisSheet.Cells[2, 6].HorizontalAlignment = Excel.XlHAlign.xlHAlignRight;
                 thisSheet.Cells[2, 6] = "CALDANO BizConverter";
-                thisSheet.Cells[3, 8].Font.Bold = true;
-                thisSheet.Cells[3, 8].HorizontalAlignment = Excel.XlHAlign.xlHAlignRight;
+                thisSheet.Cells[3, 6].Font.Bold = true;
+                thisSheet.Cells[3, 6].HorizontalAlignment = Excel.XlHAlign.xlHAlignRight;
                 thisSheet.Cells[3, 6] = title;
                 // A bottom border under A3:F3 separates the title block from the report body.
                 Excel.Range waterMarkRng = thisSheet.Range["A3", "F3"];
