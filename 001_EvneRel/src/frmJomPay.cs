@@ -408,8 +408,7 @@ namespace EvneRel
                     bool fieldlengthvalid = true,
                         fieldnamevalid = true;
                     // All five columns are checked before any is read, so one message covers every
-                    // missing cell. The same field-name row number is reported for both kinds of
-                    // gap.
+                    // missing cell.
                     for (int j = 1; j <= ExcelColumnCount; j++)
                     {
                         if (xlsRange.Cells[fieldlengthrow, j].Value == null)
@@ -438,7 +437,7 @@ namespace EvneRel
                         if (!fieldlengthvalid)
                         {
                             ReadError++;
-                            errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, fieldnamerow.ToString(CultureInfo.InvariantCulture), "There is missing field length.");
+                            errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, fieldlengthrow.ToString(CultureInfo.InvariantCulture), "There is missing field length.");
                         }
                         if (!fieldnamevalid)
                         {
@@ -1112,8 +1111,8 @@ namespace EvneRel
                 || !File.Exists(ExcelFile.FullName))
             {
                 MessageBox.Show("Please select an excel file to proceed.",
-                                "Invalid Output Folder", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                txtOutputPath.Focus();
+                                "Invalid Input File", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                txtInputFile.Focus();
                 return;
             }
 
@@ -1123,8 +1122,8 @@ namespace EvneRel
                && txtFCP5.Text != string.Empty && txtFCP6.Text != string.Empty))
             {
                 MessageBox.Show("Please Insert Security PIN.",
-                                "Invalid Input File", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                txtInputFile.Focus();
+                                "Invalid Security PIN", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                txtFCP1.Focus();
                 return;
             }
 

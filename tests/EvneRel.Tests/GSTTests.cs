@@ -157,5 +157,17 @@ namespace EvneRel.Tests
             }
             Assert.Empty(Directory.GetFiles(output));
         }
+    
+        [Fact]
+        public void CloseOpensTheMainPage()
+        {
+            using (var menu = FormDriver.StartMenu())
+            {
+                var form = FormDriver.OpenModule(menu, "GSTMenu");
+                Assert.Empty(FormDriver.Click(form, "cmdClose"));
+                Assert.IsType<frmMainPage>(menu.MdiChildren.Last());
+                Assert.Equal(FormWindowState.Maximized, menu.MdiChildren.Last().WindowState);
+            }
+        }
     }
 }
