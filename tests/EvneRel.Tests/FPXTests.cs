@@ -2,6 +2,7 @@ using System;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using NPOI.HSSF.UserModel;
 using Xunit;
@@ -47,11 +48,11 @@ namespace EvneRel.Tests
             return File.ReadAllText(Path.Combine(Workbook.StartupPath, "Log", "Log" + name + ".txt"));
         }
 
-        // The counters as the code stores them (SetAppSetting: OpenExeConfiguration(None), then RefreshSection).
+        // The counters in the file the code saves them to (SetAppSetting: OpenExeConfiguration(None), here the test
+        // assembly's config, the one ConfigurationManager.AppSettings reads).
         static string Stored(string key)
         {
-            ConfigurationManager.RefreshSection("appSettings");
-            return ConfigurationManager.AppSettings[key];
+            return ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings[key].Value;
         }
 
         static void Store(string key, string value)
@@ -59,7 +60,17 @@ namespace EvneRel.Tests
             var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             config.AppSettings.Settings[key].Value = value;
             config.Save(ConfigurationSaveMode.Full);
+            Reload();
+        }
+
+        // Mono's ConfigurationManager.RefreshSection does nothing and AppSettings keeps the values it read first, so
+        // the saved counters reach AppSettings only at the next start; this drops mono's cached configuration as a
+        // restart (or RefreshSection on .NET) does.
+        static void Reload()
+        {
             ConfigurationManager.RefreshSection("appSettings");
+            var system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
+            system?.GetType().GetField("cfg", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(system, null);
         }
 
         static bool Bold(string xls, int row, int col)
@@ -122,7 +133,8 @@ namespace EvneRel.Tests
                     Assert.Contains("Successful! There are no error/warning found!", Log(name));
                     Assert.False(FormDriver.Field<Button>(form, "cmdGenerate").Enabled);
 
-                    // A second run takes the next file id and serial number.
+                    // A second run (after a restart on mono) takes the next file id and serial number.
+                    Reload();
                     output = Workbook.NewFolder();
                     form = Open(menu, Input(Debit("ORD003", "LEE", "1")), output);
                     FormDriver.Field<ComboBox>(form, "comboCompanyCode").SelectedIndex = 0;
