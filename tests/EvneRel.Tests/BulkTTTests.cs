@@ -143,6 +143,17 @@ namespace EvneRel.Tests
                 Assert.Contains("Beneficiary Name is empty.", log);
                 Assert.Contains("Payment Amount not Numeric.", log);
                 Assert.DoesNotContain("line 5", log);
+
+                // A workbook without the Bulk TT sheet: the code's own message, no file.
+                string noSheet = Path.Combine(Workbook.NewFolder(), "nosheet.xls");
+                HSSFWorkbook wb;
+                using (var fs = File.OpenRead(input)) wb = new HSSFWorkbook(fs);
+                wb.RemoveSheetAt(wb.GetSheetIndex(Sheet));
+                using (var fs = File.Create(noSheet)) wb.Write(fs);
+                form = Open(menu, noSheet, output);
+                Fill(form);
+                Assert.Equal(new[] { "Convert Summary|Excel sheet (" + Sheet + ") could not found!" }, FormDriver.Click(form, "cmdGenerate"));
+                Assert.Empty(Directory.GetFiles(output));
             }
         }
 
@@ -184,7 +195,7 @@ namespace EvneRel.Tests
                 var form = FormDriver.OpenModule(menu, "BulkTTMenu");
                 Assert.Equal("Bulk Telegraphic Transfers", form.Text);
                 Assert.False(FormDriver.Field<Button>(form, "cmdGenerate").Enabled);
-                FormDriver.Click(form, "cmdClose");
+                Assert.Empty(FormDriver.Click(form, "cmdClose"));
                 Assert.IsType<frmMainPage>(menu.MdiChildren.Last());
                 Assert.Equal("frmmainpage", frmMenu.frmLoaded);
             }
