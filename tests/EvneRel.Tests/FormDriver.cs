@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -18,6 +19,14 @@ namespace EvneRel.Tests
         /// <summary>Creates frmMenu as Program.Main does and shows it (its Load opens frmMainPage).</summary>
         public static Form StartMenu()
         {
+            // Under the test host, Application.StartupPath is the host's folder, not this one: the program reads
+            // its Resources beside the exe, so they go there too.
+            string resources = Path.Combine(Application.StartupPath, "Resources");
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources")))
+            {
+                Directory.CreateDirectory(resources);
+                File.Copy(file, Path.Combine(resources, Path.GetFileName(file)), true);
+            }
             var menu = new frmMenu();
             menu.Show();
             Application.DoEvents();
@@ -31,7 +40,9 @@ namespace EvneRel.Tests
             var item = (ToolStripMenuItem)menu.GetType().GetField(itemName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(menu);
             item.PerformClick();
             Application.DoEvents();
-            return menu.MdiChildren.Except(before).Single();
+            var opened = menu.MdiChildren.Except(before).ToList();
+            Assert.True(opened.Count == 1, itemName + " opened " + opened.Count + " screens");
+            return opened[0];
         }
 
         /// <summary>A control or other field of a form, by its field name.</summary>
@@ -53,7 +64,7 @@ namespace EvneRel.Tests
         }
 
         /// <summary>
-        /// Runs the action; every message box (or other form) that opens meanwhile is answered with the button
+        /// Runs the action; every message box (or other dialog, not an MDI child) that opens meanwhile is answered with the button
         /// whose text is answer ("OK", "Yes", "No"), or closed. Returns "caption|text" of each box, in order.
         /// </summary>
         public static List<string> AnswerBoxes(Action action, string answer = "OK")
@@ -65,7 +76,7 @@ namespace EvneRel.Tests
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().Except(open).ToList())
                 {
-                    if (!f.Visible) continue;
+                    if (!f.Visible || f.IsMdiChild) continue;
                     var text = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
                     seen.Add(f.Text + "|" + (text == null ? "" : text.GetValue(f)));
                     var button = f.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == answer);
