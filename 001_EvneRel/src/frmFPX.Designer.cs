@@ -246,7 +246,7 @@ namespace EvneRel
             this.lblStatus.TabIndex = 33;
             this.lblStatus.Text = "label1";
             // 
-            // frmBulkTT
+            // frmFPX
             // 
             this.AutoScaleDimensions = new SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
