@@ -41,7 +41,7 @@ namespace EvneRel
                 thisSheet.Cells[9, 1] = "Company Name :";
                 thisSheet.Cells[9, 3] = CompanyDetails[0] + " (SOCSO Employer Code - " + CompanyDetails[6] + ")";
 
-                thisSheet.Cells[9, 8].Font.Bold = true;
+                thisSheet.Cells[9, 9].Font.Bold = true;
                 thisSheet.Cells[9, 9] = "For Period :";
                 thisSheet.Cells[9, 11] = PaymentDate.ToString("MM-yyyy");
 

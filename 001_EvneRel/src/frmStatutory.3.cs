@@ -197,7 +197,7 @@ namespace EvneRel
             }
             else if (dtpPaymentDate.Value <= DateTime.Now.AddMonths(-1))
             {
-                MessageBox.Show("You are now allowed to select back date one month before.", "Invalid Date", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("You are not allowed to select back date one month before.", "Invalid Date", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 dtpPaymentDate.Focus();
             }
             else if (!CompanyTab)

@@ -50,7 +50,7 @@ namespace EvneRel
                         // return at least nine entries or this throws.
                         thisSheet.Cells[9, 3] = _listr[0] + " (Zakat Employer Ref - " + _listr[8] + ")";
 
-                        thisSheet.Cells[9, 8].Font.Bold = true;
+                        thisSheet.Cells[9, 9].Font.Bold = true;
                         thisSheet.Cells[9, 9] = "For Period :";
                         thisSheet.Cells[9, 11] = PaymentDate.ToString("MM-yyyy");
 

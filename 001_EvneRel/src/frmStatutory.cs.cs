@@ -40,7 +40,7 @@ namespace EvneRel
             // The company-code list must have at least two entries: the name followed by the
             // employer number.
             thisSheet.Cells[9, 3] = getCompCode[0] + " (LHDN Employer No - " + getCompCode[1] + ")";
-            thisSheet.Cells[9, 8].Font.Bold = true;
+            thisSheet.Cells[9, 9].Font.Bold = true;
             thisSheet.Cells[9, 9] = "For Period :";
             thisSheet.Cells[9, 11] = PaymentDate.ToString("MM-yyyy");
 

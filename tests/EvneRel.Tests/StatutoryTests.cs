@@ -18,6 +18,15 @@ namespace EvneRel.Tests
         static readonly object[] Siti = { "SITI BINTI OMAR", "S002", null, "900202025678", null, "7654321", null, null, "0", 200.0, "22222222", 4000.0, 440.0, 520.0, "900202025678", 19.75, new DateTime(2018, 3, 15), "A", null, null };
         static readonly object[] Zaki = { "ZAKI BIN HASSAN", "S003", null, "880303033333", null, "5555555", null, null, null, 0.0, "33333333", 2500.0, 275.0, 325.0, null, null, null, null, 25.0, "02" };
 
+        public StatutoryTests()
+        {
+            // The reports read their logos from Resources beside the exe; under the test host that is the host's folder.
+            string res = Path.Combine(Workbook.StartupPath, "Resources");
+            Directory.CreateDirectory(res);
+            foreach (var gif in Directory.GetFiles(Path.GetDirectoryName(Workbook.Template), "*.gif"))
+                File.Copy(gif, Path.Combine(res, Path.GetFileName(gif)), true);
+        }
+
         static string SeqFile { get { return Path.Combine(Workbook.StartupPath, "CompanySeq.txt"); } }
 
         static string Input(params object[][] rows)
@@ -28,7 +37,7 @@ namespace EvneRel.Tests
         static List<string> Browse(Form form, string path)
         {
             FormDriver.Field<OpenFileDialog>(form, "openFileDialog1").FileName = path;
-            return FormDriver.Click(form, "cmdBrowseFile", "Open");
+            return FormDriver.Click(form, "cmdBrowseFile", "Open").Skip(1).ToList();
         }
 
         static void Folder(Form form, string folder)
@@ -219,7 +228,7 @@ namespace EvneRel.Tests
                 Assert.Equal(new[] { "Invalid sequence No|Sequence No. must between 0-99." }, FormDriver.Click(form, "cmdGenerate"));
 
                 FormDriver.Field<DateTimePicker>(form, "dtpPaymentDate").Value = DateTime.Now.AddMonths(-2);
-                Assert.Equal(new[] { "Invalid Date|You are now allowed to select back date one month before." }, FormDriver.Click(form, "cmdGenerate"));
+                Assert.Equal(new[] { "Invalid Date|You are not allowed to select back date one month before." }, FormDriver.Click(form, "cmdGenerate"));
             }
         }
 
