@@ -158,6 +158,7 @@ namespace EvneRel
                         errorMessageExcel(ReadError.ToString(), ExcelFile.Name, "", "0", StatusMessage);
                         OutputLog(LogPath, OutputName);
                         MessageBox.Show(StatusMessage, "Invalid Excel Template", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        cmdGenerate.Enabled = false;
                         return;
                     }                   
 
