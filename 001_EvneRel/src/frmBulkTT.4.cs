@@ -8,19 +8,6 @@ namespace EvneRel
 {
     public partial class frmBulkTT : Form
     {
-        private Microsoft.Office.Interop.Excel.Application xlsApp;
-        private Workbook xlsWB;
-        private Sheets xlsWSs;
-        private Worksheet thisSheet;
-
-        private DateTime PaymentDate;
-        private FileInfo ExcelFile;
-        private string StatusMessage;
-        private string OutputPath;
-        private int ExcelError;
-        private int TotalCount;
-        private decimal TotalAmount;
-        private static string sheetname;
         private bool GenerateBulkTTReport(
           System.Data.DataTable _dt,
           string _filename,
@@ -55,7 +42,7 @@ namespace EvneRel
                 // GetCompanyCode must return at least two entries: the name, then the Bulk TT
                 // organisation code.
                 thisSheet.Cells[9, 3] = (object)(companyCode[0] + " (Bulk TT Org Code - " + companyCode[1] + ")");
-                thisSheet.Cells[9, 8].Font.Bold = (object)true;
+                thisSheet.Cells[9, 9].Font.Bold = (object)true;
                 thisSheet.Cells[9, 9] = (object)"For Period :";
                 thisSheet.Cells[9, 11] = (object)PaymentDate.ToString("dd/MM/yyyy");
                 thisSheet.Cells[11, 1].Font.Bold = (object)true;
