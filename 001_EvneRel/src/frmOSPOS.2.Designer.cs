@@ -30,7 +30,7 @@ namespace EvneRel
                 thisSheet.Cells[9, 1].Font.Bold = true;
                 thisSheet.Cells[9, 1] = "Company Name :";
                 thisSheet.Cells[9, 3] = _CompanyInfo[0] + " (OSPOS Sponsor Code - " + _CompanyInfo[2] + ")";
-                thisSheet.Cells[9, 8].Font.Bold = true;
+                thisSheet.Cells[9, 9].Font.Bold = true;
                 thisSheet.Cells[9, 9] = "For Period :";
                 thisSheet.Cells[9, 11] = PaymentDate.ToString("dd/MM/yyyy");
 

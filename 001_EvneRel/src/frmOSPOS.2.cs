@@ -109,14 +109,14 @@ namespace EvneRel
                                             {
                                                 ReadError++;
                                                 intHeader++;
-                                                errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, "1", "Field length at column " + i + " not a valid numeric.");
+                                                errorMessageExcel(ReadError.ToString(), ExcelFile.Name, ws.Name, "1", "Field length at column " + i + " not a valid numeric.");
                                             }
                                         }
                                         else
                                         {
                                             ReadError++;
                                             intHeader++;
-                                            errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, "1", "Field length at column " + i + " is empty.");
+                                            errorMessageExcel(ReadError.ToString(), ExcelFile.Name, ws.Name, "1", "Field length at column " + i + " is empty.");
                                         }
 
                                         if (CompanyTop.Cells[compfieldnamerow, i].Value != null)
@@ -127,7 +127,7 @@ namespace EvneRel
                                         {
                                             ReadError++;
                                             intHeader++;
-                                            errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, "1", "Field Name at column " + i + " is empty.");
+                                            errorMessageExcel(ReadError.ToString(), ExcelFile.Name, ws.Name, "1", "Field Name at column " + i + " is empty.");
                                         }
                                     }
                                     // Any missing or bad header cell stops the read before data
@@ -183,7 +183,7 @@ namespace EvneRel
                                             if (!clsCom.ReformatData(ExcelCompanyColumn, txtvalue, needformat, datatype, needconvert, dataformat, fieldlength, truncate, out StatusMessage))
                                             {
                                                 ReadError++;
-                                                errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, row.ToString(), StatusMessage);
+                                                errorMessageExcel(ReadError.ToString(), ExcelFile.Name, ws.Name, row.ToString(), StatusMessage);
                                             }
                                             // Values go into _dt by position, so the table's first
                                             // three columns must match columns 1, 20 and 21.

@@ -242,7 +242,7 @@ namespace EvneRel
             // picker value for yesterday usually fails this check, while today passes.
             if (dtpPaymentDate.Value <= DateTime.Now.AddDays(-1))
             {
-                MessageBox.Show("You are now allowed to select back date one day before.", "Invalid Date", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("You are not allowed to select back date one day before.", "Invalid Date", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 dtpPaymentDate.Focus();
                 return;
             }
