@@ -289,7 +289,7 @@ namespace EvneRel
             // includes time of day, so yesterday at a later clock time still passes.
             if (dtpPaymentDate.Value <= DateTime.Now - new TimeSpan(1, 0, 0, 0))
             {
-                MessageBox.Show("You are now allowed to select back date one day before.", "Invalid Date", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("You are not allowed to select back date one day before.", "Invalid Date", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 dtpPaymentDate.Focus();
                 return;
             }
@@ -358,7 +358,7 @@ namespace EvneRel
                 // These settings describe the template layout: field lengths on row 1, field names
                 // on row 3, data from row 4, and seven used columns.
                 ExcelColumnCount = 7;
-                sheetname = "Direct Debit - CALDANO (Mandate)";
+                sheetname = "Direct Debit-CALDANO(Mandate)";
                 fieldlengthrow = 1;
                 fieldnamerow = 3;
                 topfieldrow = 3;
@@ -430,7 +430,7 @@ namespace EvneRel
                 // The billing template uses the same row layout as the mandate template, but with
                 // five input columns.
                 ExcelColumnCount = 5;
-                sheetname = "Direct Debit - CALDANO (Billing)";
+                sheetname = "Direct Debit-CALDANO(Billing)";
                 fieldlengthrow = 1;
                 fieldnamerow = 3;
                 topfieldrow = 3;
