@@ -61,7 +61,7 @@ namespace EvneRel
                 thisSheet.Cells[9, 3] = billprofile[0] + " (Direct Debit Org Code - " + billprofile[1] + ")";//Company Name
                 
                 //For Period (str2)
-                thisSheet.Cells[9, 8].Font.Bold = true;
+                thisSheet.Cells[9, 9].Font.Bold = true;
                 thisSheet.Cells[9, 9] = "For Period :";
                 thisSheet.Cells[9, 11] = PaymentDate.ToString("dd/MM/yyyy");
 

@@ -48,7 +48,7 @@ namespace EvneRel
                 thisSheet.Cells[9, 1] = "Company Name :";
                 thisSheet.Cells[9, 3] = _co[0] + " (Direct Debit Org Code - " + _co[1] + ")";
 
-                thisSheet.Cells[9, 8].Font.Bold = true;
+                thisSheet.Cells[9, 9].Font.Bold = true;
                 thisSheet.Cells[9, 9] = "For Period :";
                 thisSheet.Cells[9, 11] = PaymentDate.ToString("dd/MM/yyyy");
 
