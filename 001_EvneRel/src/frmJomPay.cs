@@ -1122,8 +1122,8 @@ namespace EvneRel
                && txtFCP5.Text != string.Empty && txtFCP6.Text != string.Empty))
             {
                 MessageBox.Show("Please Insert Security PIN.",
-                                "Invalid Security PIN", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                txtFCP1.Focus();
+                                "Invalid Input File", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                txtInputFile.Focus();
                 return;
             }
 

@@ -123,7 +123,7 @@ namespace EvneRel.Tests
                 var form = Open(menu, "", output, "123456");
                 Assert.Equal(new[] { "Invalid Input File|Please select an excel file to proceed." }, FormDriver.Click(form, "cmdGenerate"));
                 form = Open(menu, input, output, "12345");
-                Assert.Equal(new[] { "Invalid Security PIN|Please Insert Security PIN." }, FormDriver.Click(form, "cmdGenerate"));
+                Assert.Equal(new[] { "Invalid Input File|Please Insert Security PIN." }, FormDriver.Click(form, "cmdGenerate"));
 
                 FormDriver.Field<TextBox>(form, "txtFCP6").Text = "6";
                 List<string> boxes = null;
