@@ -271,6 +271,7 @@ namespace EvneRel.Tests
 
                 Form form = FormDriver.OpenModule(menu, "BulkPaymentEncryptionMenu");
                 Assert.Equal("Bulk Payments Encryption", form.Text);
+                Assert.False(FormDriver.Field<Button>(form, "cmdEncrypt").Enabled);
                 FormDriver.Field<OpenFileDialog>(form, "openFileDialog1").FileName = txt;
                 Assert.Equal(new[] { "Status Encrypt File|Success Encrypted File" },
                     FormDriver.Click(form, "cmdBrowseFile", "Open").Where(b => !b.StartsWith("Open")).Concat(FormDriver.Click(form, "cmdEncrypt")));
@@ -287,7 +288,8 @@ namespace EvneRel.Tests
                 }
                 Assert.Equal(expected.ToArray(), File.ReadAllBytes(Path.ChangeExtension(txt, ".dat")));
 
-                // The file is gone when Encrypt is clicked again.
+                // Encrypt is off after success; clicked again (as if still on), the file is gone.
+                Assert.False(FormDriver.Field<Button>(form, "cmdEncrypt").Enabled);
                 FormDriver.Field<Button>(form, "cmdEncrypt").Enabled = true;
                 Assert.Equal(new[] { "Invalid Input File|Please select a valid file to proceed." }, FormDriver.Click(form, "cmdEncrypt"));
             }
