@@ -39,7 +39,7 @@ namespace EvneRel.Tests
 
         static string LastLog(string name)
         {
-            string text = File.ReadAllText(Path.Combine(Workbook.StartupPath, "Log", "Log" + name + ".txt"));
+            string text = Workbook.Log(name);
             return text.Substring(text.LastIndexOf("Start Time:", StringComparison.Ordinal));
         }
 

@@ -56,19 +56,6 @@ namespace EvneRel.Tests
             FormDriver.Field<CheckBox>(form, "chkReport").Checked = true;
         }
 
-        static string Log(string name)
-        {
-            return File.ReadAllText(Path.Combine(Workbook.StartupPath, "Log", "Log" + name + ".txt"));
-        }
-
-        static bool Bold(string xls, int row, int col)
-        {
-            using (var fs = File.OpenRead(xls))
-            {
-                var wb = new HSSFWorkbook(fs);
-                return wb.GetSheetAt(0).GetRow(row - 1).GetCell(col - 1).CellStyle.GetFont(wb).IsBold;
-            }
-        }
 
         [Fact]
         public void GenerateWritesHeaderDetailsTrailerReportAndLog()
@@ -105,7 +92,7 @@ namespace EvneRel.Tests
                 Assert.Equal("Bulk TT", Workbook.Cell(xls, null, 3, 11));
                 Assert.Equal("ACME SDN BHD (Bulk TT Org Code - 12345)", Workbook.Cell(xls, null, 9, 3));
                 Assert.Equal("For Period :", Workbook.Cell(xls, null, 9, 9));
-                Assert.True(Bold(xls, 9, 9));
+                Assert.True(Workbook.Bold(xls, 9, 9));
                 Assert.Equal(DateTime.Now.ToString("dd/MM/yyyy"), Workbook.Cell(xls, null, 9, 11));
                 Assert.Equal(new[] { "Beneficiary Name", "Beneficiary Bank Account", "Amount" }, new[] { 1, 5, 8 }.Select(c => Workbook.Cell(xls, null, 11, c)));
                 Assert.Equal(new[] { "JOHN SMITH", "GB29NWBK60161331926819", "1,500.50" }, new[] { 1, 5, 8 }.Select(c => Workbook.Cell(xls, null, 12, c)));
@@ -114,7 +101,7 @@ namespace EvneRel.Tests
                 Assert.Equal(new[] { "TOTAL PAYMENTS :", "2" }, new[] { 6, 8 }.Select(c => Workbook.Cell(xls, null, 15, c)));
                 Assert.Equal("*** End of Report ***", Workbook.Cell(xls, null, 17, 1));
 
-                Assert.Contains("Successful! There are no error/warning found!", Log(name));
+                Assert.Contains("Successful! There are no error/warning found!", Workbook.Log(name));
                 Assert.False(FormDriver.Field<Button>(form, "cmdGenerate").Enabled);
             }
         }
@@ -138,7 +125,7 @@ namespace EvneRel.Tests
                 Assert.Equal(new[] { "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + "\\Log" },
                     FormDriver.Click(form, "cmdGenerate"));
                 Assert.Empty(Directory.GetFiles(output));
-                string log = Log("BULKTT" + FormDriver.Field<DateTime>(form, "ConvertDate").ToString("yyyyMMddHHmmss"));
+                string log = Workbook.Log("BULKTT" + FormDriver.Field<DateTime>(form, "ConvertDate").ToString("yyyyMMddHHmmss"));
                 Assert.Contains("File :input.xls, Sheet :" + Sheet + ", line 6", log);
                 Assert.Contains("Beneficiary Name is empty.", log);
                 Assert.Contains("Payment Amount not Numeric.", log);
@@ -175,7 +162,7 @@ namespace EvneRel.Tests
                 Assert.Equal(new[] { "Open|", "Invalid Excel Template|There is few errors detected. Please check log file." },
                     FormDriver.Click(form, "cmdBrowseFile", "Open"));
                 Assert.Equal(new[] { "ACME SDN BHD (12345)" }, combo.Items.Cast<string>());
-                string log = Log(FormDriver.Field<string>(form, "OutputName"));
+                string log = Workbook.Log(FormDriver.Field<string>(form, "OutputName"));
                 Assert.Contains("Sheet :CompanyInfo, line 6", log);
                 Assert.Contains("Bulk TT Org Code is empty.", log);
 

@@ -44,11 +44,6 @@ namespace EvneRel.Tests
             FormDriver.Field<CheckBox>(form, "chkReport").Checked = true;
         }
 
-        static string Log(string name)
-        {
-            return File.ReadAllText(Path.Combine(Workbook.StartupPath, "Log", "Log" + name + ".txt"));
-        }
-
         // The serial the code reads (ConfigurationManager.AppSettings, loaded once per process: mono's
         // RefreshSection does not reload it) and the one it writes back (the config file itself).
         static string StoredSerial()
@@ -66,15 +61,6 @@ namespace EvneRel.Tests
             var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             config.AppSettings.Settings["BillingSerialNumber"].Value = value;
             config.Save(ConfigurationSaveMode.Full);
-        }
-
-        static bool Bold(string xls, int row, int col)
-        {
-            using (var fs = File.OpenRead(xls))
-            {
-                var wb = new HSSFWorkbook(fs);
-                return wb.GetSheetAt(0).GetRow(row - 1).GetCell(col - 1).CellStyle.GetFont(wb).IsBold;
-            }
         }
 
         [Fact]
@@ -110,7 +96,7 @@ namespace EvneRel.Tests
                 Assert.Equal("Company Name :", Workbook.Cell(xls, null, 9, 1));
                 Assert.Equal("ACME SDN BHD (Direct Debit Org Code - AB12)", Workbook.Cell(xls, null, 9, 3));
                 Assert.Equal("For Period :", Workbook.Cell(xls, null, 9, 9));
-                Assert.True(Bold(xls, 9, 9));
+                Assert.True(Workbook.Bold(xls, 9, 9));
                 Assert.Equal(DateTime.Now.ToString("dd/MM/yyyy"), Workbook.Cell(xls, null, 9, 11));
                 Assert.Equal(new[] { "Reference No.", "Customer ID No.", "Customer Name", "Account No.", "Limit Amount" },
                     new[] { 1, 3, 5, 9, 11 }.Select(c => Workbook.Cell(xls, null, 11, c)));
@@ -122,7 +108,7 @@ namespace EvneRel.Tests
                 Assert.Equal("2", Workbook.Cell(xls, null, 15, 11));
                 Assert.Equal("*** End of Report ***", Workbook.Cell(xls, null, 17, 1));
 
-                Assert.Contains("Successful! There are no error/warning found!", Log(name));
+                Assert.Contains("Successful! There are no error/warning found!", Workbook.Log(name));
                 Assert.False(FormDriver.Field<Button>(form, "cmdGenerate").Enabled);
             }
         }
@@ -162,7 +148,7 @@ namespace EvneRel.Tests
                     string xls = Path.Combine(output, name + ".xls");
                     Assert.Equal("Direct Debit-CALDANO Billing", Workbook.Cell(xls, null, 3, 11));
                     Assert.Equal("ACME SDN BHD (Direct Debit Org Code - AB12)", Workbook.Cell(xls, null, 9, 3));
-                    Assert.True(Bold(xls, 9, 9));
+                    Assert.True(Workbook.Bold(xls, 9, 9));
                     Assert.Equal("Debit Amount", Workbook.Cell(xls, null, 11, 11));
                     Assert.Equal(new[] { "BIL001", "C001", "SITI AMINAH", "1234567890", "250.75" },
                         new[] { 1, 3, 5, 9, 11 }.Select(c => Workbook.Cell(xls, null, 12, c)));
@@ -170,7 +156,7 @@ namespace EvneRel.Tests
                     Assert.Equal(new[] { "TOTAL AMOUNT :", "1,250.75" }, new[] { 9, 11 }.Select(c => Workbook.Cell(xls, null, 14, c)));
                     Assert.Equal(new[] { "TOTAL COLLECTIONS :", "2" }, new[] { 9, 11 }.Select(c => Workbook.Cell(xls, null, 15, c)));
                     Assert.Equal("*** End of Report ***", Workbook.Cell(xls, null, 17, 1));
-                    Assert.Contains("Successful! There are no error/warning found!", Log(name));
+                    Assert.Contains("Successful! There are no error/warning found!", Workbook.Log(name));
                 }
             }
             finally { StoreSerial(before); }
@@ -191,7 +177,7 @@ namespace EvneRel.Tests
                     FormDriver.Click(form, "cmdGenerate"));
                 Assert.Empty(Directory.GetFiles(output));
                 Assert.Equal(before, FileSerial());
-                string log = Log("DDCIMBBilling" + FormDriver.Field<DateTime>(form, "ConvertDate").ToString("yyyyMMddHHmmss"));
+                string log = Workbook.Log("DDCIMBBilling" + FormDriver.Field<DateTime>(form, "ConvertDate").ToString("yyyyMMddHHmmss"));
                 Assert.Contains("File :input.xls, Sheet :" + Billing + ", line 5", log);
                 Assert.Contains("Customer ID No. is empty.", log);
             }
@@ -213,7 +199,7 @@ namespace EvneRel.Tests
                     FormDriver.Click(form, "cmdGenerate"));
                 Assert.Empty(Directory.GetFiles(output));
 
-                string log = Log("DDCIMBMandate" + FormDriver.Field<DateTime>(form, "ConvertDate").ToString("yyyyMMddHHmmss"));
+                string log = Workbook.Log("DDCIMBMandate" + FormDriver.Field<DateTime>(form, "ConvertDate").ToString("yyyyMMddHHmmss"));
                 Assert.Contains("File :input.xls, Sheet :" + Mandate + ", line 5", log);
                 Assert.Contains("Customer Name is empty.", log);
                 Assert.Contains("File :input.xls, Sheet :" + Mandate + ", line 6", log);
@@ -259,7 +245,7 @@ namespace EvneRel.Tests
                 Assert.Equal(new[] { "Open|", "Invalid Excel Template|There is few errors detected. Please check log file." },
                     FormDriver.Click(form, "cmdBrowseFile", "Open"));
                 Assert.Equal(new[] { "ACME SDN BHD (AB12)" }, combo.Items.Cast<string>());
-                string log = Log(FormDriver.Field<string>(form, "OutputName"));
+                string log = Workbook.Log(FormDriver.Field<string>(form, "OutputName"));
                 Assert.Contains("Sheet :CompanyInfo, line 6", log);
                 Assert.Contains("Direct Debit Org Code is empty.", log);
 

@@ -43,11 +43,6 @@ namespace EvneRel.Tests
             return form;
         }
 
-        static string Log(string name)
-        {
-            return File.ReadAllText(Path.Combine(Workbook.StartupPath, "Log", "Log" + name + ".txt"));
-        }
-
         // The counters in the file the code saves them to (SetAppSetting: OpenExeConfiguration(None), here the test
         // assembly's config, the one ConfigurationManager.AppSettings reads).
         static string Stored(string key)
@@ -71,15 +66,6 @@ namespace EvneRel.Tests
             ConfigurationManager.RefreshSection("appSettings");
             var system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
             system?.GetType().GetField("cfg", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(system, null);
-        }
-
-        static bool Bold(string xls, int row, int col)
-        {
-            using (var fs = File.OpenRead(xls))
-            {
-                var wb = new HSSFWorkbook(fs);
-                return wb.GetSheetAt(0).GetRow(row - 1).GetCell(col - 1).CellStyle.GetFont(wb).IsBold;
-            }
         }
 
         [Fact]
@@ -122,7 +108,7 @@ namespace EvneRel.Tests
                     Assert.Equal("Direct Debit-CALDANO(FPX)", Workbook.Cell(xls, null, 3, 11));
                     Assert.Equal("ACME SDN BHD (FPX Seller ID - SELL000001)", Workbook.Cell(xls, null, 9, 3));
                     Assert.Equal("For Period :", Workbook.Cell(xls, null, 9, 9));
-                    Assert.True(Bold(xls, 9, 9));
+                    Assert.True(Workbook.Bold(xls, 9, 9));
                     Assert.Equal(pay.ToString("dd/MM/yyyy"), Workbook.Cell(xls, null, 9, 11));
                     Assert.Equal(new[] { "Buyer's Name", "Buyer's Account No", "Amount" }, new[] { 1, 5, 8 }.Select(c => Workbook.Cell(xls, null, 11, c)));
                     Assert.Equal(new[] { "ALI BIN ABU", "1122334455", "150.50" }, new[] { 1, 5, 8 }.Select(c => Workbook.Cell(xls, null, 12, c)));
@@ -130,7 +116,7 @@ namespace EvneRel.Tests
                     Assert.Equal(new[] { "TOTAL AMOUNT :", "249.50" }, new[] { 6, 8 }.Select(c => Workbook.Cell(xls, null, 14, c)));
                     Assert.Equal(new[] { "TOTAL PAYMENTS :", "2" }, new[] { 6, 8 }.Select(c => Workbook.Cell(xls, null, 15, c)));
                     Assert.Equal("*** End of Report ***", Workbook.Cell(xls, null, 17, 1));
-                    Assert.Contains("Successful! There are no error/warning found!", Log(name));
+                    Assert.Contains("Successful! There are no error/warning found!", Workbook.Log(name));
                     Assert.False(FormDriver.Field<Button>(form, "cmdGenerate").Enabled);
 
                     // A second run (after a restart on mono) takes the next file id and serial number.
@@ -170,7 +156,7 @@ namespace EvneRel.Tests
                 Assert.Empty(Directory.GetFiles(output));
                 Assert.Equal(fileId, Stored("FileID"));
                 Assert.Equal(serial, Stored("FPXSerialNumber"));
-                string log = Log(FormDriver.Field<string>(form, "OutputName"));
+                string log = Workbook.Log(FormDriver.Field<string>(form, "OutputName"));
                 Assert.Contains("File :input.xls, Sheet :" + Sheet + ", line 5", log);
                 Assert.Contains("Buyer Name is empty.", log);
                 Assert.Contains("Amount not Numeric.", log);
@@ -196,7 +182,7 @@ namespace EvneRel.Tests
                 Assert.Equal(new[] { "Open|", "Invalid Excel Template|There is few errors detected. Please check log file." },
                     FormDriver.Click(form, "cmdBrowseFile", "Open"));
                 Assert.Equal(new[] { "ACME SDN BHD (SELL000001)" }, combo.Items.Cast<string>());
-                string log = Log(FormDriver.Field<string>(form, "OutputName"));
+                string log = Workbook.Log(FormDriver.Field<string>(form, "OutputName"));
                 Assert.Contains("Sheet :CompanyInfo, line 6", log);
                 Assert.Contains("Seller ID is empty.", log);
 

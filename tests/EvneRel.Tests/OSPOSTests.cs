@@ -56,7 +56,7 @@ namespace EvneRel.Tests
 
         static string Log(Form form)
         {
-            return File.ReadAllText(Path.Combine(Workbook.StartupPath, "Log", "Log" + FormDriver.Field<string>(form, "OutputName") + ".txt"));
+            return Workbook.Log(FormDriver.Field<string>(form, "OutputName"));
         }
 
         [Fact]

@@ -18,15 +18,6 @@ namespace EvneRel.Tests
         static readonly object[] Siti = { "SITI BINTI OMAR", "S002", null, "900202025678", null, "7654321", null, null, "0", 200.0, "22222222", 4000.0, 440.0, 520.0, "900202025678", 19.75, new DateTime(2018, 3, 15), "A", null, null };
         static readonly object[] Zaki = { "ZAKI BIN HASSAN", "S003", null, "880303033333", null, "5555555", null, null, null, 0.0, "33333333", 2500.0, 275.0, 325.0, null, null, null, null, 25.0, "02" };
 
-        public StatutoryTests()
-        {
-            // The reports read their logos from Resources beside the exe; under the test host that is the host's folder.
-            string res = Path.Combine(Workbook.StartupPath, "Resources");
-            Directory.CreateDirectory(res);
-            foreach (var gif in Directory.GetFiles(Path.GetDirectoryName(Workbook.Template), "*.gif"))
-                File.Copy(gif, Path.Combine(res, Path.GetFileName(gif)), true);
-        }
-
         static string SeqFile { get { return Path.Combine(Workbook.StartupPath, "CompanySeq.txt"); } }
 
         static string Input(params object[][] rows)
@@ -165,7 +156,7 @@ namespace EvneRel.Tests
                 Assert.Equal(new[] { "TOTAL Records :", "1", "2" }, new[] { 7, 9, 11 }.Select(c => Workbook.Cell(r, null, 16, c)));
 
                 Assert.Contains("Successful! There are no error/warning found!",
-                    File.ReadAllText(Path.Combine(Workbook.StartupPath, "Log", "LogStatutory" + stamp + ".txt")));
+                    Workbook.Log("Statutory" + stamp));
                 Assert.Equal(new[] { "ACME SDN BHD|" + pd.ToString("MMyyyy") + "|0" }, File.ReadAllLines(SeqFile));
                 Assert.Equal("01", FormDriver.Field<TextBox>(form, "txtSequenceNo").Text);
                 Assert.False(FormDriver.Field<Button>(form, "cmdGenerate").Enabled);
@@ -245,8 +236,7 @@ namespace EvneRel.Tests
                 Assert.Equal(new[] { "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at "
                     + Workbook.StartupPath + "\\Log" }, boxes);
                 Assert.Empty(Directory.GetFiles(folder));
-                string log = File.ReadAllText(Path.Combine(Workbook.StartupPath, "Log",
-                    "LogStatutory" + FormDriver.Field<DateTime>(form, "ConvertDate").ToString("yyyyMMddHHmmss") + ".txt"));
+                string log = Workbook.Log("Statutory" + FormDriver.Field<DateTime>(form, "ConvertDate").ToString("yyyyMMddHHmmss"));
                 Assert.Contains("File :input.xls, Sheet :Statutory Payments, line 6", log);
                 Assert.Contains("1    Validation Summary:\r\n\t1. Employee Name is empty.", log);
             }
@@ -270,7 +260,7 @@ namespace EvneRel.Tests
                 string input = Workbook.Filled("CompanyInfo", 5, new[] { Company, badLhdn });
                 Assert.Equal(new[] { "Invalid Excel Template|There is few errors detected. Please check log file." }, Browse(form, input));
                 Assert.Equal(new object[] { "ACME SDN BHD" }, FormDriver.Field<ComboBox>(form, "comboCompanyCode").Items.Cast<object>());
-                string log = File.ReadAllText(Path.Combine(Workbook.StartupPath, "Log", "Log" + FormDriver.Field<string>(form, "OutputName") + ".txt"));
+                string log = Workbook.Log(FormDriver.Field<string>(form, "OutputName"));
                 Assert.Contains("Sheet :CompanyInfo, line 6", log);
                 Assert.Contains(" not Numeric.", log);
             }

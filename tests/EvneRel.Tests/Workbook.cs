@@ -70,7 +70,23 @@ namespace EvneRel.Tests
             return cell == null ? "" : new DataFormatter().FormatCellValue(cell);
         }
 
-        /// <summary>The exe's folder, where Log, Output and Resources are.</summary>
+        /// <summary>Whether a cell (1-based) of the first sheet of a written .xls report is bold.</summary>
+        public static bool Bold(string xls, int row, int col)
+        {
+            using (var fs = File.OpenRead(xls))
+            {
+                var wb = new HSSFWorkbook(fs);
+                return wb.GetSheetAt(0).GetRow(row - 1).GetCell(col - 1).CellStyle.GetFont(wb).IsBold;
+            }
+        }
+
+        /// <summary>The program's log Log&lt;name&gt;.txt in the Log folder beside the exe.</summary>
+        public static string Log(string name)
+        {
+            return File.ReadAllText(Path.Combine(StartupPath, "Log", "Log" + name + ".txt"));
+        }
+
+        /// <summary>The exe's folder (under the test host, the host's), where Log, Output and Resources are.</summary>
         public static string StartupPath { get { return Application.StartupPath; } }
     }
 }
