@@ -58,11 +58,6 @@ namespace EvneRel.Tests
             return FormDriver.Click(form, "cmdGenerate");
         }
 
-        static string Log(string name)
-        {
-            return File.ReadAllText(Path.Combine(Workbook.StartupPath, "Log", "Log" + name + ".txt"));
-        }
-
         static string Header()
         {
             return "01" + "12345" + "ABC SDN BHD".PadRight(40) + DateTime.Now.ToString("ddMMyyyy") + new string('0', 16) + "  ";
@@ -104,6 +99,7 @@ namespace EvneRel.Tests
                 Assert.Equal("ABC SDN BHD (Org Code - 12345)", Workbook.Cell(xls, null, 9, 3));
                 Assert.Equal(DateTime.Now.ToString("dd-MM-yyyy"), Workbook.Cell(xls, null, 9, 10));
                 Assert.Equal("Payment Amount", Workbook.Cell(xls, null, 11, 10));
+                Assert.True(Workbook.Bold(xls, 9, 1) && Workbook.Bold(xls, 11, 10));
                 Assert.Equal(new[] { "TRX0001", "ALI BIN ABU", "512345678901", "1,500.50" },
                     new[] { 1, 4, 8, 10 }.Select(c => Workbook.Cell(xls, null, 12, c)));
                 Assert.Equal(new[] { "TRX0002", "SITI AMINAH", "8001234567", "250.00" },
@@ -111,7 +107,7 @@ namespace EvneRel.Tests
                 Assert.Equal("TOTAL AMOUNT :|1,750.50", Workbook.Cell(xls, null, 14, 8) + "|" + Workbook.Cell(xls, null, 14, 10));
                 Assert.Equal("TOTAL PAYMENTS :|2", Workbook.Cell(xls, null, 15, 8) + "|" + Workbook.Cell(xls, null, 15, 10));
                 Assert.Equal("*** End of Report ***", Workbook.Cell(xls, null, 17, 1));
-                Assert.Contains("Successful! There are no error/warning found!", Log(name));
+                Assert.Contains("Successful! There are no error/warning found!", Workbook.Log(name));
 
                 // Unticked Report: the upload file only.
                 Directory.Delete(output, true);
@@ -136,7 +132,7 @@ namespace EvneRel.Tests
                 Assert.Equal(new[] { "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at "
                     + Application.StartupPath + "\\Log" }, boxes);
                 Assert.Empty(Directory.GetFiles(output));
-                string log = Log(FormDriver.Field<string>(form, "OutputName"));
+                string log = Workbook.Log(FormDriver.Field<string>(form, "OutputName"));
                 Assert.Contains("Sheet :" + WithEmail + ", line 4", log);
                 Assert.Contains("Beneficiary Email not a valid Email.", log);
                 Assert.Contains("Sheet :" + WithEmail + ", line 6", log);
@@ -171,7 +167,7 @@ namespace EvneRel.Tests
 
                     form = Open(menu, item, noLength, out boxes);
                     Assert.Equal(new[] { "Invalid Excel Template|One or more field length or field name is empty!" }, boxes);
-                    string log = Log(FormDriver.Field<string>(form, "OutputName"));
+                    string log = Workbook.Log(FormDriver.Field<string>(form, "OutputName"));
                     Assert.Contains("Sheet :CompanyInfo, line 1", log);
                     Assert.Contains("Field length at column 2 is empty.", log);
                 }
@@ -236,7 +232,7 @@ namespace EvneRel.Tests
                 Assert.Equal("TOTAL AMOUNT :|1,750.50", Workbook.Cell(xls, null, 14, 8) + "|" + Workbook.Cell(xls, null, 14, 10));
                 Assert.Equal("TOTAL PAYMENTS :|2", Workbook.Cell(xls, null, 15, 8) + "|" + Workbook.Cell(xls, null, 15, 10));
                 Assert.Equal("*** End of Report ***", Workbook.Cell(xls, null, 17, 1));
-                Assert.Contains("Successful! There are no error/warning found!", Log(name));
+                Assert.Contains("Successful! There are no error/warning found!", Workbook.Log(name));
             }
         }
 
@@ -252,7 +248,7 @@ namespace EvneRel.Tests
                 Form form = Open(menu, "BulkPaymentNoEmailMenu", input, out browse);
                 Assert.StartsWith("Convert Summary|There are some errors found and the file is not generated successfully.", Generate(form, output).Single());
                 Assert.Empty(Directory.GetFiles(output));
-                string log = Log(FormDriver.Field<string>(form, "OutputName"));
+                string log = Workbook.Log(FormDriver.Field<string>(form, "OutputName"));
                 Assert.Contains("Sheet :" + NoEmail + ", line 5", log);
                 Assert.Contains("Beneficiary Account No is empty.", log);
             }
