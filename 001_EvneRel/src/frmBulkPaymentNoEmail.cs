@@ -238,7 +238,7 @@ namespace EvneRel
             // days back, so this check is what enforces the limit.
             if (dtpPaymentDate.Value <= (DateTime.Now - (new System.TimeSpan(1, 0, 0, 0))))
             {
-                MessageBox.Show("You are now allowed to select back date one day before.", "Invalid Date"
+                MessageBox.Show("You are not allowed to select back date one day before.", "Invalid Date"
                     , MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 return;
             }

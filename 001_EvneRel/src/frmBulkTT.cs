@@ -234,7 +234,7 @@ namespace EvneRel
             // does not.
             if (dtpPaymentDate.Value <= DateTime.Now - new TimeSpan(1, 0, 0, 0))
             {
-                MessageBox.Show("You are now allowed to select back date one day before.", "Invalid Date", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("You are not allowed to select back date one day before.", "Invalid Date", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 dtpPaymentDate.Focus();
                 return;
             }

@@ -209,7 +209,7 @@ namespace EvneRel
             }
             else if (this.dtpPaymentDate.Value <= (DateTime.Now - new TimeSpan(1, 0, 0, 0)) )
             {
-                MessageBox.Show("You are now allowed to select back date one day before.", "Invalid Date", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show("You are not allowed to select back date one day before.", "Invalid Date", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 this.dtpPaymentDate.Focus();
             }
             else if (!this.CompanyTab)

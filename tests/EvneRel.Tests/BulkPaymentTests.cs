@@ -195,7 +195,7 @@ namespace EvneRel.Tests
                 FormDriver.Field<ComboBox>(form, "comboCompanyCode").SelectedIndex = 0;
                 Assert.Equal(new[] { "Invalid Input File|Please Insert Security PIN." }, FormDriver.Click(form, "cmdGenerate"));
                 FormDriver.Field<DateTimePicker>(form, "dtpPaymentDate").Value = DateTime.Now.AddDays(-2);
-                Assert.Equal(new[] { "Invalid Date|You are now allowed to select back date one day before." }, FormDriver.Click(form, "cmdGenerate"));
+                Assert.Equal(new[] { "Invalid Date|You are not allowed to select back date one day before." }, FormDriver.Click(form, "cmdGenerate"));
             }
         }
 

@@ -148,7 +148,7 @@ namespace EvneRel.Tests
                 FormDriver.Field<ComboBox>(form, "comboCompanyCode").SelectedIndex = 0;
                 var date = FormDriver.Field<DateTimePicker>(form, "dtpPaymentDate");
                 date.Value = DateTime.Now.AddDays(-2);
-                Assert.Equal(new[] { "Invalid Date|You are now allowed to select back date one day before." }, FormDriver.Click(form, "cmdGenerate"));
+                Assert.Equal(new[] { "Invalid Date|You are not allowed to select back date one day before." }, FormDriver.Click(form, "cmdGenerate"));
                 date.Value = DateTime.Now;
 
                 Assert.Equal(new[] { "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + "\\Log" },
