@@ -93,10 +93,9 @@ namespace EvneRel
                         thisSheet.Columns[i + 7].HorizontalAlignment = XlHAlign.xlHAlignRight;
                         thisSheet.Columns[i + 7].WrapText = false;
 
-                        // UsedRange counts rows from the first used row, so this points just below
-                        // the header only while rows above are filled up to row 1. The header row
-                        // is 7, so with rows 1 to 7 used, data starts at row 8.
-                        iCol = thisSheet.UsedRange.Rows.Count;
+                        // UsedRange counts rows from the first used row, so its last row is found
+                        // from its first. The header row is 7, so data starts at row 8.
+                        iCol = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count - 1;
                         iCol += 1;
 
                         //add data

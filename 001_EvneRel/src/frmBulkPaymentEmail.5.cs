@@ -153,10 +153,10 @@ namespace EvneRel
                     #endregion
 
                     #region Insert Excel Data
-                    // The first data row comes from the used range's row count, so it depends on
-                    // the header rows written above; moving or adding header cells shifts where
+                    // The first data row is the one below the last used row, so it depends on the
+                    // header rows written above; moving or adding header cells shifts where
                     // payments start.
-                    var rowNo = thisSheet.UsedRange.Rows.Count;
+                    var rowNo = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count;
 
                     foreach (DataRow row in _dt.Rows)
                     {

@@ -63,8 +63,7 @@ namespace EvneRel
                 thisSheet.Columns["N"].NumberFormat = "@";
                 thisSheet.Columns["P"].NumberFormat = "@";
 
-                // Writing empty strings into A1 to A12 marks those rows as used, so UsedRange
-                // starts at row 1 and reaches at least row 12.
+                // Writing empty strings into A1 to A12 clears those cells.
                 for (int i = 1; i < 13; i++)
                 {
                     thisSheet.Cells[i, 1] = string.Empty;
@@ -104,7 +103,7 @@ namespace EvneRel
                 // The first payment row is taken from the used range, so the header rows set above
                 // decide where data begins. Any cell written further down before this point moves
                 // it.
-                int rowpos = thisSheet.UsedRange.Rows.Count;
+                int rowpos = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count;
 
                 foreach (System.Data.DataRow dr in _dt.Rows)
                 {

@@ -57,11 +57,9 @@ namespace EvneRel
                 thisSheet.Cells[11, 8].Font.Underline = (object)true;
                 thisSheet.Cells[11, (object)8] = (object)"Amount";
                 thisSheet.Columns[8, Type.Missing].HorizontalAlignment = XlHAlign.xlHAlignLeft;
-                // Data rows start at the used-range row count, not a fixed row. With headers on
-                // row 11 and nothing below, the used range ends at row 11, so the first
-                // beneficiary overwrites the header row unless the used range starts above row 1
-                // or holds more rows.
-                _row = thisSheet.UsedRange.Rows.Count;
+                // Data rows start below the last used row, not a fixed row. With headers on
+                // row 11 and nothing below, the first beneficiary goes on row 12.
+                _row = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count;
                 foreach (DataRow row in (InternalDataCollectionBase)_dt.Rows)
                 {
                     // Each amount goes through its string form, so a null or non-numeric REMITAMT

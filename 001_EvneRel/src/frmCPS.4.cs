@@ -79,7 +79,7 @@ namespace EvneRel
 
                 // Data rows start after the last used row instead of right after row 7. This keeps
                 // them below whatever the header and the creditng date line wrote.
-                nHRow = ((Excel.Range)thisSheet.UsedRange).Rows.Count;
+                nHRow = thisSheet.UsedRange.Row + ((Excel.Range)thisSheet.UsedRange).Rows.Count - 1;
                 nHRow++; //Move to next row
 
                 #region Summary Label

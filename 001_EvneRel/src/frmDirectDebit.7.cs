@@ -90,10 +90,9 @@ namespace EvneRel
                 thisSheet.Cells[11, 11] = "Limit Amount";
                 thisSheet.Columns[11].HorizontalAlignment = XlHAlign.xlHAlignLeft;
 
-                // Data rows start at the used-range row count, not at the value 13 given to the
-                // header. With headers down to row 11 from row 1 this is 11, so the first mandate
-                // overwrites the column titles unless the header routine used further rows.
-                RecordCountBegin = thisSheet.UsedRange.Rows.Count;
+                // Data rows start below the last used row, not at the value 13 given to the
+                // header. With headers down to row 11 this is row 12.
+                RecordCountBegin = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count;
 
                 //insert data
                 decimal amount;

@@ -77,10 +77,9 @@ namespace EvneRel
                 thisSheet.Cells[11, 11] = "Debit Amount";
                 thisSheet.Columns[11].HorizontalAlignment = XlHAlign.xlHAlignLeft;
 
-                // Data starts at the used row count, which is 11 when the titles in row 11 are the
-                // last used row. The first record therefore overwrites the title row unless the
-                // header reaches further down.
-                _r = thisSheet.UsedRange.Rows.Count;
+                // Data starts below the last used row, which is row 12 when the titles in row 11
+                // are the last used row.
+                _r = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count;
                 decimal _am;
 
                 foreach (DataRow _row in _dt.Rows)

@@ -74,10 +74,9 @@ namespace EvneRel
 
                 #endregion
 
-                // Data rows start at the last used row, so they are placed after the header block
-                // and column titles rather than at the fixed row 13. UsedRange.Rows.Count equals
-                // the last row only while the used range starts at row 1.
-                currow = thisSheet.UsedRange.Rows.Count;
+                // Data rows start below the last used row, so they are placed after the header block
+                // and column titles rather than at the fixed row 13.
+                currow = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count;
 
                 decimal _amt;
 

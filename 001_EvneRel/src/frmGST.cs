@@ -670,9 +670,9 @@ namespace EvneRel
                 thisSheet.Columns[6].HorizontalAlignment = Excel.XlHAlign.xlHAlignRight;
                 thisSheet.Columns[6].WrapText = false;
 
-                // The first data row is taken as one past the used row count. This lands on row 8
-                // only while the used range begins at row 1.
-                lastrow = thisSheet.UsedRange.Rows.Count;
+                // The first data row is taken as one past the last used row, row 8 below the
+                // titles.
+                lastrow = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count - 1;
                 lastrow++;
 
                 foreach (DataRow dr in dt.Rows)

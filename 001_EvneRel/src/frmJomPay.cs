@@ -743,9 +743,8 @@ namespace EvneRel
                 thisSheet.Columns[5].HorizontalAlignment = Excel.XlHAlign.xlHAlignRight;
                 thisSheet.Columns[5].WrapText = false;
 
-                // The next data row comes from the used range, which includes the header row 7.
-                // Cells written in rows 1 to 6 keep that count anchored at row 1.
-                row = thisSheet.UsedRange.Rows.Count;
+                // The next data row comes from the used range, which ends at the header row 7.
+                row = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count - 1;
                 row++;
                 decimal total;
                 foreach (DataRow dr in dt.Rows)

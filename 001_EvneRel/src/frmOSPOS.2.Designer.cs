@@ -54,7 +54,7 @@ namespace EvneRel
                 thisSheet.Cells[11, 11] = "Amount";
                 thisSheet.Columns[11].HorizontalAlignment = global::Microsoft.Office.Interop.Excel.XlHAlign.xlHAlignLeft;
 
-                linenumber = thisSheet.UsedRange.Rows.Count;
+                linenumber = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count;
 
                 decimal _amt;
                 foreach (global::System.Data.DataRow row in _dt.Rows)

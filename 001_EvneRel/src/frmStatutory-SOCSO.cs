@@ -61,9 +61,9 @@ namespace EvneRel
 
 
 
-                // The first data row is the used-range row count, not a fixed number. Any cell
+                // The first data row is below the last used row, not a fixed number. Any cell
                 // written further down by the header step moves the employee rows down with it.
-                int XDRows = thisSheet.UsedRange.Rows.Count;
+                int XDRows = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count;
                 decimal tmpAmt;
 
                 foreach (DataRow _dr in _dt.Rows)

@@ -71,10 +71,10 @@ namespace EvneRel
                         thisSheet.Cells[11, 12] = "Employee Contribution";
                         thisSheet.Columns[12].HorizontalAlignment = Microsoft.Office.Interop.Excel.XlHAlign.xlHAlignLeft;
 
-                        // Data rows start at the used-range row count, so the first employee row
-                        // reuses the last header row (11) when the used range begins at row 1;
-                        // header layout changes shift this start row.
-                        int i = thisSheet.UsedRange.Rows.Count;
+                        // Data rows start below the last used row, so the first employee row
+                        // follows the last header row (11); header layout changes shift this
+                        // start row.
+                        int i = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count;
 
                         foreach (DataRow row in _dt.Rows)
                         {

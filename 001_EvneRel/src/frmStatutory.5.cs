@@ -75,7 +75,7 @@ namespace EvneRel
 
                         // Detail rows start just below whatever the header and column titles
                         // already used, so the listing moves if the header grows.
-                        int ixRow = thisSheet.UsedRange.Rows.Count;
+                        int ixRow = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count;
                         string sPayClass = string.Empty;
                         decimal invoicetotamt;
 

@@ -62,7 +62,7 @@ namespace EvneRel
             thisSheet.Cells[11, 11].Font.Underline = true;
             thisSheet.Cells[11, 11] = "PCB Amount";
             thisSheet.Columns[8].HorizontalAlignment = Excel.XlHAlign.xlHAlignLeft;
-            int i = thisSheet.UsedRange.Rows.Count;
+            int i = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count;
 
             decimal dtot = 0, cp7;
 

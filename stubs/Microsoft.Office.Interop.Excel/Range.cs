@@ -50,6 +50,9 @@ namespace Microsoft.Office.Interop.Excel
         public Range Rows { get { return new Range(ws, r1, c1, r2, c2, RangeKind.Rows); } }
         public Range Columns { get { return new Range(ws, r1, c1, r2, c2, RangeKind.Columns); } }
 
+        /// <summary>The number of the range's first row.</summary>
+        public int Row { get { return r1; } }
+
         /// <summary>Rows for Rows, columns for Columns, cells otherwise.</summary>
         public int Count
         {

@@ -37,21 +37,28 @@ namespace Microsoft.Office.Interop.Excel
 
         public Shapes Shapes { get; private set; }
 
-        /// <summary>From A1 to the last row and column that hold a cell (written, blank or formatted); a row with no
-        /// cell and no format does not count, as in Excel.</summary>
+        /// <summary>From the first to the last row and column that hold a value or a format of their own, as in Excel:
+        /// a blank cell in its column's plain format (a cell set to "") does not count.</summary>
         public Range UsedRange
         {
             get
             {
-                int rows = 1, cols = 1;
+                int top = 0, left = 0, rows = 1, cols = 1;
                 for (int r = sheet.FirstRowNum; r <= sheet.LastRowNum; r++)
                 {
                     IRow row = sheet.GetRow(r);
-                    if (row == null || (row.LastCellNum <= 0 && !row.IsFormatted)) continue;
-                    rows = r + 1;
-                    cols = Math.Max(cols, (int)row.LastCellNum);
+                    if (row == null) continue;
+                    foreach (ICell cell in row)
+                    {
+                        ICellStyle plain = sheet.GetColumnStyle(cell.ColumnIndex);
+                        if (cell.CellType == CellType.Blank && cell.CellStyle.Index == (plain != null ? plain.Index : wb.book is HSSFWorkbook ? 15 : 0)) continue;
+                        if (top == 0) top = r + 1;
+                        rows = r + 1;
+                        left = left == 0 ? cell.ColumnIndex + 1 : Math.Min(left, cell.ColumnIndex + 1);
+                        cols = Math.Max(cols, cell.ColumnIndex + 1);
+                    }
                 }
-                return new Range(this, 1, 1, rows, cols, RangeKind.Cells);
+                return top == 0 ? new Range(this, 1, 1, 1, 1, RangeKind.Cells) : new Range(this, top, left, rows, cols, RangeKind.Cells);
             }
         }
 
