@@ -19,10 +19,15 @@ namespace EvneRel
         {
             _status = string.Empty;
 
-            if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status)) return false;
+            if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status))
+            {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
+                return false;
+            }
 
             if (xlsRange.Columns.Count < ExcelColumnCount)
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 _status = "The columns of the sheet is less than " + ExcelColumnCount + ".";
                 return false;
             }
@@ -30,6 +35,7 @@ namespace EvneRel
             //This is to check the file is containing header field
             if (xlsRange.Rows.Count < topfieldrow)
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 _status = thisSheet.Name + " tab detected error at the header. Please download the updated template.";
                 return false;
             }
@@ -71,6 +77,7 @@ namespace EvneRel
                     errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, "4", "There is missing field name.");
                 }
 
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 _status = "Either field name or field length is empty. Please download the latest template.";
                 return false;
             }
@@ -115,6 +122,7 @@ namespace EvneRel
 
             if (!isTopValidated)
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 _status = "One or more field length not valid numeric.";
                 return false;
             }

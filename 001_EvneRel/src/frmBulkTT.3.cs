@@ -20,6 +20,7 @@ namespace EvneRel
             // _status.
             if (!ExcelStartUp(ExcelFile.FullName, null, out _status))
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 return false;
             }
             try
@@ -112,6 +113,7 @@ namespace EvneRel
                                 // rejected.
                                 if (fieldErr > 0)
                                 {
+                                    KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                                     _status = "One of the field name or length is empty!";
                                     return false;
                                 }
@@ -188,9 +190,11 @@ namespace EvneRel
                                     {
                                         ReadError += 1;
                                         errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, r.ToString(), StatusMessage);
+                                        continue;
                                     }
 
                                     // update the value that has been reformat for beneficiaries tab and insert into datatable for later validation
+                                    txtvalue = listwithfields.OrderBy(o => o.Index).Select(s => s.Value).ToList();
                                     DataRow row = _dt.NewRow();
                                     // Values are copied by position, so the first txtvalue.Count
                                     // columns of _dt must follow the order of the kept sheet
@@ -222,6 +226,7 @@ namespace EvneRel
             }
             catch (Exception ex)
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 _status = "Unexpected Error: " + ex.Message;
                 return false;
             }

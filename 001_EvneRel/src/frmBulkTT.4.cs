@@ -15,13 +15,13 @@ namespace EvneRel
         {
             StatusMessage = string.Empty;
             _status = "Success";
-            // Both startup failures return before the try block, so KillExcel is not called on
-            // these paths.
+            // Both startup failures return before the try block and shut Excel down there.
             if (!ExcelStartUp(null, null, out StatusMessage))
             {
                 ++ExcelError;
                 errorMessageExcel(ExcelError.ToString(), ExcelFile.Name, sheetname, "0", StatusMessage);
                 _status = StatusMessage;
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 return false;
             }
             StatusMessage = string.Empty;
@@ -32,6 +32,7 @@ namespace EvneRel
                 ++ExcelError;
                 errorMessageExcel(ExcelError.ToString(), ExcelFile.Name, sheetname, "0", StatusMessage);
                 _status = StatusMessage;
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 return false;
             }
             List<string> companyCode = GetCompanyCode();

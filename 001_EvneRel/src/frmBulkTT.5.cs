@@ -95,17 +95,17 @@ namespace EvneRel
         /// <returns>Bool</returns>
         private bool CreateOutputFile(string _outputpath, string _filename, string _header, StringBuilder _detail, string _footer, out string _message)
         {
-            // Creating the folder happens outside the try, so an invalid or inaccessible path
-            // throws rather than returning false.
-            if (!Directory.Exists(_outputpath))
-            {
-                Directory.CreateDirectory(_outputpath);
-            }
-
             _message = "success";
             string filetype = ".txt";
             try
             {
+                // Creating the folder happens inside the try, so an invalid or inaccessible path
+                // returns false with its message.
+                if (!Directory.Exists(_outputpath))
+                {
+                    Directory.CreateDirectory(_outputpath);
+                }
+
                 // false overwrites any existing file of the same name; ".txt" is always appended
                 // to _filename.
                 using (StreamWriter sw = new StreamWriter(_outputpath + "\\" + _filename + filetype, false))

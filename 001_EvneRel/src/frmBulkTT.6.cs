@@ -135,12 +135,12 @@ namespace EvneRel
         {
             try
             {
-                // Closing needs _workbook to be non-null whenever _xlsapp is; DisplayAlerts is
+                // A workbook that failed to open is null and is not closed; DisplayAlerts is
                 // turned off first so Close does not stop on a save prompt.
                 if (_xlsapp != null)
                 {
                     _xlsapp.DisplayAlerts = false;
-                    _workbook.Close();
+                    if (_workbook != null) _workbook.Close();
                     _xlsapp.Workbooks.Close();
                     _xlsapp.Quit();
                 }
@@ -218,9 +218,9 @@ namespace EvneRel
                 Directory.CreateDirectory(outputpath);
             }
 
-            if (!Directory.Exists("out"))
+            if (!Directory.Exists(Path.Combine(Application.StartupPath, "out")))
             {
-                Directory.CreateDirectory("out");
+                Directory.CreateDirectory(Path.Combine(Application.StartupPath, "out"));
             }
 
             message = "";
@@ -238,11 +238,11 @@ namespace EvneRel
             filename = filename + ".txt";
             try
             {
-                string preJar = Path.Combine("lib", "ext.jar");
+                string preJar = Path.Combine(Application.StartupPath, "lib", "ext.jar");
                 string inputFile = Path.Combine(outputpath, filename);
-                string targetFile = Path.Combine("lib", filename);
-                string outputFile = Path.Combine("out", filename);
-                string batFile = Path.Combine("batchfile.bat");
+                string targetFile = Path.Combine(Application.StartupPath, "lib", filename);
+                string outputFile = Path.Combine(Application.StartupPath, "out", filename);
+                string batFile = Path.Combine(Application.StartupPath, "batchfile.bat");
 
                 // The whole round trip runs only when both the input file and lib\ext.jar exist;
                 // otherwise the method returns with message left empty, so an empty message does
@@ -258,9 +258,9 @@ namespace EvneRel
 
                     string cmdline = "@echo off" + Environment.NewLine;
                     // The PIN is the only argument passed through QuoteBatchArgument; the two
-                    // paths come from the output folder and the file name, and backslashes become
-                    // forward slashes for the external helper.
-                    cmdline += _createSum + @" " + targetFile.Replace(@"\", @"/") + " " + outputFile.Replace(@"\", @"/") + " " + QuoteBatchArgument(pin) + Environment.NewLine;
+                    // paths are the lib and out copies relative to the application folder, and
+                    // backslashes become forward slashes for the external helper.
+                    cmdline += _createSum + @" " + Path.Combine("lib", filename).Replace(@"\", @"/") + " " + Path.Combine("out", filename).Replace(@"\", @"/") + " " + QuoteBatchArgument(pin) + Environment.NewLine;
                     if (isDebug)
                     {
                         cmdline += "pause" + Environment.NewLine;
@@ -273,7 +273,7 @@ namespace EvneRel
                     }
 
                     ProcessStartInfo processInfo = new ProcessStartInfo();
-                    // The batch file and the lib and out paths are relative, so the working
+                    // The lib and out paths in the batch file are relative, so the working
                     // directory is pinned to the application folder for the helper process.
                     processInfo.WorkingDirectory = Application.StartupPath;
                     processInfo.FileName = batFile;
@@ -291,6 +291,10 @@ namespace EvneRel
                     {
                         File.Copy(outputFile, inputFile, true);
                         File.Delete(outputFile);
+                    }
+                    else
+                    {
+                        message = "Checksum could not be generated for " + filename + ".";
                     }
 
                     if (File.Exists(targetFile))

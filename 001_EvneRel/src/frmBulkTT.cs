@@ -381,9 +381,14 @@ namespace EvneRel
                         // The checksum runs only after the text file was created, so it signs the
                         // file that was just written under OutputName.
                         GenerateCrcCheckSum(OutputPath, OutputName, checkpass, out cekstat);
+                        if (!string.IsNullOrEmpty(cekstat))
+                        {
+                            ReadError++;
+                            errorMessageExcel(ReadError.ToString(), ExcelFile.Name, sheetname, "0", cekstat);
+                        }
                     }
 
-                    StatusMessage1 = "Converted Successfully.";
+                    StatusMessage1 = ReadError > 0 ? string.Format("There are some errors found and the file is not generated successfully. Please read the log file for details at {0}\\Log", Application.StartupPath) : "Converted Successfully.";
                 }
             }
             ShowStatus("Finished Converting");

@@ -145,6 +145,25 @@ namespace EvneRel.Tests
         }
 
         [Fact]
+        public void GenerateReportsFailureWhenTextFileCannotBeWritten()
+        {
+            string input = Input(Transfer("JOHN SMITH", "1500.5", "GBP-Pound Sterling", null));
+            string output = Path.Combine(input, "out");
+            using (var menu = FormDriver.StartMenu())
+            {
+                var form = Open(menu, input, Workbook.NewFolder());
+                Fill(form);
+                // The output folder as the folder dialog's handler sets it, here a path through a file.
+                FormDriver.SetField(form, "OutputFolder", new DirectoryInfo(output));
+                FormDriver.Field<TextBox>(form, "txtOutputPath").Text = output;
+
+                Assert.Equal(new[] { "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + "\\Log" },
+                    FormDriver.Click(form, "cmdGenerate"));
+                Assert.Contains("File :input.xls, Sheet :" + Sheet + ", line 0", Workbook.Log(FormDriver.Field<string>(form, "OutputName")));
+            }
+        }
+
+        [Fact]
         public void BrowseSkipsCompanyWithoutOrgCodeAndRejectsWorkbookWithoutCompanyInfo()
         {
             string input = Workbook.Filled("CompanyInfo", 5, new[] { Company("ACME SDN BHD", "12345"), Company("NO CODE BHD", null) });
