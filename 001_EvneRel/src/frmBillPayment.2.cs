@@ -16,14 +16,17 @@ namespace EvneRel
         private bool ConvertBillExcel(String _tabname, out String _status)
         {
             _status = string.Empty;
+            // Callers pass StatusMessage as _status, so an early release reports here instead.
+            string killmessage;
 
-            if (!ExcelStartUp (ExcelFile.FullName, _tabname, out _status)) return (false);
+            if (!ExcelStartUp (ExcelFile.FullName, _tabname, out _status)) { KillExcel(xlsApp, xlsWB, xlsWSs, out killmessage); return (false); }
 
             // Every later loop reads columns 1 to ExcelColumnCount, so a narrower sheet is
             // rejected here before any cell is read.
             if (xlsRange.Columns.Count < ExcelColumnCount)
             {
                 _status = "The columns of the sheet is less than " + ExcelColumnCount.ToString() + ".";
+                KillExcel(xlsApp, xlsWB, xlsWSs, out killmessage);
                 return (false);
             }
 
@@ -93,6 +96,7 @@ namespace EvneRel
             if (xlsRange.Rows.Count < topfieldrow)
             {
                 _status = thisSheet.Name + " tab detected error at top three rows. Please download the updated template.";
+                KillExcel(xlsApp, xlsWB, xlsWSs, out killmessage);
                 return (false);
             }
 
@@ -143,6 +147,7 @@ namespace EvneRel
                 }
 
                 _status = "Either field name or field length is empty. Please download the latest template.";
+                KillExcel(xlsApp, xlsWB, xlsWSs, out killmessage);
                 return (false);
 
             }
@@ -169,10 +174,8 @@ namespace EvneRel
                 // column name.
                 if (clsCom.isNumeric(xlsRange.Cells[fieldlengthrow, colx].Value.ToString().Trim(), false, out tmpval))
                 {
-                    // The cell value is cast straight to int, so this cast depends on Excel
-                    // returning a whole number for a numeric cell; a numeric string that passes
-                    // isNumeric may still fail this cast.
-                    fieldlength.Add((int)xlsRange.Cells[fieldlengthrow, colx].Value);
+                    // Converted, not cast, so a length typed into a text cell is read as well.
+                    fieldlength.Add(Convert.ToInt32(xlsRange.Cells[fieldlengthrow, colx].Value));
                 }
                 else
                 {
@@ -185,6 +188,7 @@ namespace EvneRel
             if (!allokay1)
             {
                 _status = "One or more field length not valid numeric.";
+                KillExcel(xlsApp, xlsWB, xlsWSs, out killmessage);
                  return (false);
             }
 
@@ -301,8 +305,6 @@ namespace EvneRel
 
             StatusMessage = string.Empty;
             _status = "Success";
-            // Excel is released only on this path; each earlier return false leaves the workbook
-            // and application as ExcelStartUp left them.
             if (!KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage))
             {
                 _status = StatusMessage;

@@ -20,6 +20,7 @@ namespace EvneRel
             mainPage.MinimizeBox = false;
             mainPage.WindowState = FormWindowState.Maximized;
             mainPage.Show();
+            this.Close();
         }
 
         private void txtFCP1_TextChanged(object sender, EventArgs e)

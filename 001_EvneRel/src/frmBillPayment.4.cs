@@ -28,6 +28,8 @@ namespace EvneRel
             // Cleared so company entries from a previously read file do not stay in the list.
             comboCompanyCode.Items.Clear();
             _status = string.Empty;
+            // Callers pass StatusMessage as _status, so an early release reports here instead.
+            string killmessage;
             // If Excel cannot open the file, the method returns straight away with the status from
             // ExcelStartUp.
             if (!ExcelStartUp(ExcelFile.FullName, null, out _status))
@@ -159,7 +161,8 @@ namespace EvneRel
                             if (ws.Name == "CompanyInfo")
                             {
                                 // This counts only the header errors in rows 1 and 4. Any such
-                                // error stops the whole method at the check below.
+                                // error releases Excel and stops the whole method at the check
+                                // below.
                                 int errorCount = 0;
                                 needvalidate = new List<bool>();
                                 mandatorycheck = new List<bool>();
@@ -220,11 +223,11 @@ namespace EvneRel
                                             {
 
                                                 // The cell text is checked as numeric first, and the
-                                                // raw cell value is then cast to int.
+                                                // cell value is then converted to int.
                                                 bool _bool = clsCom.isNumeric(usedRange.Cells[1, col].Value.ToString().Trim().ToString(), false, out converted);
                                                 if (_bool)
                                                 {
-                                                    fieldlength.Add((int)usedRange.Cells[1, col].Value);
+                                                    fieldlength.Add(Convert.ToInt32(usedRange.Cells[1, col].Value));
                                                 }
                                                 else
                                                 {
@@ -260,6 +263,7 @@ namespace EvneRel
                                         if (errorCount > 0)
                                         {
                                             _status = "One or more field length or field name is empty!";
+                                            KillExcel(xlsApp, xlsWB, xlsWSs, out killmessage);
                                             return false;
                                         }
 
@@ -333,6 +337,7 @@ namespace EvneRel
                                         // Fewer than 4 used rows means the header rows cannot all
                                         // be present.
                                         _status = ws.Name + " tab detected error at top three rows. Please download the updated template.";
+                                        KillExcel(xlsApp, xlsWB, xlsWSs, out killmessage);
                                         return false;
                                     }
                                 }

@@ -150,10 +150,10 @@ namespace EvneRel
                     catch (System.Exception ex)
                     {
                         // The dialog blocks until it is dismissed. After that, status takes
-                        // KillExcel's message, not the exception text.
+                        // the exception text for the caller to log.
                         MessageBox.Show("Unexpected Error: " + ex.Message, "Excel Report Error", MessageBoxButtons.OK, MessageBoxIcon.Stop);
                         KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
-                        status = StatusMessage;
+                        status = ex.Message;
                         return false;
                     }
                 }

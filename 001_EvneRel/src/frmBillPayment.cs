@@ -322,9 +322,8 @@ namespace EvneRel
                             #endregion
                         }
 
-                        // This message is set even when writing the text file or the Excel report
-                        // failed; those failures only raise ReadError and go to the log.
-                        _resultmsg = "Converted Successfully.";
+                        // A failed text file or Excel report has raised ReadError and is in the log.
+                        _resultmsg = ReadError > 0 ? string.Format("There are some errors found and the file is not generated successfully. Please read the log file for details at {0}\\Log", Application.StartupPath) : "Converted Successfully.";
                     }
                 }
                 #endregion

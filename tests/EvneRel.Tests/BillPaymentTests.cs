@@ -133,6 +133,42 @@ namespace EvneRel.Tests
         }
 
         [Fact]
+        public void FieldLengthTypedAsTextIsRead()
+        {
+            string input = Workbook.Filled(Sheet, 1, new[] { new object[] { "40" } }, Sheet, 5, TwoPayments), output = Workbook.NewFolder();
+            using (var menu = FormDriver.StartMenu())
+            {
+                Assert.Equal(new[] { "Convert Summary|Converted Successfully." }, FormDriver.Click(Open(menu, input, output), "cmdGenerate"));
+                Assert.StartsWith("TNB".PadRight(40) + "1234567890", File.ReadAllLines(Path.Combine(output, Name("BillPymt") + ".txt"))[0]);
+                menu.Dispose();
+            }
+        }
+
+        [Fact]
+        public void FailedWritesAreNotReportedAsSuccess()
+        {
+            string input = Workbook.Filled(Sheet, 5, TwoPayments), name = Name("BillPymt");
+            string failed = "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + "\\Log";
+            using (var menu = FormDriver.StartMenu())
+            {
+                // A folder already holds the text file's name, so the text file cannot be written.
+                string output = Workbook.NewFolder();
+                Directory.CreateDirectory(Path.Combine(output, name + ".txt"));
+                Assert.Equal(new[] { failed }, FormDriver.Click(Open(menu, input, output), "cmdGenerate"));
+
+                // The same for the Excel report: the text file is written, the report is not.
+                output = Workbook.NewFolder();
+                Directory.CreateDirectory(Path.Combine(output, name + ".xls"));
+                var boxes = FormDriver.Click(Open(menu, input, output, report: true), "cmdGenerate");
+                Assert.StartsWith("Excel Report Error|Unexpected Error: ", boxes[0]);
+                Assert.Equal(failed, boxes[1]);
+                Assert.Contains(boxes[0].Substring("Excel Report Error|Unexpected Error: ".Length), LastLog(name));
+                Assert.True(File.Exists(Path.Combine(output, name + ".txt")));
+                menu.Dispose();
+            }
+        }
+
+        [Fact]
         public void CloseOpensTheMainPage()
         {
             using (var menu = FormDriver.StartMenu())
@@ -141,6 +177,7 @@ namespace EvneRel.Tests
                 FormDriver.Click(form, "cmdClose");
                 Assert.Contains(menu.MdiChildren, f => f is frmMainPage && f.Visible);
                 Assert.Equal("frmmainpage", frmMenu.frmLoaded);
+                Assert.DoesNotContain(form, menu.MdiChildren);
                 menu.Dispose();
             }
         }
