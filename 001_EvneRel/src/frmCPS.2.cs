@@ -241,6 +241,7 @@ namespace EvneRel
                                 ReadError += 1;
                                 errorMessageExcel(ReadError.ToString(CultureInfo.InvariantCulture), ExcelFile.Name, thisSheet.Name, fieldnamerow.ToString(CultureInfo.InvariantCulture), "There is missing field name.");
                             }
+                            KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                             _status = "Either field name or field length is empty. Please download the latest template.";
                             return false;
                         }
@@ -282,8 +283,8 @@ namespace EvneRel
                         fieldlengthext = new List<int>();
                         for (int i = ExcelColumnCount1 + 1; i <= ExcelColumnCount2; i++)
                         {
-                            if (clsCom.isNumeric(xlsRange.Cells[1, i].Value.ToString().Trim(), false, out tempvalue))
-                                fieldlengthext.Add((int)xlsRange.Cells[1, i].Value);
+                            if (clsCom.isNumeric(xlsRange.Cells[fieldlengthrow, i].Value.ToString().Trim(), false, out tempvalue))
+                                fieldlengthext.Add((int)xlsRange.Cells[fieldlengthrow, i].Value);
                             else
                             {
                                 validfieldlength = false;
@@ -293,11 +294,12 @@ namespace EvneRel
                                 errorMessageExcel(ReadError.ToString(CultureInfo.InvariantCulture), ExcelFile.Name, thisSheet.Name, fieldlengthrow.ToString(CultureInfo.InvariantCulture), "Field length of " + fieldnameext[i - ExcelColumnCount1 - 1] + " not a valid numeric.");
                             }
                         }
-                        // All bad lengths are logged first, then the method stops. strlength
-                        // indexes fieldlength and fieldlengthext by position, so they must be
-                        // complete.
+                        // All bad lengths are logged first, then Excel is shut down and the method
+                        // stops. strlength indexes fieldlength and fieldlengthext by position, so
+                        // they must be complete.
                         if (!validfieldlength)
                         {
+                            KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                             _status = "One or more field length not valid numeric.";
                             return false;
                         }
@@ -455,9 +457,10 @@ namespace EvneRel
                                         // whole conversion fails.
                                         if (TotalDetails > 40)
                                         {
+                                            KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                                             _status = "Maximum Payment record is 40 only.";
                                             ReadError += 1;
-                                            errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, r.ToString(), _status);
+                                            errorMessageExcel(ReadError.ToString(), ExcelFile.Name, _tabname, r.ToString(), _status);
                                             return false;
                                         }
 
@@ -559,9 +562,10 @@ namespace EvneRel
                                         // table row.
                                         if (TotalInvDetails > 40)
                                         {
+                                            KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                                             _status = "Maximum Invoice record is 40 only.";
                                             ReadError += 1;
-                                            errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, r.ToString(), _status);
+                                            errorMessageExcel(ReadError.ToString(), ExcelFile.Name, _tabname, r.ToString(), _status);
                                             return false;
                                         }
 
@@ -585,12 +589,14 @@ namespace EvneRel
                     }
                     else
                     {
-                        _status = thisSheet.Name + " tab detected error at top three rows. Please download the updated template.";
+                        KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
+                        _status = _tabname + " tab detected error at top three rows. Please download the updated template.";
                         return false;
                     }
                 }
                 else
                 {
+                    KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                     _status = "The columns of the sheet is less than " + ExcelColumnCount2.ToString() + ".";
                     return false;
                 }

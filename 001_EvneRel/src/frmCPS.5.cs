@@ -182,9 +182,8 @@ namespace EvneRel
                 {
                     _xlsapp.DisplayAlerts = false;
                     // DisplayAlerts is turned off first so closing without saving raises no prompt
-                    // on the hidden instance. This line assumes a workbook exists whenever the
-                    // application does; a null workbook throws and lands in the catch.
-                    _workbook.Close(null, null, null);
+                    // on the hidden instance. A null workbook is skipped, so Excel still quits.
+                    if (_workbook != null) _workbook.Close(null, null, null);
                     _xlsapp.Workbooks.Close();
                     _xlsapp.Quit();
                 }

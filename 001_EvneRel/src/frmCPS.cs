@@ -456,9 +456,8 @@ namespace EvneRel
                         }
 
                     }
-                    // This summary is shown even when a write step above failed; such failures
-                    // appear only in the log.
-                    summary = "Converted Successfully.";
+                    // A failed write or report step above gives the error summary.
+                    summary = ReadError > 0 ? string.Format("There are some errors found and the file is not generated successfully. Please read the log file for details at {0}\\Log", Application.StartupPath) : "Converted Successfully.";
                 }
             }
             ShowStatus("Finished Converting");

@@ -167,6 +167,7 @@ namespace EvneRel
                                         // than the rule lists.
                                         if (Valerror > 0)
                                         {
+                                            KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                                             _status = "One of the field name or length is empty!";
                                             return false;
                                         }
@@ -276,7 +277,9 @@ namespace EvneRel
                 }
                 catch (Exception err)
                 {
-                    // The exception message is returned to the caller in _status.
+                    // Excel is shut down and the exception message is returned to the caller in
+                    // _status.
+                    KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                     _status = "Unexpected Error: " + err.Message;
                     return false;
                 }

@@ -88,9 +88,9 @@ namespace EvneRel
 
             try
             {
-                // The file lands under OutputPath with a ".dat" extension and overwrites any
-                // existing file, while the folder check above uses _outputpath.
-                using (StreamWriter sw = new StreamWriter(this.OutputPath + "\\" + _filename + ext, false))
+                // The file lands under _outputpath with a ".dat" extension and overwrites any
+                // existing file.
+                using (StreamWriter sw = new StreamWriter(_outputpath + "\\" + _filename + ext, false))
                 {
                     // Null sections are skipped, so a file can hold any combination of header,
                     // detail and footer.

@@ -131,7 +131,7 @@ namespace EvneRel
                     // Alerts are turned off before closing so that a save prompt cannot block the
                     // hidden Excel instance.
                     _xlsapp.DisplayAlerts = false;
-                    _workbook.Close(null, null, null);
+                    if (_workbook != null) _workbook.Close(null, null, null);
                     _xlsapp.Workbooks.Close();
                     _xlsapp.Quit();
                 }
@@ -336,7 +336,8 @@ namespace EvneRel
                             this.SetAppSetting("FileID", this.FileID);
                             this.SetAppSetting("FPXSerialNumber", this.SerialNumber);
                         }
-                        strSummary = "Converted Successfully.";
+                        // A failed text file or report gives the error summary.
+                        strSummary = this.ReadError > 0 ? string.Format("There are some errors found and the file is not generated successfully. Please read the log file for details at {0}\\Log", System.Windows.Forms.Application.StartupPath) : "Converted Successfully.";
                     }
                 }
                 this.ShowStatus("Finished Converting");

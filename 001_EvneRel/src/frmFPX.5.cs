@@ -89,8 +89,8 @@ namespace EvneRel
                         if (xlsRange.Cells[fieldnamerow, k].Value == null) { isValidFieldName = false; continue; }
                         else if (string.IsNullOrEmpty(xlsRange.Cells[fieldnamerow, k].Value.ToString())) { isValidFieldName = false; continue; }
                     }
-                    // Both missing-length and missing-name errors are logged before returning, so
-                    // a sheet with both faults reports two errors.
+                    // Both missing-length and missing-name errors are logged before Excel is shut
+                    // down and the method returns, so a sheet with both faults reports two errors.
                     if (!isValidFieldLength || !isValidFieldName) 
                     {
                         if (!isValidFieldLength) 
@@ -103,6 +103,7 @@ namespace EvneRel
                             ReadError++;
                             errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, "3", "There is missing field name.");
                         }
+                        KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                         _status = "Either field name or field length is empty. Please download the latest template.";
                         return false;
                     }
@@ -124,10 +125,9 @@ namespace EvneRel
                         // its own error before the method returns.
                         for (j = 1; j <= ExcelColumnCount; j++)
                         {
-                            // Only the text in fieldlengthrow is checked for being numeric, but
-                            // the stored length is cast from row 1 of the same column, so the two
-                            // must be the same row for the checked text to be the value used.
-                            if (clsCom.isNumeric(xlsRange.Cells[fieldlengthrow, j].Value.ToString().Trim(), false, out strFieldLength)) fieldlength.Add((int)xlsRange.Cells[1, j].Value);
+                            // The text in fieldlengthrow is checked for being numeric, and the
+                            // stored length is cast from the same cell.
+                            if (clsCom.isNumeric(xlsRange.Cells[fieldlengthrow, j].Value.ToString().Trim(), false, out strFieldLength)) fieldlength.Add((int)xlsRange.Cells[fieldlengthrow, j].Value);
                             else
                             {
                                 isValidFieldLength = false;
@@ -135,7 +135,7 @@ namespace EvneRel
                                 errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, "1", "Field length of " + fieldname[j - 1] + " not a valid numeric.");
                             }
                         }
-                        if (!isValidFieldLength) { _status = "One or more field length not valid numeric."; return false; }
+                        if (!isValidFieldLength) { KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage); _status = "One or more field length not valid numeric."; return false; }
                         //end of read field length and make sure data entered are all number
 
                         //start to define output of details
@@ -272,16 +272,17 @@ namespace EvneRel
                 }
                 else
                 {
-                    _status = thisSheet.Name + " tab detected error at top three rows. Please download the updated template."; return false;
+                    KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
+                    _status = _tabname + " tab detected error at top three rows. Please download the updated template."; return false;
                 }
             }
-            else { _status = "The columns of the sheet is less than " + ExcelColumnCount.ToString() + "."; return false; }
+            else { KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage); _status = "The columns of the sheet is less than " + ExcelColumnCount.ToString() + "."; return false; }
             
 
             StatusMessage = string.Empty;
             _status = "Success";
-            // Excel is released only on this path. The early returns above leave the Excel objects
-            // from ExcelStartUp open, and a failure to release them replaces the "Success" status.
+            // Excel is released here and before each early return above; a failure to release it
+            // here replaces the "Success" status.
             if (!KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage)) { _status = StatusMessage; return false; }
 
             return true;

@@ -132,14 +132,14 @@ namespace EvneRel
                     _checktab.Add("CompanyInfo");
                     ShowStatus("Validating Company Info");
                     // A failed sheet check stops here: the error is counted, logged under this
-                    // run's output name and shown, and Generate keeps whatever enabled state it
-                    // had before.
+                    // run's output name and shown, and Generate is turned off.
                     if (!CheckExcelTab(_checktab, dtCompany, out StatusMessage))
                     {
                          ReadError++;
                          errorMessageExcel(ReadError.ToString(), ExcelFile.Name, this.checktab, "0", StatusMessage);
                          OutputLog(LogPath, OutputName);
                          MessageBox.Show(StatusMessage, "Invalid Excel Template", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                         cmdGenerate.Enabled = false;
                          return;
                     }
                     // Reached only when the sheet check returned true, so this branch reports

@@ -171,6 +171,13 @@ namespace EvneRel.Tests
                 Assert.Equal(new[] { "Convert Summary|The columns of the sheet is less than 15." }, FormDriver.Click(Open(menu, narrow, output), "cmdGenerate"));
                 Assert.Equal(new[] { "Convert Summary|Excel sheet (CPS) could not found!" }, FormDriver.Click(Open(menu, noSheet, output), "cmdGenerate"));
                 Assert.Empty(Directory.GetFiles(output));
+
+                // A folder already holds the name the payment file gets, so writing it fails.
+                string blocked = Workbook.NewFolder();
+                Directory.CreateDirectory(Path.Combine(blocked, "Payment.txt"));
+                string input = Workbook.Filled(Sheet, 5, new[] { Payment("PAY001", 10.0, "Ali Bin Abu", null, "INV-1", 10.0) });
+                Assert.Equal(new[] { "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + "\\Log" },
+                    FormDriver.Click(Open(menu, input, blocked), "cmdGenerate"));
                 menu.Dispose();
             }
         }

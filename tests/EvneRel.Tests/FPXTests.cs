@@ -165,6 +165,27 @@ namespace EvneRel.Tests
         }
 
         [Fact]
+        public void GenerateReportsAFailedWrite()
+        {
+            string serial = Stored("FPXSerialNumber"), output = Workbook.NewFolder();
+            try
+            {
+                Store("FPXSerialNumber", "7");
+                // A folder already holds the name the .dat file gets, so writing it fails.
+                Directory.CreateDirectory(Path.Combine(output, "SELL000001." + DateTime.Now.ToString("yyyyMMdd") + ".0008.dat"));
+                using (var menu = FormDriver.StartMenu())
+                {
+                    var form = Open(menu, Input(Debit("ORD001", "ALI BIN ABU", "150.5")), output);
+                    FormDriver.Field<ComboBox>(form, "comboCompanyCode").SelectedIndex = 0;
+                    Assert.Equal(new[] { "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + "\\Log" },
+                        FormDriver.Click(form, "cmdGenerate"));
+                    Assert.Equal("7", Stored("FPXSerialNumber"));
+                }
+            }
+            finally { Store("FPXSerialNumber", serial); }
+        }
+
+        [Fact]
         public void BrowseSkipsCompanyWithoutSellerIdAndRejectsWorkbookWithoutCompanyInfo()
         {
             string input = Workbook.Filled("CompanyInfo", 5, new[] { Company("ACME SDN BHD", "SELL000001"), Company("NO SELLER BHD", null) });
@@ -185,6 +206,9 @@ namespace EvneRel.Tests
                 string log = Workbook.Log(FormDriver.Field<string>(form, "OutputName"));
                 Assert.Contains("Sheet :CompanyInfo, line 6", log);
                 Assert.Contains("Seller ID is empty.", log);
+                FormDriver.Field<FolderBrowserDialog>(form, "folderBrowserDialog1").SelectedPath = Workbook.NewFolder();
+                FormDriver.Click(form, "cmdBrowseFolder", "OK");
+                Assert.True(FormDriver.Field<Button>(form, "cmdGenerate").Enabled);
 
                 dialog.FileName = bare;
                 Assert.Equal(new[] { "Open|", "Invalid Excel Template|Company Info Sheet cannot found. Please download the updated template." },
