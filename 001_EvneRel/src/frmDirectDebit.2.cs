@@ -110,10 +110,9 @@ namespace EvneRel
                                     {
                                         if (clsCom.isNumeric((UserRange.Cells[compfieldengthrow, iCol].Value.ToString().Trim()), false, out str))
                                         {
-                                            // The cast works on the raw cell value, not the
-                                            // trimmed string that passed the numeric check, so the
-                                            // cell's stored type decides whether this succeeds.
-                                            fieldlength.Add((int)UserRange.Cells[compfieldengthrow, iCol].Value);
+                                            // The raw cell value is converted, so a number stored
+                                            // as text is read as well as a numeric cell.
+                                            fieldlength.Add(Convert.ToInt32(UserRange.Cells[compfieldengthrow, iCol].Value));
                                         }
                                         else
                                         {
@@ -143,9 +142,10 @@ namespace EvneRel
                                 // so every bad header cell is reported in one pass.
                                 if (ErrCount > 0)
                                 {
+                                    // Excel is closed here too, as the kill step further down
+                                    // only runs on the normal path.
+                                    KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                                     _status = "One of the field name or length is empty!";
-                                    // Returning here leaves the Excel instance open, because the
-                                    // kill step further down only runs on the normal path.
                                     return false;
                                 }
 
@@ -239,8 +239,9 @@ namespace EvneRel
             }
             catch (Exception ex)
             {
-                // Any Interop or conversion exception ends the whole check and skips the Excel
-                // cleanup below.
+                // Any Interop or conversion exception ends the whole check; Excel is closed here
+                // as the cleanup below is skipped.
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = "Unexpected Error: " + ex.Message;
                 return false;
             }

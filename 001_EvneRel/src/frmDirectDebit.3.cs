@@ -404,6 +404,9 @@ namespace EvneRel
                                 }
                             }
                         }
+                        // A failed write or report was counted in ReadError and logged, so the
+                        // summary points to the log instead of reporting success.
+                        if (ReadError > 0) _StatusMessage = string.Format("There are some errors found and the file is not generated successfully. Please read the log file for details at {0}\\Log", Application.StartupPath);
                     }
                 }
             }
@@ -515,6 +518,9 @@ namespace EvneRel
                             // already gone into an output file.
                             SetAppSetting("BillingSerialNumber", SerialNumber);
                         }
+                        // A failed write or report was counted in ReadError and logged, so the
+                        // summary points to the log instead of reporting success.
+                        if (ReadError > 0) _StatusMessage = string.Format("There are some errors found and the file is not generated successfully. Please read the log file for details at {0}\\Log", Application.StartupPath);
                     }
                 }
             } 

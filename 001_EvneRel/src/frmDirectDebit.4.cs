@@ -19,7 +19,7 @@ namespace EvneRel
             if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status)) { return false; }
             // Extra columns beyond ExcelColumnCount are allowed and ignored; fewer stop the
             // conversion before anything is read.
-            if (xlsRange.Columns.Count < ExcelColumnCount) { _status = "The columns of the sheet is less than " + ExcelColumnCount + ".";  return false; }
+            if (xlsRange.Columns.Count < ExcelColumnCount) { KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage); _status = "The columns of the sheet is less than " + ExcelColumnCount + ".";  return false; }
             needvalidate = new List<bool>();
             mandatorycheck = new List<bool>();
             datatype = new List<string>();
@@ -57,7 +57,7 @@ namespace EvneRel
 
             // The template keeps field names and lengths in fixed top rows, so a sheet shorter
             // than topfieldrow cannot hold them.
-            if (xlsRange.Rows.Count < topfieldrow) { _status = thisSheet.Name + " tab detected error at top three rows. Please download the updated template.";
+            if (xlsRange.Rows.Count < topfieldrow) { KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage); _status = thisSheet.Name + " tab detected error at top three rows. Please download the updated template.";
                 return false;
             }
             bool lengthcheckOK = true; bool namecheckOK = true;
@@ -76,6 +76,7 @@ namespace EvneRel
                     errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, "1", "There is missing field length."); }
                 if (!namecheckOK) { ReadError = ReadError + 1;
                     errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, "3", "There is missing field name."); }
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = "Either field name or field length is empty. Please download the latest template."; return false;
             }
             char[] MyChar = { '\n', '\t' }; char MyCharRemove = ' ';
@@ -89,12 +90,12 @@ namespace EvneRel
             lengthcheckOK = true; string DataCheck = string.Empty;
             for (int f = 1; f <= ExcelColumnCount; f++)
             {
-                // The raw cell value is cast to Int32 after the string check, so the cell must
-                // hold a numeric type, not numeric text.
+                // The raw cell value is converted to Int32 after the string check, so a numeric
+                // cell and numeric text are both read.
                 if (clsCom.isNumeric((xlsRange.Cells[fieldlengthrow, f] as Microsoft.Office.Interop.Excel.Range).Value.ToString().Trim(), false, out DataCheck))
                 {
                     fieldlength.Add(
-                        (Int32)(xlsRange.Cells[fieldlengthrow, f] as Microsoft.Office.Interop.Excel.Range).Value
+                        Convert.ToInt32((xlsRange.Cells[fieldlengthrow, f] as Microsoft.Office.Interop.Excel.Range).Value)
                         );
                 }
                 else
@@ -104,7 +105,7 @@ namespace EvneRel
                 }
             }
 
-            if (!lengthcheckOK) { _status = "One or more field length not valid numeric."; 
+            if (!lengthcheckOK) { KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage); _status = "One or more field length not valid numeric."; 
                 return false;
             }
             ///header detail
@@ -218,10 +219,10 @@ namespace EvneRel
                             else
                             {
                                 TotalCount += 1;
-                                // The running total sums column 6 (the reformatted
-                                // maximum-collection value) even though the amount field written
-                                // to the record is the constant "0" from column slot 5.
-                                TotalAmount = TotalAmount + Convert.ToInt64(txtvalue[5]);
+                                // The running total sums the limit amount (column 5, in cents
+                                // after reformatting), while the amount field written to the
+                                // record is the constant "0" from slot 5.
+                                TotalAmount = TotalAmount + Convert.ToInt64(txtvalue[4]);
                                 var row = dtMandate.NewRow();
                                 // The data table row receives the unpadded slot values, one column
                                 // per slot, so dtMandate must have at least strvalue.Count
@@ -243,8 +244,7 @@ namespace EvneRel
             }
 
             StatusMessage = string.Empty; _status = "Success";
-            // Excel is released only on this path; the earlier returns leave the interop objects
-            // open.
+            // Excel is released here; the sheet checks above release it before they return false.
             if (!KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage)) { _status = StatusMessage; return false; } return true;
         }
     }

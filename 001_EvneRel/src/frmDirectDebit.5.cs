@@ -19,6 +19,7 @@ namespace EvneRel
             if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status)) return false;
             if (xlsRange.Columns.Count < ExcelColumnCount)
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = "The columns of the sheet is less than " + ExcelColumnCount.ToString() + ".";
                 return false;
             }
@@ -79,6 +80,7 @@ namespace EvneRel
             //start content checking
             if (xlsRange.Rows.Count < topfieldrow)
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = thisSheet.Name + " tab detected error at top three rows. Please download the updated template.";
                 return false;
             }
@@ -96,6 +98,7 @@ namespace EvneRel
             {
                 if (!checknull) { ReadError++; errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, "1", "There is missing field length."); }
                 if (!checkname) { ReadError++; errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, "3", "There is missing field name."); }
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = "Either field name or field length is empty. Please download the latest template.";
                 return false;
             }
@@ -112,10 +115,10 @@ namespace EvneRel
             string value = string.Empty;
             for (int i = 1; i <= ExcelColumnCount; i++)
             {
-                // The cell itself is cast to int, not the checked string, so the cell must hold a
-                // number that Excel stores as numeric.
+                // The cell value is converted to int, so a numeric cell and a number stored as
+                // text are both read.
                 if (clsCom.isNumeric(xlsRange.Cells[fieldlengthrow, i].Value.ToString().Trim(), false, out value))
-                    fieldlength.Add((int)xlsRange.Cells[fieldlengthrow, i].Value);
+                    fieldlength.Add(Convert.ToInt32(xlsRange.Cells[fieldlengthrow, i].Value));
                 else
                 {
                     checknull = false;
@@ -127,6 +130,7 @@ namespace EvneRel
             // strlength below indexes fieldlength[0..4] and would fail if any were skipped.
             if (!checknull)
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = "One or more field length not valid numeric.";
                 return false;
             }
@@ -253,8 +257,7 @@ namespace EvneRel
 
             StatusMessage = string.Empty;
             _status = "Success";
-            // Excel is closed only on this path; every earlier return false leaves the workbook
-            // open.
+            // Excel is closed here; the sheet checks above close it before they return false.
             if (!KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage))
             {
                 _status = StatusMessage;

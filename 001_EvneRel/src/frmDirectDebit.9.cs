@@ -93,10 +93,9 @@ namespace EvneRel
 
             try
             {
-                // The file is opened under this.OutputPath, not _outputpath, so the directory
-                // created above is only used if the two are the same path. Passing false
+                // The file is opened in _outputpath, the directory ensured above. Passing false
                 // overwrites any existing file of that name.
-                using (StreamWriter sw = new StreamWriter(this.OutputPath + "\\" + _filename + format, false))
+                using (StreamWriter sw = new StreamWriter(_outputpath + "\\" + _filename + format, false))
                 {
                     if (_header != null) { sw.WriteLine(_header); }
                     // The detail is written with Write, not WriteLine, so it must already end with

@@ -141,8 +141,9 @@ namespace EvneRel {
 
                     ShowStatus("Validating Company Info");
                     // A missing or malformed CompanyInfo tab stops the browse here: the error is
-                    // logged under this run's output name and Generate stays disabled.
+                    // logged under this run's output name and Generate is disabled.
                     if (!CheckExcelTab(AddCompanyTabname, dtCompany, out StatusMessage)) {
+                        cmdGenerate.Enabled = false;
                         ReadError++;
                         errorMessageExcel(ReadError.ToString(), ExcelFile.Name, checktab, "0", StatusMessage);
                         OutputLog(LogPath, OutputName);

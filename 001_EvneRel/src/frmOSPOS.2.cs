@@ -101,10 +101,11 @@ namespace EvneRel
                                         if (!(i == 1 || i == 20 || i == 21)) continue;
                                         if (CompanyTop.Cells[compfieldengthrow, i].Value != null)
                                         {
-                                            // The cell is checked as numeric before the cast, so
-                                            // text in the length row is logged rather than thrown.
+                                            // The cell is checked as numeric before it is
+                                            // converted, so text in the length row is logged rather
+                                            // than thrown, and a number stored as text is read.
                                             if (clsCom.isNumeric(CompanyTop.Cells[compfieldengthrow, i].Value.ToString().Trim(), false, out tmp))
-                                                fieldlength.Add((int)CompanyTop.Cells[compfieldengthrow, i].Value);
+                                                fieldlength.Add(Convert.ToInt32(CompanyTop.Cells[compfieldengthrow, i].Value));
                                             else
                                             {
                                                 ReadError++;
@@ -135,6 +136,7 @@ namespace EvneRel
                                     // the columns.
                                     if (intHeader > 0)
                                     {
+                                        KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                                         _status = "One of the field name or length is empty!";
                                         return false;
                                     }
@@ -215,8 +217,9 @@ namespace EvneRel
             }
             catch (Exception se)
             {
-                // Any COM or conversion exception ends the whole read, and only its message is
-                // returned.
+                // Any COM or conversion exception ends the whole read, Excel is closed, and only
+                // its message is returned.
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = "Unexpected Error: " + se.Message;
                 return false;
             }

@@ -92,7 +92,7 @@ namespace EvneRel
             try
             {
                 // Passing false to the StreamWriter overwrites an existing file of the same name.
-                using (StreamWriter outputFile = new StreamWriter(OutputPath + "\\" + _filename + extension, false))
+                using (StreamWriter outputFile = new StreamWriter(_outputpath + "\\" + _filename + extension, false))
                 {
                     // Null parts are skipped. The header and footer each get a line break, but the
                     // detail is written as-is, so it must carry its own line breaks.

@@ -372,10 +372,9 @@ namespace EvneRel
                             Thread.Sleep(2000);
                         }
                     }
-                    // This message is set once the text file step has run, even if writing the
-                    // file, building the report or encrypting failed. Those failures appear only
-                    // in the log.
-                    statusMessage = "Converted Successfully.";
+                    // A failure to write the file or build the report was counted in ReadError and
+                    // logged, so the summary then points to the log instead of reporting success.
+                    statusMessage = ReadError > 0 ? string.Format("There are some errors found and the file is not generated successfully. Please read the log file for details at {0}{1}", System.Windows.Forms.Application.StartupPath, @"\Log") : "Converted Successfully.";
                 }
             }
             ShowStatus("Finished Converting");

@@ -20,6 +20,7 @@ namespace EvneRel
             // columns 1 through ExcelColumnCount without further bounds checks.
             if ((xlsRange.Columns.Count) < ExcelColumnCount)
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = "The columns of the sheet is less than " + ExcelColumnCount.ToString() + ".";
                 return false;
             }
@@ -190,6 +191,7 @@ namespace EvneRel
             // are absent, and the check rejects the whole sheet.
             if (xlsRange.Rows.Count < topfieldrow)
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = thisSheet.Name + " tab detected error at top three rows. Please download the updated template.";
                 return false;
             }
@@ -245,6 +247,7 @@ namespace EvneRel
 
 
 
+                    KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                     _status = "Either field name or field length is empty. Please download the latest template.";
                     return false;
                 }
@@ -271,11 +274,11 @@ namespace EvneRel
                 string val = string.Empty;
                 for (int i=1;i <= ExcelColumnCount;i++)
                 {
-                    // The cell text is checked as numeric first. Only then is the cell value cast,
-                    // so a non-numeric length is logged instead of breaking the cast.
+                    // The cell text is checked as numeric first. Only then is the cell value
+                    // converted, so a non-numeric length is logged and a number stored as text is read.
                     if (clsCom.isNumeric((xlsRange.Cells[fieldlengthrow, i]).Value.ToString().Trim(), false, out val))
                     {
-                        fieldlength.Add((int)(xlsRange.Cells[fieldlengthrow, i]).Value);
+                        fieldlength.Add(Convert.ToInt32((xlsRange.Cells[fieldlengthrow, i]).Value));
                     }
                     else
                     {
@@ -289,6 +292,7 @@ namespace EvneRel
                 // here keeps the index-based layout below from reading the wrong widths.
                 if (!isValid)
                 {
+                    KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                     _status = "One or more field length not valid numeric.";
                     return false;
                 }

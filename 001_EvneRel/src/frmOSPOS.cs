@@ -187,11 +187,6 @@ namespace EvneRel
             // Both the older and the newer Excel formats are offered. A file with either extension
             // will be opened through Interop.
             openFileDialog1.Filter = "Excel File(*.xls,*.xlsx)|*.xls;*.xlsx";
-
-            string value = "test1 - Copy.txt";
-            string filePath = @"D:\CALDANO\CALDANO BizConverter\Code\OSPOS Encryption";
-
-            EncryptOSPOSFile(filePath, value);
         }
 
         private void cmdClose_Click(object sender, EventArgs e)
@@ -250,10 +245,11 @@ namespace EvneRel
 
                     ShowStatus(_message: "Validating Company Info");
                     // A false result means the workbook does not match the template. The reason
-                    // comes back through StatusMessage, and the method returns before the Generate
-                    // button can be enabled.
+                    // comes back through StatusMessage, and Generate is disabled so that nothing
+                    // read from an earlier workbook can be generated.
                     if (!CheckExcelTab(ExcludeTab, dtCompany, out StatusMessage))
                     {
+                        cmdGenerate.Enabled = false;
                         ReadError++;
                         // The error is recorded under the current count, the file name and the tab
                         // held in checktab. The row argument is "0" because this check covers the

@@ -254,7 +254,65 @@ namespace EvneRel.Tests
                     FormDriver.Click(form, "cmdBrowseFile", "Open"));
                 Assert.Empty(combo.Items);
                 Assert.False(FormDriver.Field<Button>(form, "cmdGenerate").Enabled);
+
+                // A workbook rejected after a good one leaves Generate disabled.
+                FormDriver.Field<TextBox>(form, "txtOutputPath").Text = Workbook.NewFolder();
+                dialog.FileName = Workbook.Filled("CompanyInfo", 5, new[] { Company("ACME SDN BHD", "AB12") });
+                Assert.Equal(new[] { "Open|" }, FormDriver.Click(form, "cmdBrowseFile", "Open"));
+                Assert.True(FormDriver.Field<Button>(form, "cmdGenerate").Enabled);
+                dialog.FileName = bare;
+                Assert.Equal(new[] { "Open|", "Invalid Excel Template|CompanyInfo sheet cannot found. Please download the updated template." },
+                    FormDriver.Click(form, "cmdBrowseFile", "Open"));
+                Assert.False(FormDriver.Field<Button>(form, "cmdGenerate").Enabled);
             }
+        }
+
+        [Fact]
+        public void FieldLengthsStoredAsTextAreRead()
+        {
+            string before = FileSerial();
+            var companyLength = new object[16];
+            companyLength[15] = "4";
+            string input = Workbook.Filled("CompanyInfo", 1, new[] { companyLength }, "CompanyInfo", 5, new[] { Company("ACME SDN BHD", "AB12") },
+                Mandate, 1, new[] { new object[] { "20" } }, Mandate, 4, new[] { new object[] { "REF001", "ALI BIN ABU", "850101145678", "12345678901234", 1500.5, "3-Monthly", 12.0 } },
+                Billing, 1, new[] { new object[] { "20" } }, Billing, 4, new[] { new object[] { "BIL001", "SITI AMINAH", "C001", "1234567890", 250.75 } });
+            try
+            {
+                foreach (string output in new[] { "rdoMandate", "rdoBilling" })
+                    using (var menu = FormDriver.StartMenu())
+                    {
+                        string folder = Workbook.NewFolder();
+                        var form = Open(menu, input, folder);
+                        Choose(form, output);
+                        Assert.Equal(new[] { "Convert Summary|Converted Successfully." }, FormDriver.Click(form, "cmdGenerate"));
+                        Assert.Contains(output == "rdoMandate" ? "REF001".PadRight(20) : "BIL001".PadRight(20), File.ReadAllText(Directory.GetFiles(folder, "*.txt").Single()));
+                    }
+            }
+            finally { StoreSerial(before); }
+        }
+
+        [Fact]
+        public void AFailedWriteIsReportedAsAnError()
+        {
+            string before = FileSerial();
+            string input = Workbook.Filled("CompanyInfo", 5, new[] { Company("ACME SDN BHD", "AB12") },
+                Mandate, 4, new[] { new object[] { "REF001", "ALI BIN ABU", "850101145678", "12345678901234", 1500.5, "3-Monthly", 12.0 } },
+                Billing, 4, new[] { new object[] { "BIL001", "SITI AMINAH", "C001", "1234567890", 250.75 } });
+            foreach (string output in new[] { "Mandate", "Billing" })
+                using (var menu = FormDriver.StartMenu())
+                {
+                    string folder = Workbook.NewFolder();
+                    // Folders in the way of the upload file names of the next seconds.
+                    for (int s = 0; s < 10; s++)
+                        Directory.CreateDirectory(Path.Combine(folder, "DDCIMB" + output + DateTime.Now.AddSeconds(s).ToString("yyyyMMddHHmmss") + ".txt"));
+                    var form = Open(menu, input, folder);
+                    Choose(form, "rdo" + output);
+                    Assert.Equal(new[] { "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + "\\Log" },
+                        FormDriver.Click(form, "cmdGenerate"));
+                    Assert.Empty(Directory.GetFiles(folder));
+                    Assert.Contains("Sheet :Direct Debit-CALDANO(" + output + "), line 0", Workbook.Log(FormDriver.Field<string>(form, "OutputName")));
+                }
+            Assert.Equal(before, FileSerial());
         }
 
         [Fact]

@@ -220,6 +220,56 @@ namespace EvneRel.Tests
                 Assert.Equal(new[] { "Invalid Excel Template|One of the field name or length is empty!" }, boxes);
                 log = Log(form);
                 Assert.Contains("Sheet :CompanyInfo, line 1" + Environment.NewLine + "1    Field length at column 21 not a valid numeric.", log);
+
+                // A workbook rejected after a good one leaves Generate disabled.
+                var generate = FormDriver.Field<Button>(form, "cmdGenerate");
+                FormDriver.Field<TextBox>(form, "txtOutputPath").Text = Workbook.NewFolder();
+                Assert.Empty(Browse(form, Workbook.Filled("CompanyInfo", 5, Acme)));
+                Assert.True(generate.Enabled);
+                Assert.Equal(new[] { "Invalid Excel Template|CompanyInfo sheet cannot found. Please download the updated template." }, Browse(form, noCompany));
+                Assert.False(generate.Enabled);
+            }
+        }
+
+        [Fact]
+        public void FieldLengthsStoredAsTextAreRead()
+        {
+            var companyLength = new object[21];
+            companyLength[20] = "4";
+            string input = Workbook.Filled("CompanyInfo", 1, new[] { companyLength }, "CompanyInfo", 5, Acme,
+                "OSPOS", 1, new[] { new object[] { "40" } }, "OSPOS", 5, new[] { RowA, RowB });
+            string output = Workbook.NewFolder();
+            using (var menu = FormDriver.StartMenu())
+            {
+                List<string> boxes;
+                var form = Open(menu, input, out boxes);
+                Assert.Empty(boxes);
+                ChooseOutput(form, output);
+
+                Assert.Equal(new[] { "Convert Summary|Converted Successfully." }, FormDriver.Click(form, "cmdGenerate"));
+                var lines = File.ReadAllLines(Path.Combine(output, FormDriver.Field<string>(form, "OutputName") + ".txt"));
+                Assert.Equal(new[] { DetailA, DetailB }, lines.Skip(1).Take(2));
+            }
+        }
+
+        [Fact]
+        public void AFailedWriteIsReportedAsAnError()
+        {
+            string input = Workbook.Filled("CompanyInfo", 5, Acme, "OSPOS", 5, new[] { RowA });
+            string output = Workbook.NewFolder();
+            // Folders in the way of the upload file names of the next seconds.
+            for (int s = 0; s < 10; s++)
+                Directory.CreateDirectory(Path.Combine(output, "OSPOS" + DateTime.Now.AddSeconds(s).ToString("yyyyMMddHHmmss") + ".txt"));
+            using (var menu = FormDriver.StartMenu())
+            {
+                List<string> boxes;
+                var form = Open(menu, input, out boxes);
+                ChooseOutput(form, output);
+
+                Assert.Equal(new[] { "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + @"\Log" },
+                    FormDriver.Click(form, "cmdGenerate"));
+                Assert.Empty(Directory.GetFiles(output));
+                Assert.Contains("Sheet :OSPOS, line 0", Log(form));
             }
         }
 
