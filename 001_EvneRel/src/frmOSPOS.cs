@@ -187,6 +187,11 @@ namespace EvneRel
             // Both the older and the newer Excel formats are offered. A file with either extension
             // will be opened through Interop.
             openFileDialog1.Filter = "Excel File(*.xls,*.xlsx)|*.xls;*.xlsx";
+
+            string value = "test1 - Copy.txt";
+            string filePath = @"D:\CALDANO\CALDANO BizConverter\Code\OSPOS Encryption";
+
+            EncryptOSPOSFile(filePath, value);
         }
 
         private void cmdClose_Click(object sender, EventArgs e)
