@@ -233,6 +233,7 @@ namespace EvneRel
                                     // rule lists and shift every later field.
                                     if (errlimit > 0)
                                     {
+                                        KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                                         _status = "One of the field name or length is empty!";
                                         return false;
                                     }
@@ -280,7 +281,7 @@ namespace EvneRel
                                         StatusMessage = string.Empty;
                                         // Rows that fail validation are logged with their sheet
                                         // row number and are not added to the table or the picker.
-                                        if (!clsCom.ValidationField(ExcelCompanyColumn, txtvalue, fieldname, needvalidate, mandatorycheck, datatype, onlypositive, dataformat, validatelength, fieldlength, null, out StatusMessage))
+                                        if (!clsCom.ValidationField(ExcelCompanyColumn, txtvalue, fieldname, needvalidate, mandatorycheck, datatype, onlypositive, dataformat, validatelength, fieldlength, regexPattern, out StatusMessage))
                                         {
                                             ReadError += 1;
                                             errorMessageExcel(ReadError.ToString(), ExcelFile.Name, ws.Name, k.ToString(), StatusMessage);

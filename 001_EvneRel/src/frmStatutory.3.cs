@@ -609,7 +609,7 @@ namespace EvneRel
 
                                 }
                                 //LHDN Payment Ends
-                                convertStatus = "Converted Successfully.";
+                                convertStatus = ReadError + ExcelError > 0 ? string.Format("There are some errors found and the file is not generated successfully. Please read the log file for details at {0}\\Log", System.Windows.Forms.Application.StartupPath) : "Converted Successfully.";
                             }
 
 

@@ -406,6 +406,7 @@ namespace EvneRel
 
                             // The sheet is rejected after logging, because the positional layouts
                             // below read fieldname and fieldlength by index.
+                            KillExcel(xlsApp, xlsWB, xlsWSs, out _status);
                             _status = "Either field name or field length is empty. Please download the latest template.";
                             return false;
                         }
@@ -447,6 +448,7 @@ namespace EvneRel
 
                         if (!chkfieldlen)
                         {
+                            KillExcel(xlsApp, xlsWB, xlsWSs, out _status);
                             _status = "One or more field length not valid numeric.";
                             return false;
                         }
@@ -875,12 +877,10 @@ namespace EvneRel
                                 {
                                     if (xlsRange.Cells[r, c].Value != null) //not null
                                     {
-                                        // The match needs "country" after the first character of
-                                        // the field name, because IndexOf returning 0 fails "> 0".
-                                        // A header that starts with "country" is therefore not
-                                        // trimmed. For a matching column, "MY-Malaysia" is stored
-                                        // as "MY"; a value with no dash is kept whole.
-                                        if (fieldname[c - 1].ToLower().IndexOf("country") > 0)
+                                        // For a column whose field name contains "country",
+                                        // "MY-Malaysia" is stored as "MY"; a value with no dash is
+                                        // kept whole.
+                                        if (fieldname[c - 1].ToLower().IndexOf("country") > -1)
                                         {
                                             string strCountry = xlsRange.Cells[r, c].Value.ToString().Trim();
                                             int iDash = strCountry.IndexOf('-');

@@ -243,6 +243,7 @@ namespace EvneRel
                 // name.
                 OutputName = "SP" + ConvertDate.ToString("yyyyMMddHHmmss");
                 txtInputFile.Text = openFileDialog1.FileName;
+                cmdGenerate.Enabled = false;
                 ExcelFile = new FileInfo(openFileDialog1.FileName);
                 StatusMessage = string.Empty;
                 ReadError = 0;

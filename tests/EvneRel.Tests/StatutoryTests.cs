@@ -243,6 +243,43 @@ namespace EvneRel.Tests
         }
 
         [Fact]
+        public void OutputFileThatCannotBeWrittenIsReportedAsAnError()
+        {
+            string folder = Workbook.NewFolder();
+            using (var menu = FormDriver.StartMenu())
+            {
+                var form = Ready(menu, Input(Ahmad), folder, "chk2SOCSO");
+                // A folder already holds the name of the SOCSO file for every second of the coming minute.
+                for (int s = -2; s < 60; s++)
+                    Directory.CreateDirectory(Path.Combine(folder, "SOCSO" + DateTime.Now.AddSeconds(s).ToString("yyyyMMddHHmmss") + ".txt"));
+                Assert.Equal(new[] { "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at "
+                    + Workbook.StartupPath + "\\Log" }, FormDriver.Click(form, "cmdGenerate"));
+                Assert.Empty(Directory.GetFiles(folder));
+            }
+        }
+
+        [Fact]
+        public void CountryColumnWhoseNameStartsWithCountryKeepsTheCode()
+        {
+            string folder = Workbook.NewFolder();
+            // The country column is renamed and given 3 characters.
+            var length = new object[7];
+            length[6] = 3.0;
+            var header = new object[7];
+            header[6] = "Country of Passport";
+            var ahmad = (object[])Ahmad.Clone();
+            ahmad[6] = "MY-Malaysia";
+            using (var menu = FormDriver.StartMenu())
+            {
+                string input = Workbook.Filled("CompanyInfo", 5, new[] { Company }, "Statutory Payments", 1, new[] { length }, "Statutory Payments", 4, new[] { header, ahmad });
+                var form = Ready(menu, input, folder, "chk3LHDN");
+                Assert.Equal(new[] { "Convert Summary|Converted Successfully." }, FormDriver.Click(form, "cmdGenerate"));
+                Assert.Equal("D00012345670" + "AHMAD BIN ALI".PadRight(60) + "".PadRight(12) + "850101105555" + "".PadRight(12) + "MY " + "0001205000005000" + "S001      ",
+                    Lines(folder, "LHDN" + FormDriver.Field<DateTime>(form, "ConvertDate").ToString("yyyyMMddHHmmss"))[1]);
+            }
+        }
+
+        [Fact]
         public void BrowseRejectsWorkbookWithoutCompanyInfoAndSkipsBadCompanyRows()
         {
             string bare = Path.Combine(Workbook.NewFolder(), "bare.xls");
@@ -252,17 +289,29 @@ namespace EvneRel.Tests
             var badLhdn = (object[])Company.Clone();
             badLhdn[0] = "BETA SDN BHD";
             badLhdn[2] = "NOT A NUMBER";
+            var badEmail = (object[])Company.Clone();
+            badEmail[0] = "CHARLIE SDN BHD";
+            badEmail[3] = "payroll.acme.my";
             using (var menu = FormDriver.StartMenu())
             {
-                var form = FormDriver.OpenModule(menu, "StatutoryMenu");
+                // A valid workbook and folder enable Generate; each later workbook with errors disables it.
+                var form = Ready(menu, Input(Ahmad), Workbook.NewFolder());
+                var generate = FormDriver.Field<Button>(form, "cmdGenerate");
+                Assert.True(generate.Enabled);
                 Assert.Equal(new[] { "Invalid Excel Template|CompanyInfo sheet cannot found. Please download the updated template." }, Browse(form, bare));
+                Assert.False(generate.Enabled);
 
-                string input = Workbook.Filled("CompanyInfo", 5, new[] { Company, badLhdn });
+                string input = Workbook.Filled("CompanyInfo", 5, new[] { Company, badLhdn, badEmail });
+                Assert.Empty(Browse(form, Input(Ahmad)));
+                Assert.True(generate.Enabled);
                 Assert.Equal(new[] { "Invalid Excel Template|There is few errors detected. Please check log file." }, Browse(form, input));
+                Assert.False(generate.Enabled);
                 Assert.Equal(new object[] { "ACME SDN BHD" }, FormDriver.Field<ComboBox>(form, "comboCompanyCode").Items.Cast<object>());
                 string log = Workbook.Log(FormDriver.Field<string>(form, "OutputName"));
                 Assert.Contains("Sheet :CompanyInfo, line 6", log);
                 Assert.Contains(" not Numeric.", log);
+                Assert.Contains("Sheet :CompanyInfo, line 7", log);
+                Assert.Contains("LHDN Email not a valid Email.", log);
             }
         }
     }
