@@ -168,16 +168,18 @@ namespace EvneRel
             }
             catch (Exception err)
             {
-                // On any error the rows already written are saved before Excel is shut down.
+                // On any error the rows already written are saved before Excel is shut down, and the
+                // error is returned.
                 if (wb != null) wb.Save();
                 String temStr = string.Empty;
                 KillExcel(xlsapp, wb, workSheets, out temStr);
                 //clean up stuffs
+                _status = "Unexpected Error: " + err.Message;
+                return false;
             }
 
             String _mess = String.Empty;
-            // In the error path KillExcel has already run once, so this second call can fail; its
-            // result and message are ignored and true is returned either way.
+            // The result and message of shutting Excel down are ignored.
             KillExcel(xlsapp, wb, workSheets, out _mess);
             return true;
         }

@@ -43,7 +43,7 @@ namespace EvneRel
         {
             public const string ddmmyy = "ddMMyy|ddMMyyyy|dMyy|dMyyyy";
             public const string ddmmyydash = "dd-MM-yy|dd-MM-yyyy|d-M-yy|d-M-yyyy";
-            public const string ddmmyyslash = "dd/MM/yy|dd/MM/yyyy|M/d/yy|M/d/yyyy";
+            public const string ddmmyyslash = "dd/MM/yy|dd/MM/yyyy|d/M/yy|d/M/yyyy";
             public const string mmddyy = "MMddyy|MMddyyyy|Mdyy|Mdyyyy";
             public const string mmddyydash = "MM-dd-yy|MM-dd-yyyy|M-d-yy|M-d-yyyy";
             public const string mmddyyslash = "MM/dd/yy|MM/dd/yyyy|M/d/yy|M/d/yyyy";
@@ -107,7 +107,7 @@ namespace EvneRel
             int decimallength = 0;
             if (_value.IndexOf('.') > 0)
             {
-                decimallength = (_value.Length) - (_value.IndexOf('.'));
+                decimallength = (_value.Length) - (_value.IndexOf('.')) - 1;
             }
             return FormatDecimaltoString(_value, decimallength, _seperator);
         }
@@ -457,7 +457,9 @@ namespace EvneRel
                             while (!_reader.EndOfStream)
                             {
                                 string _linevalue = _reader.ReadLine();
-                                _buildline.AppendLine(DecryptData(_linevalue, _oriencoding));
+                                // EncryptFile left the line's closing "\n" unshifted and dropped it; with it put
+                                // back, DecryptData restores every other byte, the carriage return included.
+                                _buildline.Append(DecryptData(_linevalue + "\n", _oriencoding));
                             }
 
                             using (StreamWriter _writer = new StreamWriter(_outpathname, false, _oriencoding))
@@ -649,6 +651,11 @@ namespace EvneRel
                                                 isvalidate = false;
                                             }
                                         }
+                                        //check the remaining tail too
+                                        if (isvalidate && !isNumeric(valuestring, onlyPositive[i], out msg))
+                                        {
+                                            isvalidate = false;
+                                        }
                                         if (!isvalidate)
                                         {
                                             intrunning += 1;
@@ -822,6 +829,11 @@ namespace EvneRel
                                     {
                                         isvalidate = false;
                                     }
+                                }
+                                //check the remaining tail too
+                                if (isvalidate && !isNumeric(valuestring, fieldlist[i].PositiveOnly, out msg))
+                                {
+                                    isvalidate = false;
                                 }
                                 if (!isvalidate)
                                 {

@@ -318,7 +318,7 @@ namespace EvneRel
                                 }
                             }
                         }
-                        msg = ReadError > 0 ? StatusMessage : "Converted Successfully.";
+                        msg = ReadError > 0 ? string.Format("There are some errors found and the file is not generated successfully. Please read the log file for details at {0}\\Log", Application.StartupPath) : "Converted Successfully.";
                     }
                 }
                 ShowStatus("Finished Converting");
@@ -342,13 +342,17 @@ namespace EvneRel
             _status = string.Empty;
 
             if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status))
+            {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 return false;
+            }
 
             // xlsRange is the sheet's UsedRange, so its Cells indices are relative to the top-left
             // used cell. The template must therefore start at A1 for the row and column numbers
             // below to line up.
             if (xlsRange.Columns.Count < ExcelColumnCount)
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 _status = "The columns of the sheet is less than " + ExcelColumnCount.ToString() + ".";
                 return false;
             }
@@ -367,7 +371,7 @@ namespace EvneRel
             // as yyyyMMdd, which the report later parses exactly. Column D, after reformatting,
             // must be an integer string: it is summed with Convert.ToInt64 and read as hundredths
             // in the report, so "1250" shows as 12.50.
-            dataformat = new List<string>() { "NONE", "0", "dd/MM/yy|dd/MM/yyyy|M/d/yy|M/d/yyyy>yyyyMMdd", "100", "NONE", "NONE", "NONE", "NONE" };
+            dataformat = new List<string>() { "NONE", "0", "dd/MM/yy|dd/MM/yyyy|d/M/yy|d/M/yyyy>yyyyMMdd", "100", "NONE", "NONE", "NONE", "NONE" };
             validatelength = new List<bool>() { true, true, true, true, true, true, true, true };
             truncate = new List<bool>() { false, false, false, false, false, false, false, false };
             regexPattern = new List<string>() { "NONE", "NONE", "NONE", "NONE", "NONE", "NONE", "NONE", "NONE" };
@@ -378,6 +382,7 @@ namespace EvneRel
             // altogether.
             if (xlsRange.Rows.Count < topfieldrow)
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 _status = thisSheet.Name + " tab detected error at top three rows. Please download the updated template.";
                 return false;
             }
@@ -417,6 +422,7 @@ namespace EvneRel
                     ReadError++;
                     errorMessageExcel(ReadError.ToString(CultureInfo.InvariantCulture), ExcelFile.Name, thisSheet.Name, fieldnamerow.ToString(CultureInfo.InvariantCulture), "There is missing field name.");
                 }
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 _status = "Either field name or field length is empty. Please download the latest template.";
                 return false;
             }
@@ -439,7 +445,7 @@ namespace EvneRel
                 // returns, instead of stopping at the first one.
                 if (clsCom.isNumeric(xlsRange.Cells[fieldlengthrow, x].Value.ToString().Trim(), false, out validationmessage))
                 {
-                    fieldlength.Add((int)xlsRange.Cells[fieldlengthrow, x].Value);
+                    fieldlength.Add(Convert.ToInt32(xlsRange.Cells[fieldlengthrow, x].Value));
                 }
                 else
                 {
@@ -450,6 +456,7 @@ namespace EvneRel
             }
             if (!chkfieldname)
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 _status = "One or more field length not valid numeric.";
                 return false;
             }
@@ -895,7 +902,7 @@ namespace EvneRel
                     // DisplayAlerts is turned off so that closing an unsaved workbook does not
                     // show a save prompt and stall the hidden Excel instance.
                     _xlsapp.DisplayAlerts = false;
-                    _workbook.Close(null, null, null);
+                    if (_workbook != null) _workbook.Close(null, null, null);
                     _xlsapp.Workbooks.Close();
                     _xlsapp.Quit();
                 }

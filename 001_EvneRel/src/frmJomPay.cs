@@ -248,9 +248,8 @@ namespace EvneRel
                 if (_xlsapp != null)
                 {
                     _xlsapp.DisplayAlerts = false;
-                    // The caller must pass a non-null workbook whenever the application is
-                    // non-null.
-                    _workbook.Close(null, null, null);
+                    // A workbook that never opened is skipped, so Excel still quits.
+                    if (_workbook != null) _workbook.Close(null, null, null);
                     _xlsapp.Workbooks.Close();
                     _xlsapp.Quit();
 
@@ -325,6 +324,7 @@ namespace EvneRel
             _status = String.Empty;
             if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status))
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 return false;
 
             }
@@ -444,6 +444,7 @@ namespace EvneRel
                             ReadError++;
                             errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, fieldnamerow.ToString(CultureInfo.InvariantCulture), "There is missing field name.");
                         }
+                        KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                         _status = "Either field name or field length is empty. Please download the latest template.";
                         return false;
                     }
@@ -484,6 +485,7 @@ namespace EvneRel
 
                         if (!fieldlengthvalid)
                         {
+                            KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                             _status = "One or more field length not valid numeric.";
                             return false;
                         }
@@ -626,12 +628,14 @@ namespace EvneRel
                 }
                 else
                 {
+                    KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                     _status = thisSheet.Name + " tab detected error at top three rows. Please download the updated template.";
                     return false;
                 }
             }
             else
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 _status = "The columns of the sheet is less than " + ExcelColumnCount.ToString() + ".";
                 return false;
             }
@@ -789,7 +793,7 @@ namespace EvneRel
             {
                 System.Windows.Forms.MessageBox.Show("Unexpected Error: " + exc.Message, "Excel Report Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                 KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
-                status = StatusMessage;
+                status = "Unexpected Error: " + exc.Message;
                 return false;
             }
         }
@@ -1206,9 +1210,14 @@ namespace EvneRel
                         // The checksum step runs after the optional report, so the report is built
                         // from the data table, not from the signed file.
                         GenerateCrcCheckSum(OutputPath, OutputName, pin, out stat);
+                        if (!String.IsNullOrEmpty(stat))
+                        {
+                            ReadError++;
+                            errorMessageExcel(ReadError.ToString(), ExcelFile.Name, sheetname, "0", stat);
+                        }
                     }
 
-                    FinalizedStatusMessage = "Converted Successfully.";
+                    FinalizedStatusMessage = ReadError > 0 ? String.Format("There are some errors found and the file is not generated successfully. Please read the log file for details at {0}\\Log", Application.StartupPath) : "Converted Successfully.";
                 }
             }
             ShowStatus("Finished Converting");

@@ -105,6 +105,7 @@ namespace EvneRel.Tests
                 new object[] { "SA0003", 3234567890.0, "31/13/2024", 10.0 },
                 new object[] { null, 4234567890.0, null, null, "MEDIA1" },
                 new object[] { "SA0005", 5234567890.0, null, "12345678901234567" },
+                new object[] { "SA0006", "1234567890123456789A", null, 10.0 },
             });
             string output = Workbook.NewFolder();
             using (var menu = FormDriver.StartMenu())
@@ -118,9 +119,48 @@ namespace EvneRel.Tests
                 Assert.Contains("line 6\n2    Validation Summary:\r\n\t1. Filing Period invalid date format.", log);
                 Assert.Contains("line 7\n3    Validation Summary:\r\n\t1. Source Account is empty.\r\n\t2. Amount is empty.", log);
                 Assert.Contains("line 8\n4    Validation Summary:\r\n\t1. Maximum length of Amount is 15.", log);
+                Assert.Contains("line 9\n5    Validation Summary:\r\n\t1. GST No not Numeric.\r\n\t2. Maximum length of GST No is 15.", log);
                 Assert.DoesNotContain("line 4", log);
             }
             Assert.Empty(Directory.GetFiles(output));
+        }
+
+        [Fact]
+        public void DayFirstDateAndTextFieldLengthAreRead()
+        {
+            string input = Workbook.Filled("GST Manager", 1, new[] { new object[] { "20" } },
+                "GST Manager", 4, new[] { new object[] { "SA0001", 1234567890.0, "5/3/2024", 10.0 } });
+            string output = Workbook.NewFolder();
+            using (var menu = FormDriver.StartMenu())
+            {
+                var form = Open(menu, input, output);
+                Assert.Equal(new[] { "Convert Summary|Converted Successfully." }, FormDriver.Click(form, "cmdGenerate"));
+            }
+            var lines = File.ReadAllLines(Path.Combine(output, "GSTPymt" + Stamp + ".txt"));
+            Assert.Equal("20240305", lines[0].Substring(135, 8));
+        }
+
+        [Fact]
+        public void FailedTextFileOrReportIsNotReportedAsSuccess()
+        {
+            string input = Workbook.Filled("GST Manager", 4, new[] { new object[] { "SA0001", 1234567890.0, null, 10.0 } });
+            string failed = "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + "\\Log";
+            string output = Workbook.NewFolder();
+            Directory.CreateDirectory(Path.Combine(output, "GSTPymt" + Stamp + ".txt"));
+            string reportOutput = Workbook.NewFolder();
+            Directory.CreateDirectory(Path.Combine(reportOutput, "GSTPymt" + Stamp + ".xls"));
+            using (var menu = FormDriver.StartMenu())
+            {
+                var form = Open(menu, input, output);
+                Assert.Equal(new[] { failed }, FormDriver.Click(form, "cmdGenerate"));
+
+                form = Open(menu, input, reportOutput);
+                FormDriver.Field<CheckBox>(form, "chkExcelReport").Checked = true;
+                var boxes = FormDriver.Click(form, "cmdGenerate");
+                Assert.Equal(2, boxes.Count);
+                Assert.StartsWith("Excel Report Error|Unexpected Error: ", boxes[0]);
+                Assert.Equal(failed, boxes[1]);
+            }
         }
 
         [Fact]

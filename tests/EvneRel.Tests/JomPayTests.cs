@@ -110,6 +110,37 @@ namespace EvneRel.Tests
         }
 
         [Fact]
+        public void FailedTextFileReportOrChecksumIsNotReportedAsSuccess()
+        {
+            string input = Workbook.Filled("JomPAY Payment", 4, new[] { new object[] { 12345.0, 1234567890.0, "INV001", null, 100.5 } });
+            string failed = "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + "\\Log";
+            string output = Workbook.NewFolder();
+            Directory.CreateDirectory(Path.Combine(output, "JomPay" + Stamp + ".txt"));
+            string reportOutput = Workbook.NewFolder();
+            Directory.CreateDirectory(Path.Combine(reportOutput, "JomPay" + Stamp + ".xls"));
+            using (var menu = FormDriver.StartMenu())
+            {
+                var form = Open(menu, input, output, "123456");
+                Assert.Equal(new[] { failed }, FormDriver.Click(form, "cmdGenerate"));
+
+                form = Open(menu, input, reportOutput, "123456");
+                FormDriver.Field<CheckBox>(form, "chkExcelReport").Checked = true;
+                List<string> boxes = null;
+                string log = LogOf(() => boxes = FormDriver.Click(form, "cmdGenerate"));
+                Assert.Equal(2, boxes.Count);
+                Assert.StartsWith("Excel Report Error|Unexpected Error: ", boxes[0]);
+                Assert.Equal(failed, boxes[1]);
+                Assert.Contains("line 0\n1    Unexpected Error: ", log);
+
+                // A pasted letter is not cleared by the PIN box's key handler; the checksum step refuses it.
+                form = Open(menu, input, Workbook.NewFolder(), "12345a");
+                log = LogOf(() => boxes = FormDriver.Click(form, "cmdGenerate"));
+                Assert.Equal(new[] { failed }, boxes);
+                Assert.Contains("line 0\n1    Security PIN must contain digits only.", log);
+            }
+        }
+
+        [Fact]
         public void GenerateChecksFilePinTemplateAndSheet()
         {
             string input = Workbook.Filled("JomPAY Payment", 1, new[] { new object[] { "" } });
