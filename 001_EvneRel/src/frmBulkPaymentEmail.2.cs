@@ -30,13 +30,18 @@ namespace EvneRel
             dtexcel.Columns.Add("PAYAMOUNT");
 
             _status = string.Empty;
-            if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status)) return false;
+            if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status))
+            {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
+                return false;
+            }
 
             // Checked against ExcelColumnCount2, the widest column used, so every later Cells[r,
             // i] lookup up to that column falls inside the used range.
             int ecolumns = xlsRange.Columns.Count;
             if (ecolumns < ExcelColumnCount2)
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = "The columns of the sheet is less than " + ExcelColumnCount2.ToString() + ".";
                 return false;
             }
@@ -225,6 +230,7 @@ namespace EvneRel
             // At least three rows are needed, since rows 1 and 3 are read as template rows.
             if (rows < 3)
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = thisSheet.Name + " tab detected error at top three rows. Please download the updated template.";
                 return false;
             }
@@ -259,6 +265,7 @@ namespace EvneRel
                     errorMessageExcel(errCount.ToString(), ExcelFile.Name, thisSheet.Name, "3", "There is missing field name.");
                 }
 
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = "Either field name or field length is empty. Please download the latest template.";
                 return false;
             }
@@ -283,11 +290,11 @@ namespace EvneRel
             string fln = string.Empty;
             for (int i = 1; i <= ExcelColumnCount1; i++)
             {
-                // isNumeric is checked on the trimmed text first, so the (int) cast of the dynamic
-                // cell value only runs on numeric cells.
+                // isNumeric is checked on the trimmed text first, so the cell value, a number or
+                // text, is converted only when it is numeric.
                 if (clsCom.isNumeric(xlsRange.Cells[1, i].Value.ToString().Trim(), false, out fln))
                 {
-                    fieldlength.Add((int)xlsRange.Cells[1, i].Value);
+                    fieldlength.Add(Convert.ToInt32(xlsRange.Cells[1, i].Value));
                 }
                 else
                 {
@@ -302,7 +309,7 @@ namespace EvneRel
             {
                 if (clsCom.isNumeric(xlsRange.Cells[1, i].Value.ToString().Trim(), false, out fln))
                 {
-                    fieldlengthext.Add((int)xlsRange.Cells[1, i].Value);
+                    fieldlengthext.Add(Convert.ToInt32(xlsRange.Cells[1, i].Value));
                 }
                 else
                 {
@@ -316,6 +323,7 @@ namespace EvneRel
             // built from fieldlength and fieldlengthext by index.
             if (!fatalerror)
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = "One or more field length not valid numeric.";
                 return false;
             }

@@ -25,9 +25,10 @@ namespace EvneRel
             _status = string.Empty;
             bool _rst = default;
 
-            // If Excel cannot be started the method returns at once, so the flags stay false and
-            // the missing-sheet checks at the end are never reached.
+            // If start-up fails, Excel is closed and the method returns at once, so the flags stay
+            // false and the missing-sheet checks at the end are never reached.
             if (ExcelStartUp(ExcelFile.FullName, null, out _status) == false){
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 _rst = false;
                 return _rst;
             }
@@ -245,10 +246,9 @@ namespace EvneRel
                                         {
                                             if (clsCom.isNumeric(range.Cells[1, i].Value.ToString().Trim(), false, out _length) == true)
                                             {
-                                                // The length is cast straight from the cell value.
-                                                // Excel normally returns numbers as double, so a
-                                                // value such as 50 arrives boxed as 50.0.
-                                                fieldlength.Add((int)range.Cells[1, i].Value);
+                                                // The cell value is converted, so a length held as
+                                                // a number (50.0) or as text ("50") is read alike.
+                                                fieldlength.Add(Convert.ToInt32(range.Cells[1, i].Value));
                                             }
                                             else
                                             {
@@ -291,10 +291,11 @@ namespace EvneRel
                                         }
                                     }
 
-                                    // Any header fault stops the method here, before KillExcel
-                                    // runs and before the BNM and CompanyInfo flags are checked.
+                                    // Any header fault closes Excel and stops the method here,
+                                    // before the BNM and CompanyInfo flags are checked.
                                     if (err > 0)
                                     {
+                                        KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                                         _status = "One or more field length or field name is empty!";
                                         _rst = false;
                                         return _rst;
@@ -387,6 +388,7 @@ namespace EvneRel
                                     // Fewer than four used rows means the header block is
                                     // incomplete, so the template itself is rejected rather than
                                     // any single row.
+                                    KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                                     _status = ws.Name + " tab detected error at top three rows. Please download the updated template.";
                                     _rst = false;
                                     return _rst;
@@ -400,17 +402,19 @@ namespace EvneRel
             }
             catch (Exception ex)
             {
-                // Any exception ends the sheet loop. The message is shown to the user and the
-                // method goes on to close Excel and check the flags, so a failure partway through
-                // a sheet can still return true if both flags were already set.
+                // Any exception ends the sheet loop. The message is shown to the user, Excel is
+                // closed and the method returns false, since the sheets were only partly read.
                 MessageBox.Show("Unexpected Error: " + ex.Message,
                                 "Unexpected Error",
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Error);
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
+                _status = "Unexpected Error: " + ex.Message;
+                _rst = false;
+                return _rst;
             }
 
-            // Excel is closed on every path that reaches this line, including after an exception,
-            // so no Excel process is left running.
+            // Excel is closed on every path that reaches this line.
             KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
 
             // BNMTab is checked first, so when both sheets are missing only the BNM message is

@@ -20,9 +20,9 @@ namespace EvneRel
                     // Alerts are turned off first so that closing and quitting cannot stop on a
                     // save prompt while Excel is hidden.
                     _xlsapp.DisplayAlerts = false;
-                    // This runs whenever _xlsapp is set, so _workbook must also be non-null at
-                    // that point.
-                    _workbook.Close(null, null, null);
+                    // The workbook is null when Excel started but opening it failed.
+                    if (_workbook != null)
+                        _workbook.Close(null, null, null);
                     _xlsapp.Workbooks.Close();
                     _xlsapp.Quit();
                 }
@@ -250,11 +250,11 @@ namespace EvneRel
 
         private bool CreateOutputFile(string _outputpath, string _filename, string _header, StringBuilder _detail, string _footer, out string _message)
         {
-            Directory.CreateDirectory(_outputpath);
             _message = "success";
             string extension = ".txt";
             try
             {
+                Directory.CreateDirectory(_outputpath);
                 // Each of header, detail and footer is written only when it is non-null.
                 using (StreamWriter fileWriter = new StreamWriter(string.Concat(_outputpath, @"\", _filename, extension), false))
                 {

@@ -53,9 +53,10 @@ namespace EvneRel
 
         /// <summary>
         /// Sends the saved upload file through the external checksum tool and writes the result
-        /// back over it. The tool gets relative paths, so the batch file runs with the application
-        /// folder as its working directory. On failure message holds the exception text; if the
-        /// file or lib\ext.jar is missing it stays empty and nothing is changed.
+        /// back over it. Its files are kept under the application folder, which is also the batch
+        /// file's working directory, so the tool's relative lib/ext.jar classpath resolves there. On
+        /// failure message holds the exception text; if the file or lib\ext.jar is missing it stays
+        /// empty and nothing is changed.
         /// </summary>
         private void GenerateCrcCheckSum(string outputpath, string filename, string pin, out string message)
         {
@@ -64,9 +65,9 @@ namespace EvneRel
                 Directory.CreateDirectory(outputpath);
             }
             // The tool writes into "out", so this folder must exist before the batch file runs.
-            if (!Directory.Exists("out"))
+            if (!Directory.Exists(Path.Combine(Application.StartupPath, "out")))
             {
-                Directory.CreateDirectory("out");
+                Directory.CreateDirectory(Path.Combine(Application.StartupPath, "out"));
             }
             message = "";
             var flag = false;
@@ -81,12 +82,13 @@ namespace EvneRel
             filename += ".txt";
             try
             {
-                string text = Path.Combine("lib", "ext.jar");
+                string text = Path.Combine(Application.StartupPath, "lib", "ext.jar");
                 string text2 = Path.Combine(outputpath, filename);
-                string text3 = Path.Combine("lib", filename);
-                string text4 = Path.Combine("out", filename);
+                string text3 = Path.Combine(Application.StartupPath, "lib", filename);
+                string text4 = Path.Combine(Application.StartupPath, "out", filename);
                 string text5 = Path.Combine(new string[]
 				{
+					Application.StartupPath,
 					"batchfile.bat"
 				});
                 if (File.Exists(text2) && File.Exists(text))

@@ -401,9 +401,14 @@ namespace EvneRel
                         // The checksum is produced only after the text file was written
                         // successfully, and it is still produced when the Excel report fails.
                         GenerateCrcCheckSum(OutputPath, OutputName, salt, out Checksum);
+                        if (!string.IsNullOrEmpty(Checksum))
+                        {
+                            errCount++;
+                            errorMessageExcel(errCount.ToString(), ExcelFile.Name, sheetname, "0", Checksum);
+                        }
                     }
 
-                    msg = "Converted Successfully.";
+                    msg = errCount > 0 ? "There are some errors found and the file is not generated successfully. Please read the log file for details at " + System.Windows.Forms.Application.StartupPath + @"\Log" : "Converted Successfully.";
                     cmdGenerate.Enabled = false;
 
                     ShowStatus("Finished Converting");

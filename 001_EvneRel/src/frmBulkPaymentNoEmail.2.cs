@@ -28,12 +28,14 @@ namespace EvneRel
             _status = String.Empty;
 
             if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status)) {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 return false;
             }
 
             // Only the first ExcelColumnCount columns are read. Extra columns pass this check and
             // are ignored.
             if (xlsRange.Columns.Count < ExcelColumnCount) {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = "The columns of the sheet is less than " + ExcelColumnCount.ToString() + ".";
                 return false;
             }
@@ -132,6 +134,7 @@ namespace EvneRel
 
             // At least the three header rows must exist before rows 1 and 3 are inspected below.
             if (xlsRange.Rows.Count < 3) {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = thisSheet.Name + " tab detected error at top three rows. Please download the updated template.";
                 return false;
             }
@@ -163,6 +166,7 @@ namespace EvneRel
                     errCount += 1;
                     errorMessageExcel(errCount.ToString(), ExcelFile.Name, thisSheet.Name, "3", "There is missing field name.");
                 }
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = "Either field name or field length is empty. Please download the latest template.";
                 return false;
             }
@@ -189,7 +193,7 @@ namespace EvneRel
                 // bad columns are reported together. fieldlength then has fewer entries, so the
                 // method must return before anything indexes it.
                 if (clsCom.isNumeric(xlsRange.Cells[1, i].Value.ToString().Trim(), false, out errValue)) {
-                    fieldlength.Add((int)xlsRange.Cells[1, i].Value);
+                    fieldlength.Add(Convert.ToInt32(xlsRange.Cells[1, i].Value));
                 }
                 else {
                     chkValue = false;
@@ -198,6 +202,7 @@ namespace EvneRel
                 }
             }
             if (!chkValue) {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = "One or more field length not valid numeric.";
                 return false;
             }
@@ -363,8 +368,7 @@ namespace EvneRel
 
             StatusMessage = String.Empty;
             _status = "Success";
-            // Excel is closed only on this path. A failure to close replaces "Success" with that
-            // message and returns false.
+            // A failure to close Excel replaces "Success" with that message and returns false.
             if (!KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage)) {
                 _status = StatusMessage;
                 return false;

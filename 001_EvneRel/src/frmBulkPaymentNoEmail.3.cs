@@ -22,10 +22,11 @@ namespace EvneRel
             SetupTab = false;
             comboCompanyCode.Items.Clear();
             _status = string.Empty;
-            // On a startup failure _status holds the startup message and nothing below runs, so
-            // KillExcel is not reached from here.
+            // On a startup failure _status holds the startup message; Excel is closed and nothing
+            // below runs.
             if(!ExcelStartUp(ExcelFile.FullName, null,out _status))
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 return false;
             }
             try
@@ -213,10 +214,9 @@ namespace EvneRel
                                         {
                                             if (clsCom.isNumeric(range.Cells[1, ExcelField].Value.ToString().Trim(), false, out thisNum))
                                             {
-                                                // The raw cell value is cast, not the trimmed text
-                                                // that was checked, so this relies on Excel
-                                                // returning a numeric value for the cell.
-                                                fieldlength.Add((int)range.Cells[1, ExcelField].Value);
+                                                // The cell value is converted, so a length held as
+                                                // a number or as text is read alike.
+                                                fieldlength.Add(Convert.ToInt32(range.Cells[1, ExcelField].Value));
                                             }
                                             else
                                             {
@@ -248,9 +248,8 @@ namespace EvneRel
                                     }
                                     if (errorRecordField > 0)
                                     {
+                                        KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                                         _status = "One or more field length or field name is empty!";
-                                        // Returning here skips KillExcel, so the Excel objects
-                                        // from ExcelStartUp stay open on this path.
                                         return false;
                                     }
                                     for (int ExcelRecord = 5; ExcelRecord <= range.Rows.Count; ExcelRecord++)
@@ -321,8 +320,8 @@ namespace EvneRel
                                 else
                                 {
                                     // Fewer than three used rows means the header block in rows 1
-                                    // to 4 cannot be complete; this path also returns without
-                                    // calling KillExcel.
+                                    // to 4 cannot be complete.
+                                    KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                                     _status = ws.Name + " tab detected error at top three rows. Please download the updated template.";
                                     return false;
                                 }
@@ -334,14 +333,16 @@ namespace EvneRel
             }
             catch (Exception e)
             {
-                // Any failure inside the loop is only shown to the user; the method goes on to
-                // close Excel and to the presence checks, so it can still return true with data
-                // loaded only in part.
+                // Any failure inside the loop is shown to the user; Excel is closed and the method
+                // returns false, since the sheets were loaded only in part.
                 MessageBox.Show("Unexpected Error: " + e.Message, "Unexpected Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
+                _status = "Unexpected Error: " + e.Message;
+                return false;
             }
 
-            // Closing runs here after the loop, both on normal completion and after a caught
-            // exception, so the workbook is released before the final checks.
+            // Closing runs here after the loop, so the workbook is released before the final
+            // checks.
             KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
 
             // The bank sheet counts as missing also when it exists but holds only a header row.

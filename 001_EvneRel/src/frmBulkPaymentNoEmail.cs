@@ -208,8 +208,8 @@ namespace EvneRel
 
         private void cmdGenerate_Click(object sender, EventArgs e)
         {
-            // ExcelFile is only assigned after a file is browsed. Text typed into the box with no
-            // browse leaves it null, and then FullName throws before the message can show.
+            // ExcelFile is assigned by the browse handler together with the read-only input box,
+            // so it is set whenever the box holds text.
             if (txtInputFile.Text == string.Empty ||
                 string.IsNullOrEmpty(ExcelFile.FullName) ||
                 !File.Exists(ExcelFile.FullName))
@@ -341,9 +341,8 @@ namespace EvneRel
                     else
                     {
                         ShowStatus("Generating Excel File");
-                        // A failed Excel report is counted in errCount and logged, but the
-                        // checksum is still created and the result message still reads success,
-                        // because errCount is not checked again after this point.
+                        // A failed Excel report is counted in errCount and logged; the checksum
+                        // is still created.
                         if (chkExcelReport.Checked && !GenerateExcelReport(dtexcel, OutputName, out StatusMessage))
                         {
                             errCount++;
@@ -355,15 +354,19 @@ namespace EvneRel
                         string _key = txtFCP1.Text + txtFCP2.Text + txtFCP3.Text + txtFCP4.Text + txtFCP5.Text + txtFCP6.Text;
                         string ChkPath = string.Empty;
                         // Runs only after the text file was written, since the checksum is made
-                        // over that output. Its result is not checked, and the run is still
-                        // reported as converted successfully.
+                        // over that output. A failure is counted and logged.
                         GenerateCrcCheckSum(OutputPath, OutputName, _key, out ChkPath);
+                        if (!string.IsNullOrEmpty(ChkPath))
+                        {
+                            errCount++;
+                            errorMessageExcel(errCount.ToString(), ExcelFile.Name, sheetname, "0", ChkPath);
+                        }
                     }
 
                     // Generate is disabled after a run, so the file and folder have to be browsed
                     // again before another run.
                     cmdGenerate.Enabled = false;
-                    _result = "Converted Successfully.";
+                    _result = errCount > 0 ? string.Format("There are some errors found and the file is not generated successfully. Please read the log file for details at {0}\\Log", System.Windows.Forms.Application.StartupPath) : "Converted Successfully.";
                 }
                 
             }

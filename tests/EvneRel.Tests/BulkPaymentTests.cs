@@ -292,6 +292,50 @@ namespace EvneRel.Tests
         }
 
         [Fact]
+        public void FailedWriteIsReportedAsError()
+        {
+            string input = Workbook.Filled("CompanyInfo", 5, Company, WithEmail, 4, EmailRows, NoEmail, 4, NoEmailRows);
+            using (var menu = FormDriver.StartMenu())
+            {
+                foreach (string item in new[] { "BulkPaymentEmailMenu", "BulkPaymentNoEmailMenu" })
+                {
+                    List<string> browse;
+                    Form form = Open(menu, item, input, out browse);
+                    // The picked folder is replaced by a file before Generate, so the upload file cannot be written.
+                    string output = Path.Combine(Workbook.NewFolder(), "out");
+                    Directory.CreateDirectory(output);
+                    Folder(form, output);
+                    Directory.Delete(output);
+                    File.WriteAllText(output, "");
+                    FormDriver.Field<ComboBox>(form, "comboCompanyCode").SelectedIndex = 0;
+                    for (int i = 1; i <= 6; i++) FormDriver.Field<TextBox>(form, "txtFCP" + i).Text = i.ToString();
+                    Assert.Equal(new[] { "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at "
+                        + Application.StartupPath + "\\Log" }, FormDriver.Click(form, "cmdGenerate"));
+                }
+            }
+        }
+
+        [Fact]
+        public void FieldLengthsHeldAsTextAreRead()
+        {
+            string input = Workbook.Filled("CompanyInfo", 1, new[] { new object[] { "40", "5" } }, "CompanyInfo", 5, Company,
+                WithEmail, 1, new[] { new object[] { "40", "20", "2", "16", "13", "20", "50", "20", "20", "20", "8", "40", "13" } }, WithEmail, 4, EmailRows,
+                NoEmail, 1, new[] { new object[] { "40", "20", "2", "16", "13", "20", "20" } }, NoEmail, 4, NoEmailRows);
+            using (var menu = FormDriver.StartMenu())
+            {
+                foreach (string item in new[] { "BulkPaymentEmailMenu", "BulkPaymentNoEmailMenu" })
+                {
+                    List<string> browse;
+                    Form form = Open(menu, item, input, out browse);
+                    Assert.Empty(browse);
+                    string output = Workbook.NewFolder();
+                    Assert.Equal(new[] { "Convert Summary|Converted Successfully." }, Generate(form, output, false));
+                    Assert.Equal(Header(), File.ReadAllLines(Assert.Single(Directory.GetFiles(output)))[0]);
+                }
+            }
+        }
+
+        [Fact]
         public void CloseReopensMainPage()
         {
             using (var menu = FormDriver.StartMenu())
