@@ -196,8 +196,8 @@ namespace EvneRel
             needformatext.Add(true);
             needconvertext.Add(true);
             // Accepted input date formats are listed before '>' and the output format after it,
-            // for example 5/3/2024 is rewritten as 05032024 if parsed as M/d/yyyy.
-            dataformatext.Add("dd/MM/yy|dd/MM/yyyy|M/d/yy|M/d/yyyy>ddMMyyyy");
+            // for example 5/3/2024 (d/M/yyyy) is rewritten as 05032024.
+            dataformatext.Add("dd/MM/yy|dd/MM/yyyy|d/M/yy|d/M/yyyy>ddMMyyyy");
             // Length is not checked for the date because the raw cell text can differ from the
             // reformatted eight-character result.
             validatelengthext.Add(false);

@@ -202,11 +202,11 @@ namespace EvneRel
                 }
                 catch (Exception ex)
                 {
-                    // Any failure while building or saving is shown to the user; _status then
-                    // takes the shutdown message rather than the exception text.
+                    // Any failure while building or saving is shown to the user and returned in
+                    // _status.
                     MessageBox.Show("Unexpected Error: " + ex.Message, "Excel Report Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
-                    _status = StatusMessage;
+                    _status = "Unexpected Error: " + ex.Message;
                     return false;
                 }
             }

@@ -107,10 +107,9 @@ namespace EvneRel
             {
                 if (clsCom.isNumeric(xlsRange.Cells[fieldlengthrow, i].Value.ToString().Trim(), false, out errFormat))
                 {
-                    // The raw cell value is cast here, not the trimmed string that passed
-                    // isNumeric, so the cast depends on Excel holding the length as a number
-                    // rather than text.
-                    fieldlength.Add((int)xlsRange.Cells[fieldlengthrow, i].Value);
+                    // The raw cell value is converted, so a length held as text reads as well as
+                    // a number.
+                    fieldlength.Add(Convert.ToInt32(xlsRange.Cells[fieldlengthrow, i].Value));
                 }
                 else
                 {

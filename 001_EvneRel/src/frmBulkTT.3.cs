@@ -79,7 +79,7 @@ namespace EvneRel
                                     {
                                         if (clsCom.isNumeric(usedRange.Cells[compfieldengthrow, c].Value.ToString().Trim(), false, out valuecheck))
                                         {
-                                            fieldlength.Add((int)usedRange.Cells[compfieldengthrow, c].Value);
+                                            fieldlength.Add(Convert.ToInt32(usedRange.Cells[compfieldengthrow, c].Value));
                                         }
                                         else
                                         {

@@ -99,7 +99,7 @@ namespace EvneRel
             {
                 MessageBox.Show("Unexpected Error: " + ex.Message, "Excel Report Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
-                _status = StatusMessage;
+                _status = "Unexpected Error: " + ex.Message;
                 return false;
             }
         }

@@ -70,7 +70,7 @@ namespace EvneRel
                     this.needconvert.Add(true);
                     // Formats before '>' are the accepted input patterns. The text after '>' is
                     // the output format, which is why the date field is 6 wide.
-                    this.dataformat.Add("dd/MM/yy|dd/MM/yyyy|M/d/yy|M/d/yyyy>ddMMyy");
+                    this.dataformat.Add("dd/MM/yy|dd/MM/yyyy|d/M/yy|d/M/yyyy>ddMMyy");
                     this.validatelength.Add(false);
                     this.truncate.Add(false);
                     this.regexPattern.Add("NONE");
@@ -187,7 +187,7 @@ namespace EvneRel
                     this.onlypositiveext.Add(false);
                     this.needformatext.Add(true);
                     this.needconvertext.Add(true);
-                    this.dataformatext.Add("dd/MM/yy|dd/MM/yyyy|M/d/yy|M/d/yyyy>ddMMyy");
+                    this.dataformatext.Add("dd/MM/yy|dd/MM/yyyy|d/M/yy|d/M/yyyy>ddMMyy");
                     this.validatelengthext.Add(false);
                     this.truncateext.Add(false);
                     this.regexPatternext.Add("NONE");
@@ -267,11 +267,10 @@ namespace EvneRel
                         string tempvalue = string.Empty;
                         for (int i = 1; i <= ExcelColumnCount1; i++)
                         {
-                            // The length cell is cast directly to int after the check. Excel hands
-                            // numbers back as double, and the unboxing cast depends on the dynamic
-                            // conversion succeeding.
+                            // The length cell is converted to int after the check, whether Excel
+                            // hands it back as a double or as text.
                             if (clsCom.isNumeric(xlsRange.Cells[fieldlengthrow, i].Value.ToString().Trim(), false, out tempvalue))
-                                fieldlength.Add((int)xlsRange.Cells[fieldlengthrow, i].Value);
+                                fieldlength.Add(Convert.ToInt32(xlsRange.Cells[fieldlengthrow, i].Value));
                             else
                             {
                                 validfieldlength = false;
@@ -284,7 +283,7 @@ namespace EvneRel
                         for (int i = ExcelColumnCount1 + 1; i <= ExcelColumnCount2; i++)
                         {
                             if (clsCom.isNumeric(xlsRange.Cells[fieldlengthrow, i].Value.ToString().Trim(), false, out tempvalue))
-                                fieldlengthext.Add((int)xlsRange.Cells[fieldlengthrow, i].Value);
+                                fieldlengthext.Add(Convert.ToInt32(xlsRange.Cells[fieldlengthrow, i].Value));
                             else
                             {
                                 validfieldlength = false;

@@ -142,10 +142,10 @@ namespace EvneRel
             }
             catch (Exception exp)
             {
-                // The user sees the exception text, but status returns whatever KillExcel reports.
+                // The user sees the exception text, and status returns it too.
                 MessageBox.Show("Unexpected Error: " + exp.Message, "Excel Report Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
-                status = StatusMessage;
+                status = "Unexpected Error: " + exp.Message;
                 return false;
             }
         }

@@ -143,14 +143,13 @@ namespace EvneRel
             }
             catch (Exception ex)
             {
-                // Shows the error to the user and also returns it in _status, which is then
-                // replaced by the message from KillExcel.
+                // Shows the error to the user and also returns it in _status.
                 MessageBox.Show("Unexpected Error: " + ex.Message, "Excel Report Error",
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                 //Destroy Export Excel sheet
                 KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
-                _status = StatusMessage;
+                _status = "Unexpected Error: " + ex.Message;
                 return false;
             }
             #endregion

@@ -123,7 +123,7 @@ namespace EvneRel
                 // errorMessageExcel.
                 MessageBox.Show("Unexpected Error: " + _e.Message, "Excel Report Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 KillExcel(xlsApp, xlsWB, xlsWSs,out StatusMessage);
-                _status = StatusMessage; 
+                _status = "Unexpected Error: " + _e.Message;
                 return false;
             }
 

@@ -133,7 +133,7 @@ namespace EvneRel
                                                 // sheet is rejected after this loop.
                                                 if (clsCom.isNumeric(xlRange.Cells[compfieldengthrow, iCol].Value.ToString().Trim(), false, out strFLen))
                                                 {
-                                                    fieldlength.Add((int)xlRange.Cells[compfieldengthrow, iCol].Value);
+                                                    fieldlength.Add(Convert.ToInt32(xlRange.Cells[compfieldengthrow, iCol].Value));
                                                 }
                                                 else
                                                 {

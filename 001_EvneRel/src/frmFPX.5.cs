@@ -126,8 +126,8 @@ namespace EvneRel
                         for (j = 1; j <= ExcelColumnCount; j++)
                         {
                             // The text in fieldlengthrow is checked for being numeric, and the
-                            // stored length is cast from the same cell.
-                            if (clsCom.isNumeric(xlsRange.Cells[fieldlengthrow, j].Value.ToString().Trim(), false, out strFieldLength)) fieldlength.Add((int)xlsRange.Cells[fieldlengthrow, j].Value);
+                            // stored length is converted from the same cell.
+                            if (clsCom.isNumeric(xlsRange.Cells[fieldlengthrow, j].Value.ToString().Trim(), false, out strFieldLength)) fieldlength.Add(Convert.ToInt32(xlsRange.Cells[fieldlengthrow, j].Value));
                             else
                             {
                                 isValidFieldLength = false;

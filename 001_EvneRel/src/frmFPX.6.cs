@@ -128,7 +128,7 @@ namespace EvneRel
             {
                 MessageBox.Show("Unexpected Error: " + ex.Message, "Excel Report Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
-                _status = StatusMessage;
+                _status = "Unexpected Error: " + ex.Message;
                 return false;
             }
         }

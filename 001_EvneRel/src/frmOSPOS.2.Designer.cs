@@ -92,7 +92,7 @@ namespace EvneRel
             {
                 global::System.Windows.Forms.MessageBox.Show("Unexpected Error: " + ex.Message, "Excel Report Error", global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Hand);
                 KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
-                _status = StatusMessage;
+                _status = "Unexpected Error: " + ex.Message;
                 return false;
             }
         }

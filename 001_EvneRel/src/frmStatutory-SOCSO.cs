@@ -121,10 +121,12 @@ namespace EvneRel
             }
             catch (Exception ex)
             {
-                // Errors here are shown in a message box and are not added to the ExcelError
-                // count, unlike the start-up and header failures.
+                // Errors here are shown in a message box and counted in ExcelError, like the
+                // start-up and header failures.
                 MessageBox.Show("Unexpected Error: " + ex.Message, "Excel Report Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
+                ExcelError++;
+                errorMessageExcel(ExcelError.ToString(), ExcelFile.Name, sheetname, "0", "Unexpected Error: " + ex.Message);
                 return;
             }
         }

@@ -191,13 +191,11 @@ namespace EvneRel
                                         {
                                             if (range.Cells[compfieldengthrow, m].Value != null)
                                             {
-                                                // The text is checked as numeric, but the raw cell
-                                                // value is then cast to int. That cast depends on
-                                                // Excel handing back a value that converts straight
-                                                // to int.
+                                                // The text is checked as numeric, then the raw cell
+                                                // value is converted to int.
                                                 if (clsCom.isNumeric(range.Cells[compfieldengthrow, m].Value.ToString().Trim(), false, out fi))
                                                 {
-                                                    fieldlength.Add((int)range.Cells[compfieldengthrow, m].Value);
+                                                    fieldlength.Add(Convert.ToInt32(range.Cells[compfieldengthrow, m].Value));
                                                 }
                                                 else
                                                 {

@@ -141,12 +141,14 @@ namespace EvneRel
                     }
                     catch (Exception ex)
                     {
-                        // Any failure after startup is shown to the user here instead of being
-                        // counted through errorMessageExcel, and the workbook is not saved.
+                        // Any failure after startup is shown to the user here and counted through
+                        // errorMessageExcel, and the workbook is not saved.
                         MessageBox.Show("Unexpected Error: " + ex.Message, "Excel Report Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         // Excel is shut down on both paths so no Excel process is left running
                         // after an error.
                         KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
+                        ExcelError++;
+                        errorMessageExcel(ExcelError.ToString(), ExcelFile.Name, sheetname, "0", "Unexpected Error: " + ex.Message);
                     }
                 }
             }

@@ -137,6 +137,8 @@ namespace EvneRel
                         // Excel is shut down on both paths so no instance is left running after a
                         // failure.
                         KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
+                        ExcelError++;
+                        errorMessageExcel(ExcelError.ToString(), ExcelFile.Name, sheetname, "0", "Unexpected Error: " + vErr.Message);
                     }
                 }
             }

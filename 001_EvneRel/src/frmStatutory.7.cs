@@ -312,7 +312,7 @@ namespace EvneRel
                     onlypositive.Add(false);
                     needformat.Add(true);
                     needconvert.Add(true);
-                    dataformat.Add("dd/MM/yy|dd/MM/yyyy|M/d/yy|M/d/yyyy>ddMMyyyy");
+                    dataformat.Add("dd/MM/yy|dd/MM/yyyy|d/M/yy|d/M/yyyy>ddMMyyyy");
                     validatelength.Add(false);
                     truncate.Add(false);
                     regexPattern.Add("NONE");
@@ -443,7 +443,7 @@ namespace EvneRel
                                );
                             }
                             else
-                                fieldlength.Add((int)xlsRange.Cells[fieldlengthrow, c].Value);
+                                fieldlength.Add(Convert.ToInt32(xlsRange.Cells[fieldlengthrow, c].Value));
                         }
 
                         if (!chkfieldlen)

@@ -122,6 +122,8 @@ namespace EvneRel
             // Excel is also released on failure; any exception inside the try, including a short
             // company-code list, is shown to the user here.
             KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
+            ExcelError++;
+            errorMessageExcel(ExcelError.ToString(), ExcelFile.Name, sheetname, "0", "Unexpected Error: " + ex.Message);
          }
       }
    }

@@ -336,6 +336,21 @@ namespace EvneRel.Tests
         }
 
         [Fact]
+        public void DayFirstInvoiceDateTypedAsTextIsRead()
+        {
+            var rows = new[] { (object[])EmailRows[0].Clone() };
+            rows[0][10] = "5/3/2024";
+            string input = Workbook.Filled("CompanyInfo", 5, Company, WithEmail, 4, rows), output = Workbook.NewFolder();
+            using (var menu = FormDriver.StartMenu())
+            {
+                List<string> browse;
+                Form form = Open(menu, "BulkPaymentEmailMenu", input, out browse);
+                Assert.Equal(new[] { "Convert Summary|Converted Successfully." }, Generate(form, output, false));
+                Assert.Contains("0000000150050" + "05032024", File.ReadAllText(Assert.Single(Directory.GetFiles(output))));
+            }
+        }
+
+        [Fact]
         public void CloseReopensMainPage()
         {
             using (var menu = FormDriver.StartMenu())

@@ -58,6 +58,22 @@ namespace EvneRel.Tests
 
 
         [Fact]
+        public void FieldLengthsTypedAsTextAreRead()
+        {
+            string input = Input(Transfer("JOHN SMITH", "1500.5", "GBP-Pound Sterling", "INVOICE 7"));
+            Workbook.LengthsAsText(input, "CompanyInfo", Sheet);
+            string output = Workbook.NewFolder();
+            using (var menu = FormDriver.StartMenu())
+            {
+                var form = Open(menu, input, output);
+                Assert.Equal(new[] { "ACME SDN BHD (12345)" }, FormDriver.Field<ComboBox>(form, "comboCompanyCode").Items.Cast<string>());
+                Fill(form);
+                Assert.Equal(new[] { "Convert Summary|Converted Successfully." }, FormDriver.Click(form, "cmdGenerate"));
+                Assert.Equal(3, File.ReadAllLines(Assert.Single(Directory.GetFiles(output, "BULKTT*.txt"))).Length);
+            }
+        }
+
+        [Fact]
         public void GenerateWritesHeaderDetailsTrailerReportAndLog()
         {
             string input = Input(Transfer("JOHN SMITH", "1500.5", "GBP-Pound Sterling", "INVOICE 7"), Transfer("MARY JONES", "200", "USD-US Dollar", null));

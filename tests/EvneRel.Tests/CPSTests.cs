@@ -111,6 +111,20 @@ namespace EvneRel.Tests
         }
 
         [Fact]
+        public void FieldLengthsAndDayFirstDatesTypedAsTextAreRead()
+        {
+            var payment = Payment("PAY001", 1000.0, "Ali Bin Abu", null, "INV-1", 1000.0);
+            payment[2] = "5/3/2026";
+            payment[12] = "5/3/2026";
+            string input = Workbook.Filled(Sheet, 5, new[] { payment }), output = Workbook.NewFolder();
+            Workbook.LengthsAsText(input, Sheet);
+            using (var menu = FormDriver.StartMenu())
+                Assert.Equal(new[] { "Convert Summary|Converted Successfully." }, FormDriver.Click(Open(menu, input, output), "cmdGenerate"));
+            Assert.Equal("050326", File.ReadAllLines(Path.Combine(output, "Payment.txt"))[0].Substring(69, 6));
+            Assert.Equal("PAY001".PadRight(20) + "050326", File.ReadAllLines(Path.Combine(output, "Invoice.txt"))[0].Substring(0, 26));
+        }
+
+        [Fact]
         public void RepeatedReferenceAndRowErrorsAreLoggedAndNoFileIsWritten()
         {
             var missingName = Payment("PAY003", 10.0, null, null, "INV-5", 10.0);

@@ -165,6 +165,25 @@ namespace EvneRel.Tests
         }
 
         [Fact]
+        public void FieldLengthsTypedAsTextAreRead()
+        {
+            string serial = Stored("FPXSerialNumber"), fileId = Stored("FileID"), output = Workbook.NewFolder();
+            string input = Input(Debit("ORD001", "ALI BIN ABU", "150.5"));
+            Workbook.LengthsAsText(input, "CompanyInfo", Sheet);
+            try
+            {
+                using (var menu = FormDriver.StartMenu())
+                {
+                    var form = Open(menu, input, output);
+                    FormDriver.Field<ComboBox>(form, "comboCompanyCode").SelectedIndex = 0;
+                    Assert.Equal(new[] { "Convert Summary|Converted Successfully." }, FormDriver.Click(form, "cmdGenerate"));
+                    Assert.Single(Directory.GetFiles(output, "*.dat"));
+                }
+            }
+            finally { Store("FPXSerialNumber", serial); Store("FileID", fileId); }
+        }
+
+        [Fact]
         public void GenerateReportsAFailedWrite()
         {
             string serial = Stored("FPXSerialNumber"), output = Workbook.NewFolder();

@@ -256,6 +256,32 @@ namespace EvneRel.Tests
                     + Workbook.StartupPath + "\\Log" }, FormDriver.Click(form, "cmdGenerate"));
                 Assert.Empty(Directory.GetFiles(folder));
             }
+            // The same for the report: the text file is written, the report save fails.
+            folder = Workbook.NewFolder();
+            using (var menu = FormDriver.StartMenu())
+            {
+                var form = Ready(menu, Input(Ahmad), folder, "chk2SOCSO", "chkReport");
+                for (int s = -2; s < 60; s++)
+                    Directory.CreateDirectory(Path.Combine(folder, "SOCSO" + DateTime.Now.AddSeconds(s).ToString("yyyyMMddHHmmss") + ".xls"));
+                Assert.Equal("Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at "
+                    + Workbook.StartupPath + "\\Log", FormDriver.Click(form, "cmdGenerate").Last());
+            }
+        }
+
+        [Fact]
+        public void FieldLengthsAndDayFirstDateTypedAsTextAreRead()
+        {
+            string folder = Workbook.NewFolder();
+            var ahmad = (object[])Ahmad.Clone();
+            ahmad[16] = "5/3/2015";
+            string input = Input(ahmad);
+            Workbook.LengthsAsText(input, "CompanyInfo", "Statutory Payments");
+            using (var menu = FormDriver.StartMenu())
+            {
+                var form = Ready(menu, input, folder, "chk2SOCSO");
+                Assert.Equal(new[] { "Convert Summary|Converted Successfully." }, FormDriver.Click(form, "cmdGenerate"));
+                Assert.EndsWith("05032015A", Lines(folder, "SOCSO" + FormDriver.Field<DateTime>(form, "ConvertDate").ToString("yyyyMMddHHmmss"))[0]);
+            }
         }
 
         [Fact]

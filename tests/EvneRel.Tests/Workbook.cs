@@ -60,6 +60,17 @@ namespace EvneRel.Tests
             return path;
         }
 
+        /// <summary>Rewrites the numbers in the first row of each sheet as text, as a user who typed the field lengths into text cells leaves them.</summary>
+        public static void LengthsAsText(string path, params string[] sheets)
+        {
+            IWorkbook wb;
+            using (var fs = File.OpenRead(path)) wb = new HSSFWorkbook(fs);
+            foreach (string name in sheets)
+                foreach (ICell cell in wb.GetSheet(name).GetRow(0))
+                    if (cell.CellType == CellType.Numeric) cell.SetCellValue(cell.NumericCellValue.ToString());
+            using (var fs = File.Create(path)) wb.Write(fs);
+        }
+
         /// <summary>The cells of a sheet of a written report, as text ("" for an empty cell), 1-based.</summary>
         public static string Cell(string path, string sheetName, int row, int col)
         {
