@@ -34,6 +34,7 @@ namespace EvneRel
             // ExcelStartUp.
             if (!ExcelStartUp(ExcelFile.FullName, null, out _status))
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 return false;
             }
             else

@@ -19,6 +19,7 @@ namespace EvneRel
             _status = string.Empty;
             if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status))
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 return false;
             }
             else

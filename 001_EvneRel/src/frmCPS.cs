@@ -185,6 +185,7 @@ namespace EvneRel
             _status = string.Empty;
             if (!ExcelStartUp(ExcelFile.FullName, null, out _status))
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 return false;
             }
             else

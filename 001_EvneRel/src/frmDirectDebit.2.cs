@@ -17,6 +17,7 @@ namespace EvneRel
 
             if (!ExcelStartUp(ExcelFile.FullName, null, out _status))
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 return false;
             }
             try

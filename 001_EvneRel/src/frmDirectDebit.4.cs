@@ -16,7 +16,7 @@ namespace EvneRel
         private bool ConvertMandateExcel(string _tabname, out string _status)
         {
             _status = string.Empty;
-            if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status)) { return false; }
+            if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status)) { KillExcel(xlsApp, xlsWB, xlsWSs, out _); return false; }
             // Extra columns beyond ExcelColumnCount are allowed and ignored; fewer stop the
             // conversion before anything is read.
             if (xlsRange.Columns.Count < ExcelColumnCount) { KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage); _status = "The columns of the sheet is less than " + ExcelColumnCount + ".";  return false; }

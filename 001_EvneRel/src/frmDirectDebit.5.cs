@@ -16,7 +16,7 @@ namespace EvneRel
         private bool ConvertBillingExcel(string _tabname, out string _status)
         {
             _status = string.Empty;
-            if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status)) return false;
+            if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status)) { KillExcel(xlsApp, xlsWB, xlsWSs, out _); return false; }
             if (xlsRange.Columns.Count < ExcelColumnCount)
             {
                 KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);

@@ -17,7 +17,7 @@ namespace EvneRel
                     // Alerts are turned off first so closing and quitting never stop on a save
                     // prompt.
                     _xlsapp.DisplayAlerts = false;
-                    ((Microsoft.Office.Interop.Excel._Workbook)_workbook).Close(null, null, null);
+                    if (_workbook != null) ((Microsoft.Office.Interop.Excel._Workbook)_workbook).Close(null, null, null);
                     _xlsapp.Workbooks.Close();
                     _xlsapp.Quit();
                 }

@@ -32,6 +32,7 @@ namespace EvneRel
 
             if (!ExcelStartUp(ExcelFile.FullName, null, out _status))
             {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 flag = false;
             }
             else

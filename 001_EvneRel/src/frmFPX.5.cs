@@ -13,7 +13,7 @@ namespace EvneRel
         {
             int i = 0, j = 0;
             _status = string.Empty;
-            if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status)) return false;
+            if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status)) { KillExcel(xlsApp, xlsWB, xlsWSs, out _); return false; }
 
             // A sheet may have extra columns, but only the first ExcelColumnCount columns are
             // read.

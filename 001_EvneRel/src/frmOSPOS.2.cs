@@ -25,7 +25,7 @@ namespace EvneRel
 
             _status = string.Empty;
             // When start-up fails, _status keeps whatever ExcelStartUp reported.
-            if (!ExcelStartUp(ExcelFile.FullName, null, out _status)) return false;
+            if (!ExcelStartUp(ExcelFile.FullName, null, out _status)) { KillExcel(xlsApp, xlsWB, xlsWSs, out _); return false; }
             try
             {
                 foreach (Microsoft.Office.Interop.Excel.Worksheet ws in xlsWSs)

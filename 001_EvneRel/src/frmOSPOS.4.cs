@@ -155,7 +155,7 @@ namespace EvneRel
 
                 {
                     _xlsapp.DisplayAlerts = false;
-                    _workbook.Close(null, null, null);
+                    if (_workbook != null) _workbook.Close(null, null, null);
                     _xlsapp.Workbooks.Close();
                     _xlsapp.Quit();
                 }

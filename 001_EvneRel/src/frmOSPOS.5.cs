@@ -14,7 +14,7 @@ namespace EvneRel
 
             _status = string.Empty;
 
-            if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status)) return false;
+            if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status)) { KillExcel(xlsApp, xlsWB, xlsWSs, out _); return false; }
 
             // The sheet must have at least ExcelColumnCount columns. Every loop below reads
             // columns 1 through ExcelColumnCount without further bounds checks.

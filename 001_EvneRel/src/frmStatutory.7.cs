@@ -80,7 +80,10 @@ namespace EvneRel
 
             _status = string.Empty;
             if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status))
+            {
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 return false;
+            }
 
             try
             {
@@ -1340,12 +1343,14 @@ namespace EvneRel
                     {
                         // Reached when the sheet is shorter than the three template header rows.
                         _status = thisSheet.Name + " tab detected error at top three rows. Please download the updated template.";
+                        KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                         return false;
                     }
                 }
                 else
                 {
                     _status = "The columns of the sheet is less than " + ExcelColumnCount.ToString() + ".";
+                    KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                     return false;
                 }
                 #endregion

@@ -27,9 +27,8 @@ namespace EvneRel
                 if (_xlsapp != null)
                 {
                     _xlsapp.DisplayAlerts = false;
-                    // Assumes _workbook is not null whenever _xlsapp is not; a null workbook
-                    // throws here and the method reports an error.
-                    _workbook.Close();
+                    // A workbook that never opened is null and is not closed.
+                    if (_workbook != null) _workbook.Close();
                     _xlsapp.Workbooks.Close();
                     _xlsapp.Quit();
                 }
