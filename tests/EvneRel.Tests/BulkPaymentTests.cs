@@ -295,6 +295,7 @@ namespace EvneRel.Tests
         public void FailedWriteIsReportedAsError()
         {
             string input = Workbook.Filled("CompanyInfo", 5, Company, WithEmail, 4, EmailRows, NoEmail, 4, NoEmailRows);
+            string failed = "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Application.StartupPath + "\\Log";
             using (var menu = FormDriver.StartMenu())
             {
                 foreach (string item in new[] { "BulkPaymentEmailMenu", "BulkPaymentNoEmailMenu" })
@@ -309,9 +310,19 @@ namespace EvneRel.Tests
                     File.WriteAllText(output, "");
                     FormDriver.Field<ComboBox>(form, "comboCompanyCode").SelectedIndex = 0;
                     for (int i = 1; i <= 6; i++) FormDriver.Field<TextBox>(form, "txtFCP" + i).Text = i.ToString();
-                    Assert.Equal(new[] { "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at "
-                        + Application.StartupPath + "\\Log" }, FormDriver.Click(form, "cmdGenerate"));
+                    Assert.Equal(new[] { failed }, FormDriver.Click(form, "cmdGenerate"));
                 }
+
+                // With Email, the report's name taken: the upload file is written, the report is not, and the log says why.
+                List<string> none;
+                Form email = Open(menu, "BulkPaymentEmailMenu", input, out none);
+                string folder = Workbook.NewFolder();
+                Workbook.BlockStamped(folder, "AP", ".xls");
+                var boxes = Generate(email, folder);
+                Assert.StartsWith("Excel Report Error|Unexpected Error: ", boxes[0]);
+                Assert.Equal(failed, boxes.Last());
+                Assert.Single(Directory.GetFiles(folder, "AP*.txt"));
+                Assert.Contains(boxes[0].Substring("Excel Report Error|".Length), Workbook.Log(FormDriver.Field<string>(email, "OutputName")));
             }
         }
 

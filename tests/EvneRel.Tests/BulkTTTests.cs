@@ -165,6 +165,7 @@ namespace EvneRel.Tests
         {
             string input = Input(Transfer("JOHN SMITH", "1500.5", "GBP-Pound Sterling", null));
             string output = Path.Combine(input, "out");
+            string failed = "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + "\\Log";
             using (var menu = FormDriver.StartMenu())
             {
                 var form = Open(menu, input, Workbook.NewFolder());
@@ -173,9 +174,19 @@ namespace EvneRel.Tests
                 FormDriver.SetField(form, "OutputFolder", new DirectoryInfo(output));
                 FormDriver.Field<TextBox>(form, "txtOutputPath").Text = output;
 
-                Assert.Equal(new[] { "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + "\\Log" },
-                    FormDriver.Click(form, "cmdGenerate"));
+                Assert.Equal(new[] { failed }, FormDriver.Click(form, "cmdGenerate"));
                 Assert.Contains("File :input.xls, Sheet :" + Sheet + ", line 0", Workbook.Log(FormDriver.Field<string>(form, "OutputName")));
+
+                // The report's name is taken: the text file is written, the report is not, and the log says why.
+                output = Workbook.NewFolder();
+                Workbook.BlockStamped(output, "BULKTT", ".xls");
+                form = Open(menu, input, output);
+                Fill(form);
+                var boxes = FormDriver.Click(form, "cmdGenerate");
+                Assert.StartsWith("Excel Report Error|Unexpected Error: ", boxes[0]);
+                Assert.Equal(failed, boxes.Last());
+                Assert.Single(Directory.GetFiles(output, "BULKTT*.txt"));
+                Assert.Contains(boxes[0].Substring("Excel Report Error|".Length), Workbook.Log(FormDriver.Field<string>(form, "OutputName")));
             }
         }
 

@@ -175,6 +175,7 @@ namespace EvneRel.Tests
         public void GenerateChecksTheSheet()
         {
             string output = Workbook.NewFolder();
+            string failed = "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + "\\Log";
             string narrow = Edited(wb => { foreach (int r in new[] { 0, 3 }) { var row = wb.GetSheet(Sheet).GetRow(r); row.RemoveCell(row.GetCell(14)); row.RemoveCell(row.GetCell(13)); } });
             string noSheet = Edited(wb => wb.RemoveSheetAt(wb.GetSheetIndex(Sheet)));
             using (var menu = FormDriver.StartMenu())
@@ -190,8 +191,16 @@ namespace EvneRel.Tests
                 string blocked = Workbook.NewFolder();
                 Directory.CreateDirectory(Path.Combine(blocked, "Payment.txt"));
                 string input = Workbook.Filled(Sheet, 5, new[] { Payment("PAY001", 10.0, "Ali Bin Abu", null, "INV-1", 10.0) });
-                Assert.Equal(new[] { "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + "\\Log" },
-                    FormDriver.Click(Open(menu, input, blocked), "cmdGenerate"));
+                Assert.Equal(new[] { failed }, FormDriver.Click(Open(menu, input, blocked), "cmdGenerate"));
+
+                // The report's name taken: the text files are written, the report is not, and the log says why.
+                blocked = Workbook.NewFolder();
+                Directory.CreateDirectory(Path.Combine(blocked, "CPS" + DateTime.Now.ToString("ddMMyy") + ".xls"));
+                var boxes = FormDriver.Click(Open(menu, input, blocked, report: true), "cmdGenerate");
+                Assert.StartsWith("Excel Report Error|Unexpected Error: ", boxes[0]);
+                Assert.Equal(failed, boxes.Last());
+                Assert.Equal(2, Directory.GetFiles(blocked, "*.txt").Length);
+                Assert.Contains(boxes[0].Substring("Excel Report Error|".Length), LastLog("CPS" + DateTime.Now.ToString("ddMMyy")));
                 menu.Dispose();
             }
         }

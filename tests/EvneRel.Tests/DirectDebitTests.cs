@@ -298,21 +298,39 @@ namespace EvneRel.Tests
             string input = Workbook.Filled("CompanyInfo", 5, new[] { Company("ACME SDN BHD", "AB12") },
                 Mandate, 4, new[] { new object[] { "REF001", "ALI BIN ABU", "850101145678", "12345678901234", 1500.5, "3-Monthly", 12.0 } },
                 Billing, 4, new[] { new object[] { "BIL001", "SITI AMINAH", "C001", "1234567890", 250.75 } });
+            string failed = "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + "\\Log";
             foreach (string output in new[] { "Mandate", "Billing" })
                 using (var menu = FormDriver.StartMenu())
                 {
                     string folder = Workbook.NewFolder();
                     // Folders in the way of the upload file names of the next seconds.
-                    for (int s = 0; s < 10; s++)
-                        Directory.CreateDirectory(Path.Combine(folder, "DDCIMB" + output + DateTime.Now.AddSeconds(s).ToString("yyyyMMddHHmmss") + ".txt"));
+                    Workbook.BlockStamped(folder, "DDCIMB" + output, ".txt");
                     var form = Open(menu, input, folder);
                     Choose(form, "rdo" + output);
-                    Assert.Equal(new[] { "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + "\\Log" },
-                        FormDriver.Click(form, "cmdGenerate"));
+                    Assert.Equal(new[] { failed }, FormDriver.Click(form, "cmdGenerate"));
                     Assert.Empty(Directory.GetFiles(folder));
                     Assert.Contains("Sheet :Direct Debit-CALDANO(" + output + "), line 0", Workbook.Log(FormDriver.Field<string>(form, "OutputName")));
                 }
             Assert.Equal(before, FileSerial());
+
+            // The report's name taken: the upload file is written, the report is not, and the log says why.
+            try
+            {
+                foreach (string output in new[] { "Mandate", "Billing" })
+                    using (var menu = FormDriver.StartMenu())
+                    {
+                        string folder = Workbook.NewFolder();
+                        Workbook.BlockStamped(folder, "DDCIMB" + output, ".xls");
+                        var form = Open(menu, input, folder);
+                        Choose(form, "rdo" + output);
+                        var boxes = FormDriver.Click(form, "cmdGenerate");
+                        Assert.StartsWith("Excel Report Error|Unexpected Error: ", boxes[0]);
+                        Assert.Equal(failed, boxes.Last());
+                        Assert.Single(Directory.GetFiles(folder, "*.txt"));
+                        Assert.Contains(boxes[0].Substring("Excel Report Error|".Length), Workbook.Log(FormDriver.Field<string>(form, "OutputName")));
+                    }
+            }
+            finally { StoreSerial(before); }
         }
 
         [Fact]

@@ -186,7 +186,8 @@ namespace EvneRel.Tests
         [Fact]
         public void GenerateReportsAFailedWrite()
         {
-            string serial = Stored("FPXSerialNumber"), output = Workbook.NewFolder();
+            string serial = Stored("FPXSerialNumber"), fileId = Stored("FileID"), output = Workbook.NewFolder();
+            string failed = "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + "\\Log";
             try
             {
                 Store("FPXSerialNumber", "7");
@@ -196,12 +197,23 @@ namespace EvneRel.Tests
                 {
                     var form = Open(menu, Input(Debit("ORD001", "ALI BIN ABU", "150.5")), output);
                     FormDriver.Field<ComboBox>(form, "comboCompanyCode").SelectedIndex = 0;
-                    Assert.Equal(new[] { "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + "\\Log" },
-                        FormDriver.Click(form, "cmdGenerate"));
+                    Assert.Equal(new[] { failed }, FormDriver.Click(form, "cmdGenerate"));
                     Assert.Equal("7", Stored("FPXSerialNumber"));
+
+                    // The report's name taken: the .dat file is written, the report is not, and the log says why.
+                    output = Workbook.NewFolder();
+                    Directory.CreateDirectory(Path.Combine(output, "SELL000001." + DateTime.Now.ToString("yyyyMMdd") + ".0008.xls"));
+                    form = Open(menu, Input(Debit("ORD001", "ALI BIN ABU", "150.5")), output);
+                    FormDriver.Field<ComboBox>(form, "comboCompanyCode").SelectedIndex = 0;
+                    FormDriver.Field<CheckBox>(form, "chkReport").Checked = true;
+                    var boxes = FormDriver.Click(form, "cmdGenerate");
+                    Assert.StartsWith("Excel Report Error|Unexpected Error: ", boxes[0]);
+                    Assert.Equal(failed, boxes.Last());
+                    Assert.Single(Directory.GetFiles(output, "*.dat"));
+                    Assert.Contains(boxes[0].Substring("Excel Report Error|".Length), Workbook.Log(FormDriver.Field<string>(form, "OutputName")));
                 }
             }
-            finally { Store("FPXSerialNumber", serial); }
+            finally { Store("FPXSerialNumber", serial); Store("FileID", fileId); }
         }
 
         [Fact]

@@ -257,19 +257,30 @@ namespace EvneRel.Tests
         {
             string input = Workbook.Filled("CompanyInfo", 5, Acme, "OSPOS", 5, new[] { RowA });
             string output = Workbook.NewFolder();
+            string failed = "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + @"\Log";
             // Folders in the way of the upload file names of the next seconds.
-            for (int s = 0; s < 10; s++)
-                Directory.CreateDirectory(Path.Combine(output, "OSPOS" + DateTime.Now.AddSeconds(s).ToString("yyyyMMddHHmmss") + ".txt"));
+            Workbook.BlockStamped(output, "OSPOS", ".txt");
             using (var menu = FormDriver.StartMenu())
             {
                 List<string> boxes;
                 var form = Open(menu, input, out boxes);
                 ChooseOutput(form, output);
 
-                Assert.Equal(new[] { "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at " + Workbook.StartupPath + @"\Log" },
-                    FormDriver.Click(form, "cmdGenerate"));
+                Assert.Equal(new[] { failed }, FormDriver.Click(form, "cmdGenerate"));
                 Assert.Empty(Directory.GetFiles(output));
                 Assert.Contains("Sheet :OSPOS, line 0", Log(form));
+
+                // The report's name taken: the upload file is written, the report is not, and the log says why.
+                output = Workbook.NewFolder();
+                Workbook.BlockStamped(output, "OSPOS", ".xls");
+                form = Open(menu, input, out boxes);
+                ChooseOutput(form, output);
+                FormDriver.Field<CheckBox>(form, "chkReport").Checked = true;
+                boxes = FormDriver.Click(form, "cmdGenerate");
+                Assert.StartsWith("Excel Report Error|Unexpected Error: ", boxes[0]);
+                Assert.Equal(failed, boxes.Last());
+                Assert.Single(Directory.GetFiles(output, "*.txt"));
+                Assert.Contains(boxes[0].Substring("Excel Report Error|".Length), Log(form));
             }
         }
 

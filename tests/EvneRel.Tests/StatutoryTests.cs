@@ -250,8 +250,7 @@ namespace EvneRel.Tests
             {
                 var form = Ready(menu, Input(Ahmad), folder, "chk2SOCSO");
                 // A folder already holds the name of the SOCSO file for every second of the coming minute.
-                for (int s = -2; s < 60; s++)
-                    Directory.CreateDirectory(Path.Combine(folder, "SOCSO" + DateTime.Now.AddSeconds(s).ToString("yyyyMMddHHmmss") + ".txt"));
+                Workbook.BlockStamped(folder, "SOCSO", ".txt");
                 Assert.Equal(new[] { "Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at "
                     + Workbook.StartupPath + "\\Log" }, FormDriver.Click(form, "cmdGenerate"));
                 Assert.Empty(Directory.GetFiles(folder));
@@ -261,8 +260,7 @@ namespace EvneRel.Tests
             using (var menu = FormDriver.StartMenu())
             {
                 var form = Ready(menu, Input(Ahmad), folder, "chk2SOCSO", "chkReport");
-                for (int s = -2; s < 60; s++)
-                    Directory.CreateDirectory(Path.Combine(folder, "SOCSO" + DateTime.Now.AddSeconds(s).ToString("yyyyMMddHHmmss") + ".xls"));
+                Workbook.BlockStamped(folder, "SOCSO", ".xls");
                 Assert.Equal("Convert Summary|There are some errors found and the file is not generated successfully. Please read the log file for details at "
                     + Workbook.StartupPath + "\\Log", FormDriver.Click(form, "cmdGenerate").Last());
             }

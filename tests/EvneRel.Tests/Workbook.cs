@@ -91,6 +91,16 @@ namespace EvneRel.Tests
             }
         }
 
+        /// <summary>
+        /// Puts a folder in the way of prefix + time stamp (yyyyMMddHHmmss) + extension in folder for every second
+        /// from two seconds ago to the end of the coming minute, so a file named from the clock cannot be written.
+        /// </summary>
+        public static void BlockStamped(string folder, string prefix, string extension)
+        {
+            for (int s = -2; s < 60; s++)
+                Directory.CreateDirectory(Path.Combine(folder, prefix + DateTime.Now.AddSeconds(s).ToString("yyyyMMddHHmmss") + extension));
+        }
+
         /// <summary>The program's log Log&lt;name&gt;.txt in the Log folder beside the exe.</summary>
         public static string Log(string name)
         {
