@@ -146,10 +146,10 @@ namespace EvneRel
             catch (Exception err)
             {
                 errCount++;
-                // StatusMessage here still holds the text from start-up, not the exception; the
-                // exception text goes only to the debug output.
-                errorMessageExcel(errCount.ToString(), _filename, sheetname, "0", StatusMessage);
+                // The exception text is logged, returned in _status and written to the debug output.
+                errorMessageExcel(errCount.ToString(), _filename, sheetname, "0", "Unexpected Error: " + err.Message);
                 KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
+                _status = "Unexpected Error: " + err.Message;
                 Debug.Write(err.ToString());
                 return false;
             }

@@ -323,6 +323,15 @@ namespace EvneRel.Tests
                 Assert.Equal(failed, boxes.Last());
                 Assert.Single(Directory.GetFiles(folder, "AP*.txt"));
                 Assert.Contains(boxes[0].Substring("Excel Report Error|".Length), Workbook.Log(FormDriver.Field<string>(email, "OutputName")));
+
+                // Without Email shows no box of its own; its log says why.
+                Form noEmail = Open(menu, "BulkPaymentNoEmailMenu", input, out none);
+                folder = Workbook.NewFolder();
+                Workbook.BlockStamped(folder, "AP", ".xls");
+                Assert.Equal(new[] { failed }, Generate(noEmail, folder));
+                Assert.Single(Directory.GetFiles(folder, "AP*.txt"));
+                string log = Workbook.Log(FormDriver.Field<string>(noEmail, "OutputName"));
+                Assert.Contains("Unexpected Error: ", log.Substring(log.LastIndexOf("Start Time:")));
             }
         }
 
