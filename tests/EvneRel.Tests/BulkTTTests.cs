@@ -125,7 +125,10 @@ namespace EvneRel.Tests
         [Fact]
         public void GenerateAsksForBatchAndPinThenRejectsRowWithEmptyMandatoryField()
         {
-            string input = Input(Transfer("JOHN SMITH", "1500.5", "GBP-Pound Sterling", null), Transfer(null, "abc", "USD-US Dollar", null));
+            // The third row's contact number has a letter past its first 18 digits.
+            var longContact = Transfer("MARY JONES", "200", "USD-US Dollar", null);
+            longContact[5] = "1234567890123456789X";
+            string input = Input(Transfer("JOHN SMITH", "1500.5", "GBP-Pound Sterling", null), Transfer(null, "abc", "USD-US Dollar", null), longContact);
             string output = Workbook.NewFolder();
             using (var menu = FormDriver.StartMenu())
             {
@@ -145,6 +148,7 @@ namespace EvneRel.Tests
                 Assert.Contains("File :input.xls, Sheet :" + Sheet + ", line 6", log);
                 Assert.Contains("Beneficiary Name is empty.", log);
                 Assert.Contains("Payment Amount not Numeric.", log);
+                Assert.Contains("Beneficiary Contact No not Numeric.", log);
                 Assert.DoesNotContain("line 5", log);
 
                 // A workbook without the Bulk TT sheet: the code's own message, no file.
