@@ -21,15 +21,14 @@ namespace Installer
         {
 
             base.Install(stateSaver);
-            string task = Context.Parameters["targetdir"];
-            string assemblyPath = Context.Parameters["assemblypath"];
+            string targetDir = Context.Parameters["targetdir"];
             // Logs the literal parameter names, not their values.
             WriteLogTemp("targetdir");
             WriteLogTemp("assemblypath");
             // Removes the last character, expected to be the trailing separator the setup passes
             // in "targetdir". A null or empty value throws here, before the try block, so it is
             // not logged.
-            task = task.Remove(task.Length - 1, 1);
+            targetDir = targetDir.Remove(targetDir.Length - 1, 1);
 
             string oriDirectory = "EvneRel";
             string backupDirectory = "EvneRel/backup";
@@ -41,29 +40,29 @@ namespace Installer
                 // The backup lives under the root of the system drive, for example
                 // "C:\EvneRel/backup", outside the install folder that the uninstall
                 // removes.
-                string pathBackup = Path.Combine(Path.GetPathRoot(Environment.SystemDirectory), backupDirectory ?? "");
-                string pathOriginal = Path.Combine(Path.GetPathRoot(Environment.SystemDirectory), oriDirectory ?? "");
+                string pathBackup = Path.Combine(Path.GetPathRoot(Environment.SystemDirectory), backupDirectory);
+                string pathOriginal = Path.Combine(Path.GetPathRoot(Environment.SystemDirectory), oriDirectory);
 
-                if (System.IO.Directory.Exists(pathBackup))
+                if (Directory.Exists(pathBackup))
                 {
                     foreach (var item in backupFile)
                     {
                         // Each file is restored only if it exists in the backup, so a partial
                         // backup restores what it has and silently skips the rest.
-                        if (System.IO.File.Exists(Path.Combine(pathBackup, item ?? "")))
+                        if (File.Exists(Path.Combine(pathBackup, item)))
                         {
                             // Overwrites the freshly installed copies, so the saved configuration
                             // and sequence file win over the defaults shipped with the new
                             // version.
-                            System.IO.File.Copy(Path.Combine(pathBackup, item ?? ""), Path.Combine(task, item ?? ""), true);
+                            File.Copy(Path.Combine(pathBackup, item), Path.Combine(targetDir, item), true);
                         }
                     }
 
                     // Deleting the whole folder under the system drive root also removes the
                     // backup read above, so it must stay after the copy loop.
-                    if (System.IO.Directory.Exists(pathOriginal))
+                    if (Directory.Exists(pathOriginal))
                     {
-                        System.IO.Directory.Delete(pathOriginal, true);
+                        Directory.Delete(pathOriginal, true);
                     }
                 }
 
@@ -75,7 +74,7 @@ namespace Installer
             {
                 // Falls back to the base exception text when the top-level message is empty.
                 EventLog.WriteEntry("source", !string.IsNullOrEmpty(ex.Message) ? ex.Message : ex.GetBaseException().ToString());
-                WriteLog(!string.IsNullOrEmpty(ex.Message) ? ex.Message : ex.GetBaseException().ToString(), task);
+                WriteLog(!string.IsNullOrEmpty(ex.Message) ? ex.Message : ex.GetBaseException().ToString(), targetDir);
             }
         }
 
@@ -83,11 +82,10 @@ namespace Installer
         public override void Uninstall(IDictionary stateSaver)
         {
             base.Uninstall(stateSaver);
-            string task = Context.Parameters["targetdir"];
-            string assemblyPath = Context.Parameters["assemblypath"];
+            string targetDir = Context.Parameters["targetdir"];
             WriteLogTemp("targetdir");
             WriteLogTemp("assemblypath");
-            task = task.Remove(task.Length - 1, 1);
+            targetDir = targetDir.Remove(targetDir.Length - 1, 1);
 
             string backupDirectory = "EvneRel/backup";
             string[] backupFile = { "App.config", "EvneRel.exe.config", "CompanySeq.txt" };
@@ -95,27 +93,27 @@ namespace Installer
             {
 
                 WriteLogTemp("Start before uninstall Program");
-                WriteLogTemp("originDir : " + task);
+                WriteLogTemp("originDir : " + targetDir);
 
-                string pathBackup = Path.Combine(Path.GetPathRoot(Environment.SystemDirectory), backupDirectory ?? "");
+                string pathBackup = Path.Combine(Path.GetPathRoot(Environment.SystemDirectory), backupDirectory);
 
                 // Clearing the backup first means files from an earlier uninstall cannot linger
                 // when the current install lacks them.
-                if (System.IO.Directory.Exists(pathBackup))
+                if (Directory.Exists(pathBackup))
                 { 
-                    System.IO.Directory.Delete(pathBackup, true);
+                    Directory.Delete(pathBackup, true);
                 }
-                if (!System.IO.Directory.Exists(pathBackup)) 
+                if (!Directory.Exists(pathBackup)) 
                 {
-                    System.IO.Directory.CreateDirectory(pathBackup);
+                    Directory.CreateDirectory(pathBackup);
                 }
 
 
                 foreach (var item in backupFile)
                 {
-                    if (System.IO.File.Exists(Path.Combine(task, item ?? "")))
+                    if (File.Exists(Path.Combine(targetDir, item)))
                     {
-                        System.IO.File.Copy(Path.Combine(task, item ?? ""), Path.Combine(pathBackup, item ?? ""), true);
+                        File.Copy(Path.Combine(targetDir, item), Path.Combine(pathBackup, item), true);
                     }
                 }
                  
@@ -125,7 +123,7 @@ namespace Installer
             catch (Exception ex)
             { 
                 EventLog.WriteEntry("source", !string.IsNullOrEmpty(ex.Message) ? ex.Message : ex.GetBaseException().ToString());
-                WriteLog(!string.IsNullOrEmpty(ex.Message) ? ex.Message : ex.GetBaseException().ToString(), task); 
+                WriteLog(!string.IsNullOrEmpty(ex.Message) ? ex.Message : ex.GetBaseException().ToString(), targetDir); 
             }
         }
 
