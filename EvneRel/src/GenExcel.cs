@@ -33,7 +33,7 @@ namespace EvneRel
 
             //load file
             FileInfo excelFile;
-            string sptFile = Path.Combine(_path, _filename);
+            string filePath = Path.Combine(_path, _filename);
             if (!Directory.Exists(_path))
             {
                 // directory not exist
@@ -41,14 +41,14 @@ namespace EvneRel
                 return false;
             }
 
-            if (!File.Exists(sptFile))
+            if (!File.Exists(filePath))
             {
                 _status = "File not exist";
                 return false;
             }
             else
             {
-                excelFile = new FileInfo(sptFile);
+                excelFile = new FileInfo(filePath);
             }
 
             Microsoft.Office.Interop.Excel.Application xlsapp = new Microsoft.Office.Interop.Excel.Application();
@@ -92,8 +92,7 @@ namespace EvneRel
 
             Random ran = new Random();
             //40 | 20 | 2 | 16 | 11 | 30 | 70 | 5
-            bool blockwnew = false;
-            List<string> ctrow = new List<string>();
+            bool inBlock = false;
             int maxblock = 0;
             int maxcounter = 0;
             try
@@ -102,13 +101,13 @@ namespace EvneRel
                 // writes nothing but still saves and returns true.
                 for (int i = HeaderRow; i < _linecount; i++)
                 {
-                    if (!blockwnew)
+                    if (!inBlock)
                     {
                         //create the block
                         maxblock = ran.Next(1, 10);
                         maxcounter = 0;
 
-                        blockwnew = true;
+                        inBlock = true;
 
                         for (int c = 0; c < 8; c++)
                         {
@@ -133,7 +132,6 @@ namespace EvneRel
                     }
 
                     //Create CT
-                    List<string> temPayload = new List<string>();
                     maxcounter += 1;
                     for (int xc = 0; xc < 4; xc++)
                     {
@@ -160,7 +158,7 @@ namespace EvneRel
                     // block may be cut short by _linecount.
                     if (maxcounter == maxblock)
                     {
-                        blockwnew = false;
+                        inBlock = false;
                     }
                 }
 
@@ -243,8 +241,7 @@ namespace EvneRel
             DateTime dt = DateTime.Now;
             // Callers pass 2 to 49 days, so dates always lie in the recent past.
             dt = dt.AddDays(-_backday);
-            string end = dt.ToString(_format);
-            return end;
+            return dt.ToString(_format);
         }
     }
 }

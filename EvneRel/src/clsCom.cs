@@ -117,7 +117,7 @@ namespace EvneRel
             string result = string.Empty;
             string msg = string.Empty;
             //Check whether the value is numeric or not
-            if (EvneRel.clsCom.isNumeric(_value, false, out msg))
+            if (isNumeric(_value, false, out msg))
             {
                 decimal convertvalue = decimal.Parse(_value);
                 if (_seperator == true && convertvalue >= 1000)

@@ -131,7 +131,7 @@ namespace EvneRel
             this.BulkTTMenu.Name = "BulkTTMenu";
             this.BulkTTMenu.Size = new System.Drawing.Size(227, 22);
             this.BulkTTMenu.Text = "Bulk &TT";
-            this.BulkTTMenu.Click += new System.EventHandler(this.BulkPaymentMenu_Click);
+            this.BulkTTMenu.Click += new System.EventHandler(this.BulkTTMenu_Click);
             //
             // FPXMenu
             //

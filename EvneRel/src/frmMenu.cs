@@ -190,7 +190,7 @@ namespace EvneRel
             newMainForm.Show();
         }
 
-        private void BulkPaymentMenu_Click(object sender, EventArgs e)
+        private void BulkTTMenu_Click(object sender, EventArgs e)
         {
             frmBulkTT newMainForm = new frmBulkTT();
             frmLoaded = newMainForm.Name.ToLower();
