@@ -396,15 +396,15 @@ namespace EvneRel
                         }
                         // The checksum key is the six PIN boxes joined in on-screen order. The
                         // check above guarantees that none of them is empty by this point.
-                        string salt = txtFCP1.Text + txtFCP2.Text + txtFCP3.Text + txtFCP4.Text + txtFCP5.Text + txtFCP6.Text;
-                        string Checksum = string.Empty;
+                        string pin = txtFCP1.Text + txtFCP2.Text + txtFCP3.Text + txtFCP4.Text + txtFCP5.Text + txtFCP6.Text;
+                        string checksumMessage = string.Empty;
                         // The checksum is produced only after the text file was written
                         // successfully, and it is still produced when the Excel report fails.
-                        GenerateCrcCheckSum(OutputPath, OutputName, salt, out Checksum);
-                        if (!string.IsNullOrEmpty(Checksum))
+                        GenerateCrcCheckSum(OutputPath, OutputName, pin, out checksumMessage);
+                        if (!string.IsNullOrEmpty(checksumMessage))
                         {
                             errCount++;
-                            errorMessageExcel(errCount.ToString(), ExcelFile.Name, sheetname, "0", Checksum);
+                            errorMessageExcel(errCount.ToString(), ExcelFile.Name, sheetname, "0", checksumMessage);
                         }
                     }
 

@@ -351,15 +351,15 @@ namespace EvneRel
 
                         // The six PIN boxes are joined in order 1 to 6 into one key string, so the
                         // order of the boxes is part of the key.
-                        string _key = txtFCP1.Text + txtFCP2.Text + txtFCP3.Text + txtFCP4.Text + txtFCP5.Text + txtFCP6.Text;
-                        string ChkPath = string.Empty;
+                        string pin = txtFCP1.Text + txtFCP2.Text + txtFCP3.Text + txtFCP4.Text + txtFCP5.Text + txtFCP6.Text;
+                        string checksumMessage = string.Empty;
                         // Runs only after the text file was written, since the checksum is made
                         // over that output. A failure is counted and logged.
-                        GenerateCrcCheckSum(OutputPath, OutputName, _key, out ChkPath);
-                        if (!string.IsNullOrEmpty(ChkPath))
+                        GenerateCrcCheckSum(OutputPath, OutputName, pin, out checksumMessage);
+                        if (!string.IsNullOrEmpty(checksumMessage))
                         {
                             errCount++;
-                            errorMessageExcel(errCount.ToString(), ExcelFile.Name, sheetname, "0", ChkPath);
+                            errorMessageExcel(errCount.ToString(), ExcelFile.Name, sheetname, "0", checksumMessage);
                         }
                     }
 
