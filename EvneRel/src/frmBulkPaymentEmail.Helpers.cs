@@ -322,14 +322,14 @@ namespace EvneRel
 
         private void cmdClose_Click(object sender, EventArgs e)
         {
-            frmMainPage frmMainpage = new frmMainPage();
-            frmMenu.frmLoaded = frmMainpage.Name.ToLower();
-            frmMainpage.MdiParent = MdiParent;
-            frmMainpage.ControlBox = false;
-            frmMainpage.MaximizeBox = false;
-            frmMainpage.MinimizeBox = false;
-            frmMainpage.WindowState = FormWindowState.Maximized;
-            frmMainpage.Show();
+            frmMainPage mainPage = new frmMainPage();
+            frmMenu.frmLoaded = mainPage.Name.ToLower();
+            mainPage.MdiParent = MdiParent;
+            mainPage.ControlBox = false;
+            mainPage.MaximizeBox = false;
+            mainPage.MinimizeBox = false;
+            mainPage.WindowState = FormWindowState.Maximized;
+            mainPage.Show();
         }
 
         private void comboCompanyCode_SelectedIndexChanged(object sender, EventArgs e)

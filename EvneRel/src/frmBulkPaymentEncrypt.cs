@@ -98,16 +98,16 @@ namespace EvneRel
         private void cmdExit_Click(object sender, EventArgs e)
         {
             // Closing opens a new main page in the same MDI parent; this form itself stays open.
-            frmMainPage frmMainPage = new frmMainPage();
+            frmMainPage mainPage = new frmMainPage();
 
-            frmMenu.frmLoaded = frmMainPage.Name.ToLower().ToString();
-            frmMainPage.MdiParent = this.MdiParent;
-            frmMainPage.ControlBox = false;
-            frmMainPage.MaximizeBox = false;
-            frmMainPage.MinimizeBox = false;
-            frmMainPage.WindowState = FormWindowState.Maximized;
+            frmMenu.frmLoaded = mainPage.Name.ToLower().ToString();
+            mainPage.MdiParent = this.MdiParent;
+            mainPage.ControlBox = false;
+            mainPage.MaximizeBox = false;
+            mainPage.MinimizeBox = false;
+            mainPage.WindowState = FormWindowState.Maximized;
 
-            frmMainPage.Show();
+            mainPage.Show();
         }
 
         private void cmdEncrypt_Click(object sender, EventArgs e)

@@ -213,15 +213,15 @@ public partial class frmBulkPaymentNoEmail : System.Windows.Forms.Form
 
     private void cmdClose_Click(object sender, EventArgs e)
     {
-        frmMainPage frmConvert = new frmMainPage();
+        frmMainPage mainPage = new frmMainPage();
 
-        frmMenu.frmLoaded = frmConvert.Name.ToLower();
-        frmConvert.MdiParent = this.MdiParent;
-        frmConvert.ControlBox = false;
-        frmConvert.MaximizeBox = false;
-        frmConvert.MinimizeBox = false;
-        frmConvert.WindowState = FormWindowState.Maximized;
-        frmConvert.Show();
+        frmMenu.frmLoaded = mainPage.Name.ToLower();
+        mainPage.MdiParent = this.MdiParent;
+        mainPage.ControlBox = false;
+        mainPage.MaximizeBox = false;
+        mainPage.MinimizeBox = false;
+        mainPage.WindowState = FormWindowState.Maximized;
+        mainPage.Show();
     }
 
 
