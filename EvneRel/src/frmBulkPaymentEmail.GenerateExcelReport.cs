@@ -50,17 +50,17 @@ namespace EvneRel
                 xlsApp.StandardFont = "Arial";
                 xlsApp.StandardFontSize = 11;
 
-                List<string> _CompanyCode = GetCompanyCode();
+                List<string> companyInfo = GetCompanyCode();
                 var _CompanyName = string.Empty;
                 var _OrgCode = string.Empty;
 
                 // Name and org code are read only when the list has at least ExcelCompanyColumn
                 // entries; otherwise both stay empty and the header shows "( Org Code - )" with
                 // blanks.
-                if (!(_CompanyCode.Count < ExcelCompanyColumn))
+                if (!(companyInfo.Count < ExcelCompanyColumn))
                 {
-                    _CompanyName = _CompanyCode[0];
-                    _OrgCode = _CompanyCode[1];
+                    _CompanyName = companyInfo[0];
+                    _OrgCode = companyInfo[1];
                 }
 
                 try

@@ -357,20 +357,20 @@ namespace EvneRel
                     ShowStatus("Generating Text File");
 
                     List<string> companyInfo = GetCompanyCode();
-                    string companyCode = string.Empty;
+                    string companyName = string.Empty;
                     string cifCode = string.Empty;
 
-                    // When the company lookup returns too few entries, companyCode and cifCode
+                    // When the company lookup returns too few entries, companyName and cifCode
                     // stay empty, so the header carries 45 spaces in their place.
                     if (companyInfo.Count >= ExcelCompanyColumn)
                     {
-                        companyCode = companyInfo[0];
+                        companyName = companyInfo[0];
                         cifCode = companyInfo[1];
                     }
 
                     ShowStatus("Generating Text File");
                     // generate output header and footer
-                    string strHeader = "01" + cifCode.PadRight(5, ' ') + companyCode.PadRight(40, ' ') + PaymentDate.ToString("ddMMyyyy") + "".PadRight(16, '0') + "  ";
+                    string strHeader = "01" + cifCode.PadRight(5, ' ') + companyName.PadRight(40, ' ') + PaymentDate.ToString("ddMMyyyy") + "".PadRight(16, '0') + "  ";
                     // Trailer layout is "03", the detail count zero-padded to 6 and the total
                     // amount zero-padded to 13. For example, 25 details totalling 1234500 give
                     // "03000025" followed by "0000001234500".

@@ -33,14 +33,14 @@ namespace EvneRel
             xlsApp.StandardFontSize = 11;
 
             List<string> Company = GetCompanyCode();
-            string _org = string.Empty;
-            string _codeportal = string.Empty;
+            string _CompanyName = string.Empty;
+            string _OrgCode = string.Empty;
             // Company is indexed at 0 and 1, so this guard holds only while ExcelCompanyColumn is
             // at least 2; otherwise the name and org code stay empty.
             if (Company.Count >= ExcelCompanyColumn)
             {
-                _org = Company[0];
-                _codeportal = Company[1];
+                _CompanyName = Company[0];
+                _OrgCode = Company[1];
             }
 
             try
@@ -82,7 +82,7 @@ namespace EvneRel
                 border[Excel.XlBordersIndex.xlEdgeBottom].Weight = 2;
                 thisSheet.Cells[9, 1].Font.Bold = true;
                 thisSheet.Cells[9, 1] = "Company Name :";
-                thisSheet.Cells[9, 3] = _org + " (Org Code - " + _codeportal + ")";
+                thisSheet.Cells[9, 3] = _CompanyName + " (Org Code - " + _OrgCode + ")";
                 thisSheet.Cells[9, 8].Font.Bold = true;
                 thisSheet.Cells[9, 8] = "Crediting Date :";
                 thisSheet.Cells[9, 10] = PaymentDate.ToString("dd-MM-yyyy");

@@ -227,10 +227,10 @@ public partial class frmBulkPaymentNoEmail : System.Windows.Forms.Form
 
     private void comboCompanyCode_SelectedIndexChanged(object sender, EventArgs e)
     {
-        List<string> lStr = this.GetCompanyCode();
-        if (!(lStr.Count < ExcelCompanyColumn))
+        List<string> compList = this.GetCompanyCode();
+        if (!(compList.Count < ExcelCompanyColumn))
         {
-            lblOrgCode.Text = lStr[1];
+            lblOrgCode.Text = compList[1];
         }
 
         if (!string.IsNullOrEmpty(txtOutputPath.Text) && !string.IsNullOrEmpty(txtInputFile.Text))
@@ -241,9 +241,9 @@ public partial class frmBulkPaymentNoEmail : System.Windows.Forms.Form
 
     private List<string> GetCompanyCode()
     {
-        List<string> _returnvalue = new List<string>();
-        string _Val = comboCompanyCode.SelectedItem.ToString();
-        string _CompName = _Val.Substring(0, _Val.LastIndexOf(" ("));
+        List<string> compList = new List<string>();
+        string selectedVal = comboCompanyCode.SelectedItem.ToString();
+        string _CompName = selectedVal.Substring(0, selectedVal.LastIndexOf(" ("));
         string _CompCode = string.Empty;
 
         if (!string.IsNullOrEmpty(_CompName))
@@ -252,15 +252,15 @@ public partial class frmBulkPaymentNoEmail : System.Windows.Forms.Form
 
             if (rowCompany.Length != 0)
             {
-                _returnvalue.Add(_CompName);
+                compList.Add(_CompName);
                 foreach (DataRow row in rowCompany)
                 {
                     _CompCode = row["ORGCODE"].ToString();
-                    _returnvalue.Add(_CompCode);
+                    compList.Add(_CompCode);
                 }
             }
         }
-        return _returnvalue;
+        return compList;
     }
 
     private bool ExcelStartUp(string _filename, string _sheetname, out string _status)
