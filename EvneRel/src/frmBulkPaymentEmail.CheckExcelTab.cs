@@ -114,19 +114,19 @@ namespace EvneRel
                                             break;
                                         }
 
-                                        string strAMT = range.Cells[i, 1].Value.ToString().Trim().ToString();
+                                        string strBNM = range.Cells[i, 1].Value.ToString().Trim().ToString();
                                         // A cell such as "12-Some Bank" splits into code "12" and
                                         // name "Some Bank". Only the first two parts are kept, so
                                         // a name that itself contains a '-' is cut at that point.
-                                        string[] arrAMT = strAMT.Split('-');
+                                        string[] arrBNM = strBNM.Split('-');
 
-                                        txtvalue.Add(arrAMT[0]);
+                                        txtvalue.Add(arrBNM[0]);
                                         // A cell with no '-' gives a one-item list; validation
                                         // then sees no bank name, and txtvalue[1] below is read
                                         // only on the success branch.
-                                        if (arrAMT.Length > 1)
+                                        if (arrBNM.Length > 1)
                                         {
-                                            txtvalue.Add(arrAMT[1]);
+                                            txtvalue.Add(arrBNM[1]);
                                         }
 
                                         StatusMessage = string.Empty;
@@ -239,12 +239,12 @@ namespace EvneRel
                                     fieldname = new List<string>();
                                     fieldlength = new List<int>();
 
-                                    string _length = string.Empty;
+                                    string errValue = string.Empty;
                                     for (int i = 1; i <= 2; i++)
                                     {
                                         if (range.Cells[1, i].Value != null)
                                         {
-                                            if (clsCom.isNumeric(range.Cells[1, i].Value.ToString().Trim(), false, out _length) == true)
+                                            if (clsCom.isNumeric(range.Cells[1, i].Value.ToString().Trim(), false, out errValue) == true)
                                             {
                                                 // The cell value is converted, so a length held as
                                                 // a number (50.0) or as text ("50") is read alike.

@@ -106,11 +106,11 @@ namespace EvneRel
                                             // e.g. "12-Some Bank" gives "12" and "Some Bank". Text
                                             // after a second '-' is dropped, and a value with no
                                             // '-' leaves txtvalue with one entry.
-                                            string[] thisArr = range.Cells[ExcelRecord, 1].Value.ToString().Trim().Split('-');
-                                            txtvalue.Add(thisArr[0]);
-                                            if (thisArr.Length >= 2)
+                                            string[] arrBNM = range.Cells[ExcelRecord, 1].Value.ToString().Trim().Split('-');
+                                            txtvalue.Add(arrBNM[0]);
+                                            if (arrBNM.Length >= 2)
                                             {
-                                                txtvalue.Add(thisArr[1]);
+                                                txtvalue.Add(arrBNM[1]);
                                             }
                                             StatusMessage = string.Empty;
                                             if (!clsCom.ValidationField(ExcelBNMColumn, txtvalue, fieldname, needvalidate, mandatorycheck, datatype, onlypositive, dataformat, validatelength, fieldlength, null, out StatusMessage))
@@ -207,12 +207,12 @@ namespace EvneRel
                                     // row 4 its field name, so data starts at row 5.
                                     fieldname = new List<string>();
                                     fieldlength = new List<int>();
-                                    string thisNum = string.Empty;
+                                    string errValue = string.Empty;
                                     for (int ExcelField = 1; ExcelField <= 2; ExcelField++)
                                     {
                                         if (range.Cells[1, ExcelField].Value != null)
                                         {
-                                            if (clsCom.isNumeric(range.Cells[1, ExcelField].Value.ToString().Trim(), false, out thisNum))
+                                            if (clsCom.isNumeric(range.Cells[1, ExcelField].Value.ToString().Trim(), false, out errValue))
                                             {
                                                 // The cell value is converted, so a length held as
                                                 // a number or as text is read alike.
@@ -254,19 +254,19 @@ namespace EvneRel
                                     }
                                     for (int ExcelRecord = 5; ExcelRecord <= range.Rows.Count; ExcelRecord++)
                                     {
-                                        bool emptyRow = false;
-                                        // emptyRow is true when the row has data; a row with both
+                                        bool _exists = false;
+                                        // _exists is true when the row has data; a row with both
                                         // cells empty ends the read, so rows after a blank row are
                                         // ignored.
                                         for (int ExcelField = 1; ExcelField <= 2; ExcelField++)
                                         {
                                             if (range.Cells[ExcelRecord, ExcelField].Value != null)
                                             {
-                                                emptyRow = true;
+                                                _exists = true;
                                                 break;
                                             }
                                         }
-                                        if (!emptyRow)
+                                        if (!_exists)
                                         {
                                             break;
                                         }
