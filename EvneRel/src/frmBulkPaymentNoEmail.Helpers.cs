@@ -296,9 +296,9 @@ public partial class frmBulkPaymentNoEmail : System.Windows.Forms.Form
             xlsWSs = this.xlsWB.Worksheets;
             if (!string.IsNullOrEmpty(_sheetname))
             {
-                foreach (Microsoft.Office.Interop.Excel.Worksheet Worksheet in xlsWSs)
+                foreach (Microsoft.Office.Interop.Excel.Worksheet sheet in xlsWSs)
                 {
-                    if (Worksheet.Name == _sheetname)
+                    if (sheet.Name == _sheetname)
                     {
                         this.thisSheet = (Microsoft.Office.Interop.Excel.Worksheet)xlsWSs[_sheetname];
                     }
