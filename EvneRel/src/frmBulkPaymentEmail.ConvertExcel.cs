@@ -235,31 +235,31 @@ namespace EvneRel
                 return false;
             }
 
-            // Despite the name, fatalerror stays true only when every row-1 cell is filled; an
+            // chkLength stays true only when every row-1 cell is filled; an
             // empty cell sets it to false.
-            bool fatalerror = true;
+            bool chkLength = true;
             for (int i = 1; i <= ExcelColumnCount2; i++) if (xlsRange.Cells[1, i].Value == null || string.IsNullOrEmpty(xlsRange.Cells[1, i].Value.ToString()))
                 {
-                    fatalerror = false;
+                    chkLength = false;
                     break;
                 }
 
-            bool fatalerror2 = true;
+            bool chkFieldname = true;
             for (int i = 1; i <= ExcelColumnCount2; i++) if (xlsRange.Cells[3, i].Value == null || string.IsNullOrEmpty(xlsRange.Cells[3, i].Value.ToString()))
                 {
-                    fatalerror2 = false;
+                    chkFieldname = false;
                     break;
                 }
 
-            if (!fatalerror || !fatalerror2)
+            if (!chkLength || !chkFieldname)
             {
-                 if (!fatalerror)
+                 if (!chkLength)
                 {
                     errCount = errCount + 1;
                     errorMessageExcel(errCount.ToString(), ExcelFile.Name, thisSheet.Name, "1", "There is missing field length.");
                 }
 
-                if (!fatalerror2)
+                if (!chkFieldname)
                 {
                     errCount = errCount + 1;
                     errorMessageExcel(errCount.ToString(), ExcelFile.Name, thisSheet.Name, "3", "There is missing field name.");
@@ -286,19 +286,19 @@ namespace EvneRel
                 fieldnameext.Add(ReplaceSpecialCharacter(xlsRange.Cells[3, i].Value.ToString().Trim(), strseparator, strpad));
 
             fieldlength = new List<int>();
-            fatalerror = true;
-            string fln = string.Empty;
+            chkLength = true;
+            string errValue = string.Empty;
             for (int i = 1; i <= ExcelColumnCount1; i++)
             {
                 // isNumeric is checked on the trimmed text first, so the cell value, a number or
                 // text, is converted only when it is numeric.
-                if (clsCom.isNumeric(xlsRange.Cells[1, i].Value.ToString().Trim(), false, out fln))
+                if (clsCom.isNumeric(xlsRange.Cells[1, i].Value.ToString().Trim(), false, out errValue))
                 {
                     fieldlength.Add(Convert.ToInt32(xlsRange.Cells[1, i].Value));
                 }
                 else
                 {
-                    fatalerror = false;
+                    chkLength = false;
                     errCount = errCount + 1;
                     errorMessageExcel(errCount.ToString(), ExcelFile.Name, thisSheet.Name, "1", "Field length of " + fieldname[i - 1] + " not a valid numeric.");
                 }
@@ -307,13 +307,13 @@ namespace EvneRel
             fieldlengthext = new List<int>();
             for (int i = 10; i <= ExcelColumnCount2; i++)
             {
-                if (clsCom.isNumeric(xlsRange.Cells[1, i].Value.ToString().Trim(), false, out fln))
+                if (clsCom.isNumeric(xlsRange.Cells[1, i].Value.ToString().Trim(), false, out errValue))
                 {
                     fieldlengthext.Add(Convert.ToInt32(xlsRange.Cells[1, i].Value));
                 }
                 else
                 {
-                    fatalerror = false;
+                    chkLength = false;
                     errCount = errCount + 1;
                     errorMessageExcel(errCount.ToString(), ExcelFile.Name, thisSheet.Name, "1", "Field length of " + fieldnameext[i - 10] + " not a valid numeric.");
                 }
@@ -321,7 +321,7 @@ namespace EvneRel
 
             // A single bad length stops processing, because the fixed-width layouts below are
             // built from fieldlength and fieldlengthext by index.
-            if (!fatalerror)
+            if (!chkLength)
             {
                 KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = "One or more field length not valid numeric.";

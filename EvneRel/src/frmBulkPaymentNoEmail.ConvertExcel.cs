@@ -255,14 +255,14 @@ namespace EvneRel
 
             //Data starts at row 4
             for (int i = 4; i <= xlsRange.Rows.Count; i++) {
-                bool chkempty = false;
+                bool hasvalue = false;
                 for (int j = 1; j <= ExcelColumnCount; j++) {
                     if (xlsRange.Cells[i, j].Value != null) {
-                        chkempty = true;
+                        hasvalue = true;
                         break;
                     }
                 }
-                if (!chkempty) {
+                if (!hasvalue) {
                     break;
                 }
 
