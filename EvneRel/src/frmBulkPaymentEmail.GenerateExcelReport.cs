@@ -86,9 +86,9 @@ namespace EvneRel
                     #region Clear Cell From Top to Row 12
                     // Column A of the top twelve rows is emptied first so the used range spans at
                     // least these rows before the header and data are placed.
-                    for (var u = 1; u < 13; u++)
+                    for (var i = 1; i < 13; i++)
                     {
-                        thisSheet.Cells[u, 1] = string.Empty;
+                        thisSheet.Cells[i, 1] = string.Empty;
                     }
                     #endregion
 
@@ -100,53 +100,53 @@ namespace EvneRel
                     #endregion
 
                     #region Bank Header New
-                    var _xcellFontNew = thisSheet.Cells[2, 11].Font;
-                    _xcellFontNew.Bold = true;
+                    var titleFont = thisSheet.Cells[2, 11].Font;
+                    titleFont.Bold = true;
                     thisSheet.Cells[2, 11].HorizontalAlignment = Excel.XlHAlign.xlHAlignRight;
                     thisSheet.Cells[2, 11] = "CALDANO BizConverter";
 
-                    var _xcellFont44 = thisSheet.Cells[3, 11].Font;
-                    _xcellFont44.Bold = true;
+                    var subtitleFont = thisSheet.Cells[3, 11].Font;
+                    subtitleFont.Bold = true;
                     thisSheet.Cells[3, 11].HorizontalAlignment = Excel.XlHAlign.xlHAlignRight;
                     thisSheet.Cells[3, 11] = "BULK PAYMENT";
 
-                    Excel.Range objExcelRange44 = thisSheet.get_Range("A7", "P7");
-                    Excel.Borders objBorder44 = objExcelRange44.Borders;
-                    objBorder44[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-                    objBorder44[Excel.XlBordersIndex.xlEdgeBottom].Weight = "2";
+                    Excel.Range range = thisSheet.get_Range("A7", "P7");
+                    Excel.Borders border = range.Borders;
+                    border[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
+                    border[Excel.XlBordersIndex.xlEdgeBottom].Weight = "2";
                     #endregion
 
                     #region Table Credit
-                    var _xcellFont9 = thisSheet.Cells[9, 1].Font;
-                    _xcellFont9.Bold = true;
+                    var companyLabelFont = thisSheet.Cells[9, 1].Font;
+                    companyLabelFont.Bold = true;
                     thisSheet.Cells[9, 1] = "Company Name :";
                     thisSheet.Cells[9, 3] = _CompanyName + " (Org Code - " + _OrgCode + ")";
 
-                    var _xcellFont10 = thisSheet.Cells[9, 8].Font;
-                    _xcellFont10.Bold = true;
+                    var dateLabelFont = thisSheet.Cells[9, 8].Font;
+                    dateLabelFont.Bold = true;
                     thisSheet.Cells[9, 8] = "Crediting Date :";
                     // The crediting date is written as text in day-month-year order, for example
                     // 05-03-2024.
                     thisSheet.Cells[9, 10] = PaymentDate.ToString("dd-MM-yyyy");
 
-                    var _xcellFont11 = thisSheet.Cells[11, 1].Font;
-                    _xcellFont11.Bold = true;
-                    _xcellFont11.Underline = true;
+                    var refNoHeaderFont = thisSheet.Cells[11, 1].Font;
+                    refNoHeaderFont.Bold = true;
+                    refNoHeaderFont.Underline = true;
                     thisSheet.Cells[11, 1] = "Transaction Ref No";
 
-                    var _xcellFont12 = thisSheet.Cells[11, 4].Font;
-                    _xcellFont12.Bold = true;
-                    _xcellFont12.Underline = true;
+                    var nameHeaderFont = thisSheet.Cells[11, 4].Font;
+                    nameHeaderFont.Bold = true;
+                    nameHeaderFont.Underline = true;
                     thisSheet.Cells[11, 4] = "Beneficiary Name";
 
-                    var _xcellFont14 = thisSheet.Cells[11, 8].Font;
-                    _xcellFont14.Bold = true;
-                    _xcellFont14.Underline = true;
+                    var accountHeaderFont = thisSheet.Cells[11, 8].Font;
+                    accountHeaderFont.Bold = true;
+                    accountHeaderFont.Underline = true;
                     thisSheet.Cells[11, 8] = "Account Number";
 
-                    var _xcellFont13 = thisSheet.Cells[11, 10].Font;
-                    _xcellFont13.Bold = true;
-                    _xcellFont13.Underline = true;
+                    var amountHeaderFont = thisSheet.Cells[11, 10].Font;
+                    amountHeaderFont.Bold = true;
+                    amountHeaderFont.Underline = true;
                     thisSheet.Cells[11, 10] = "Payment Amount";
                     // Column 15 (O) is left-aligned while column P gets no text format above.
                     thisSheet.Columns[15].HorizontalAlignment = Excel.XlHAlign.xlHAlignLeft;

@@ -121,8 +121,8 @@ namespace EvneRel
                 thisSheet.Cells[rowpos, 8] = "TOTAL AMOUNT :";
                 // TotalAmount uses the same hundredths scale as the rows; it is not summed here,
                 // so it can differ from the rows listed above.
-                decimal ra = Convert.ToDecimal(TotalAmount) / 100;
-                thisSheet.Cells[rowpos, 10] = clsCom.FormatDecimaltoString(ra.ToString(), 2, true);
+                decimal numTot = Convert.ToDecimal(TotalAmount) / 100;
+                thisSheet.Cells[rowpos, 10] = clsCom.FormatDecimaltoString(numTot.ToString(), 2, true);
                 rowpos++;
                 thisSheet.Cells[rowpos, 8] = "TOTAL PAYMENTS :";
                 thisSheet.Cells[rowpos, 10] = totalDetails.ToString();
