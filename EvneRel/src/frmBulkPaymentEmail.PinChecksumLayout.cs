@@ -147,8 +147,8 @@ namespace EvneRel
         /// </summary>
         private static void CheckDigitAndGoNext(TextBox txtbox1)
         {
-            var num = 0;
-            if (!int.TryParse(txtbox1.Text, out num))
+            var result = 0;
+            if (!int.TryParse(txtbox1.Text, out result))
             {
                 txtbox1.Text = "";
                 return;
@@ -167,13 +167,13 @@ namespace EvneRel
             {
                 return;
             }
-            var num = currentcontrol.TabIndex + 1;
+            var tabIndex = currentcontrol.TabIndex + 1;
             var type = currentcontrol.GetType();
             foreach (Control control in form.Controls)
             {
-                if (control.TabIndex == num)
+                if (control.TabIndex == tabIndex)
                 {
-                    if (control.TabIndex == num && control.GetType() == type)
+                    if (control.TabIndex == tabIndex && control.GetType() == type)
                     {
                         control.Focus();
                         break;
