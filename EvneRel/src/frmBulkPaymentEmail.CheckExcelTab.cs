@@ -225,7 +225,7 @@ namespace EvneRel
                             // Code" sheet if that sheet came first.
                             errCount = 0;
 
-                            if (range.Columns.Count >= 2)
+                            if (range.Columns.Count >= ExcelCompanyColumn)
                             {
                                 // SetupTab is set as soon as two columns exist, before the row
                                 // count is checked, so a short sheet returns early below with
@@ -240,7 +240,7 @@ namespace EvneRel
                                     fieldlength = new List<int>();
 
                                     string errValue = string.Empty;
-                                    for (int i = 1; i <= 2; i++)
+                                    for (int i = 1; i <= ExcelCompanyColumn; i++)
                                     {
                                         if (range.Cells[1, i].Value != null)
                                         {
@@ -309,7 +309,7 @@ namespace EvneRel
                                         bool _exists = false;
 
                                         //check all are empty
-                                        for (int j = 1; j <= 2; j++)
+                                        for (int j = 1; j <= ExcelCompanyColumn; j++)
                                         {
                                             if (range.Cells[i, j].Value != null)
                                             {
@@ -324,7 +324,7 @@ namespace EvneRel
                                         }
 
                                         txtvalue = new List<string>();
-                                        for (int j = 1; j <= 2; j++)
+                                        for (int j = 1; j <= ExcelCompanyColumn; j++)
                                         {
                                             if (range.Cells[i, j].Value != null)
                                             {

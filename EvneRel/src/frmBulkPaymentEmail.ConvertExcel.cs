@@ -481,7 +481,7 @@ namespace EvneRel
                         }
 
                         StatusMessage = string.Empty;
-                        if (!clsCom.ValidationField(9, txtvalue, fieldname, needvalidate, mandatorycheck, datatype, onlypositive, dataformat, validatelength, fieldlength, regexPattern, out StatusMessage))
+                        if (!clsCom.ValidationField(ExcelColumnCount1, txtvalue, fieldname, needvalidate, mandatorycheck, datatype, onlypositive, dataformat, validatelength, fieldlength, regexPattern, out StatusMessage))
                         {
                             valid = false;
                             errCount = errCount + 1;
@@ -490,7 +490,7 @@ namespace EvneRel
                         else
                         {
                             StatusMessage = string.Empty;
-                            if (!clsCom.ReformatData(9, txtvalue, needformat, datatype, needconvert, dataformat, fieldlength, truncate, out StatusMessage))
+                            if (!clsCom.ReformatData(ExcelColumnCount1, txtvalue, needformat, datatype, needconvert, dataformat, fieldlength, truncate, out StatusMessage))
                             {
                                 errCount = errCount + 1;
                                 errorMessageExcel(errCount.ToString(), ExcelFile.Name, thisSheet.Name, j.ToString(), StatusMessage);

@@ -197,7 +197,7 @@ namespace EvneRel
                             // SetupTab is set once two columns exist, even if the header checks
                             // below then fail; when fewer than two columns exist no error is
                             // logged here and the missing-sheet message is given at the end.
-                            if (range.Columns.Count >= 2)
+                            if (range.Columns.Count >= ExcelCompanyColumn)
                             {
                                 SetupTab = true;
                                 if (range.Rows.Count >= 3)
@@ -208,7 +208,7 @@ namespace EvneRel
                                     fieldname = new List<string>();
                                     fieldlength = new List<int>();
                                     string errValue = string.Empty;
-                                    for (int ExcelField = 1; ExcelField <= 2; ExcelField++)
+                                    for (int ExcelField = 1; ExcelField <= ExcelCompanyColumn; ExcelField++)
                                     {
                                         if (range.Cells[1, ExcelField].Value != null)
                                         {
@@ -258,7 +258,7 @@ namespace EvneRel
                                         // _exists is true when the row has data; a row with both
                                         // cells empty ends the read, so rows after a blank row are
                                         // ignored.
-                                        for (int ExcelField = 1; ExcelField <= 2; ExcelField++)
+                                        for (int ExcelField = 1; ExcelField <= ExcelCompanyColumn; ExcelField++)
                                         {
                                             if (range.Cells[ExcelRecord, ExcelField].Value != null)
                                             {
@@ -271,7 +271,7 @@ namespace EvneRel
                                             break;
                                         }
                                         txtvalue = new List<string>();
-                                        for (int ExcelField = 1; ExcelField <= 2; ExcelField++)
+                                        for (int ExcelField = 1; ExcelField <= ExcelCompanyColumn; ExcelField++)
                                         {
                                             if (range.Cells[ExcelRecord, ExcelField].Value != null)
                                             {

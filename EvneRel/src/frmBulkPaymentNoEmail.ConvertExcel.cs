@@ -287,7 +287,7 @@ namespace EvneRel
                 }
 
                 StatusMessage = String.Empty;
-                if (!clsCom.ValidationField(7, txtvalue, fieldname, needvalidate, mandatorycheck, datatype, onlypositive, dataformat, validatelength, fieldlength, regexPattern, out StatusMessage)) {
+                if (!clsCom.ValidationField(ExcelColumnCount, txtvalue, fieldname, needvalidate, mandatorycheck, datatype, onlypositive, dataformat, validatelength, fieldlength, regexPattern, out StatusMessage)) {
                     errCount += 1;
                     errorMessageExcel(errCount.ToString(), ExcelFile.Name, thisSheet.Name, i.ToString(), StatusMessage);
                 }
@@ -295,7 +295,7 @@ namespace EvneRel
                     StatusMessage = String.Empty;
                     // A reformat failure is logged but does not skip the row. The bank code check
                     // and record building still run on whatever ReformatData left in txtvalue.
-                    if (!clsCom.ReformatData(7, txtvalue, needformat, datatype, needconvert, dataformat, fieldlength, truncate, out StatusMessage)) {
+                    if (!clsCom.ReformatData(ExcelColumnCount, txtvalue, needformat, datatype, needconvert, dataformat, fieldlength, truncate, out StatusMessage)) {
                         errCount += 1;
                         errorMessageExcel(errCount.ToString(), ExcelFile.Name, thisSheet.Name, i.ToString(), StatusMessage);
                     }
