@@ -357,20 +357,20 @@ namespace EvneRel
                     ShowStatus("Generating Text File");
 
                     List<string> companyInfo = GetCompanyCode();
-                    string companyCode = string.Empty;
+                    string companyName = string.Empty;
                     string cifCode = string.Empty;
 
-                    // When the company lookup returns too few entries, companyCode and cifCode
+                    // When the company lookup returns too few entries, companyName and cifCode
                     // stay empty, so the header carries 45 spaces in their place.
                     if (companyInfo.Count >= ExcelCompanyColumn)
                     {
-                        companyCode = companyInfo[0];
+                        companyName = companyInfo[0];
                         cifCode = companyInfo[1];
                     }
 
                     ShowStatus("Generating Text File");
                     // generate output header and footer
-                    string strHeader = "01" + cifCode.PadRight(5, ' ') + companyCode.PadRight(40, ' ') + PaymentDate.ToString("ddMMyyyy") + "".PadRight(16, '0') + "  ";
+                    string strHeader = "01" + cifCode.PadRight(5, ' ') + companyName.PadRight(40, ' ') + PaymentDate.ToString("ddMMyyyy") + "".PadRight(16, '0') + "  ";
                     // Trailer layout is "03", the detail count zero-padded to 6 and the total
                     // amount zero-padded to 13. For example, 25 details totalling 1234500 give
                     // "03000025" followed by "0000001234500".
@@ -396,15 +396,15 @@ namespace EvneRel
                         }
                         // The checksum key is the six PIN boxes joined in on-screen order. The
                         // check above guarantees that none of them is empty by this point.
-                        string salt = txtFCP1.Text + txtFCP2.Text + txtFCP3.Text + txtFCP4.Text + txtFCP5.Text + txtFCP6.Text;
-                        string Checksum = string.Empty;
+                        string pin = txtFCP1.Text + txtFCP2.Text + txtFCP3.Text + txtFCP4.Text + txtFCP5.Text + txtFCP6.Text;
+                        string checksumMessage = string.Empty;
                         // The checksum is produced only after the text file was written
                         // successfully, and it is still produced when the Excel report fails.
-                        GenerateCrcCheckSum(OutputPath, OutputName, salt, out Checksum);
-                        if (!string.IsNullOrEmpty(Checksum))
+                        GenerateCrcCheckSum(OutputPath, OutputName, pin, out checksumMessage);
+                        if (!string.IsNullOrEmpty(checksumMessage))
                         {
                             errCount++;
-                            errorMessageExcel(errCount.ToString(), ExcelFile.Name, sheetname, "0", Checksum);
+                            errorMessageExcel(errCount.ToString(), ExcelFile.Name, sheetname, "0", checksumMessage);
                         }
                     }
 

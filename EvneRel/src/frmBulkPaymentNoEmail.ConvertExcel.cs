@@ -255,14 +255,14 @@ namespace EvneRel
 
             //Data starts at row 4
             for (int i = 4; i <= xlsRange.Rows.Count; i++) {
-                bool chkempty = false;
+                bool hasvalue = false;
                 for (int j = 1; j <= ExcelColumnCount; j++) {
                     if (xlsRange.Cells[i, j].Value != null) {
-                        chkempty = true;
+                        hasvalue = true;
                         break;
                     }
                 }
-                if (!chkempty) {
+                if (!hasvalue) {
                     break;
                 }
 
@@ -287,7 +287,7 @@ namespace EvneRel
                 }
 
                 StatusMessage = String.Empty;
-                if (!clsCom.ValidationField(7, txtvalue, fieldname, needvalidate, mandatorycheck, datatype, onlypositive, dataformat, validatelength, fieldlength, regexPattern, out StatusMessage)) {
+                if (!clsCom.ValidationField(ExcelColumnCount, txtvalue, fieldname, needvalidate, mandatorycheck, datatype, onlypositive, dataformat, validatelength, fieldlength, regexPattern, out StatusMessage)) {
                     errCount += 1;
                     errorMessageExcel(errCount.ToString(), ExcelFile.Name, thisSheet.Name, i.ToString(), StatusMessage);
                 }
@@ -295,7 +295,7 @@ namespace EvneRel
                     StatusMessage = String.Empty;
                     // A reformat failure is logged but does not skip the row. The bank code check
                     // and record building still run on whatever ReformatData left in txtvalue.
-                    if (!clsCom.ReformatData(7, txtvalue, needformat, datatype, needconvert, dataformat, fieldlength, truncate, out StatusMessage)) {
+                    if (!clsCom.ReformatData(ExcelColumnCount, txtvalue, needformat, datatype, needconvert, dataformat, fieldlength, truncate, out StatusMessage)) {
                         errCount += 1;
                         errorMessageExcel(errCount.ToString(), ExcelFile.Name, thisSheet.Name, i.ToString(), StatusMessage);
                     }

@@ -33,14 +33,14 @@ namespace EvneRel
             xlsApp.StandardFontSize = 11;
 
             List<string> Company = GetCompanyCode();
-            string _org = string.Empty;
-            string _codeportal = string.Empty;
+            string _CompanyName = string.Empty;
+            string _OrgCode = string.Empty;
             // Company is indexed at 0 and 1, so this guard holds only while ExcelCompanyColumn is
             // at least 2; otherwise the name and org code stay empty.
             if (Company.Count >= ExcelCompanyColumn)
             {
-                _org = Company[0];
-                _codeportal = Company[1];
+                _CompanyName = Company[0];
+                _OrgCode = Company[1];
             }
 
             try
@@ -82,7 +82,7 @@ namespace EvneRel
                 border[Excel.XlBordersIndex.xlEdgeBottom].Weight = 2;
                 thisSheet.Cells[9, 1].Font.Bold = true;
                 thisSheet.Cells[9, 1] = "Company Name :";
-                thisSheet.Cells[9, 3] = _org + " (Org Code - " + _codeportal + ")";
+                thisSheet.Cells[9, 3] = _CompanyName + " (Org Code - " + _OrgCode + ")";
                 thisSheet.Cells[9, 8].Font.Bold = true;
                 thisSheet.Cells[9, 8] = "Crediting Date :";
                 thisSheet.Cells[9, 10] = PaymentDate.ToString("dd-MM-yyyy");
@@ -121,8 +121,8 @@ namespace EvneRel
                 thisSheet.Cells[rowpos, 8] = "TOTAL AMOUNT :";
                 // TotalAmount uses the same hundredths scale as the rows; it is not summed here,
                 // so it can differ from the rows listed above.
-                decimal ra = Convert.ToDecimal(TotalAmount) / 100;
-                thisSheet.Cells[rowpos, 10] = clsCom.FormatDecimaltoString(ra.ToString(), 2, true);
+                decimal numTot = Convert.ToDecimal(TotalAmount) / 100;
+                thisSheet.Cells[rowpos, 10] = clsCom.FormatDecimaltoString(numTot.ToString(), 2, true);
                 rowpos++;
                 thisSheet.Cells[rowpos, 8] = "TOTAL PAYMENTS :";
                 thisSheet.Cells[rowpos, 10] = totalDetails.ToString();
