@@ -96,14 +96,14 @@ namespace EvneRel
 
         private void cmdClose_Click(object sender, EventArgs e)
         {
-            frmMainPage formdisplay = new frmMainPage();
-            frmMenu.frmLoaded = formdisplay.Name.ToLower();
-            formdisplay.MdiParent = this.MdiParent;
-            formdisplay.ControlBox = false;
-            formdisplay.MaximizeBox = false;
-            formdisplay.MinimizeBox = false;
-            formdisplay.WindowState = System.Windows.Forms.FormWindowState.Maximized;
-            formdisplay.Show();
+            frmMainPage mainPage = new frmMainPage();
+            frmMenu.frmLoaded = mainPage.Name.ToLower();
+            mainPage.MdiParent = this.MdiParent;
+            mainPage.ControlBox = false;
+            mainPage.MaximizeBox = false;
+            mainPage.MinimizeBox = false;
+            mainPage.WindowState = System.Windows.Forms.FormWindowState.Maximized;
+            mainPage.Show();
             // Excel is shut down after the main page is shown, which releases the interop objects
             // that the handlers of this form kept open.
             KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
@@ -300,7 +300,7 @@ namespace EvneRel
                 dtBulkTT.Columns.Add(maps);
             }
 
-            string StatusMessage1 = string.Empty;
+            string summaryMessage = string.Empty;
 
             StatusMessage = string.Empty;
             ShowStatus("Validating Source File");
@@ -310,7 +310,7 @@ namespace EvneRel
             {
                 ReadError++;
                 errorMessageExcel(ReadError.ToString(), ExcelFile.Name, sheetname, "0", StatusMessage);
-                StatusMessage1 = StatusMessage;
+                summaryMessage = StatusMessage;
             }
             else
             {
@@ -320,7 +320,7 @@ namespace EvneRel
                 OutputName = "BULKTT" + ConvertDate.ToString("yyyyMMddHHmmss");
                 if (ReadError > 0)
                 {
-                    StatusMessage1 = string.Format("There are some errors found and the file is not generated successfully. Please read the log file for details at {0}\\Log", Application.StartupPath);
+                    summaryMessage = string.Format("There are some errors found and the file is not generated successfully. Please read the log file for details at {0}\\Log", Application.StartupPath);
                 }
                 else
                 {
@@ -376,24 +376,24 @@ namespace EvneRel
 
                         // The PIN is the six boxes joined in order, box 1 first. The checks above
                         // guarantee that none of them is empty.
-                        string checkpass = txtFCP1.Text + txtFCP2.Text + txtFCP3.Text + txtFCP4.Text + txtFCP5.Text + txtFCP6.Text;
-                        string cekstat = string.Empty;
+                        string pin = txtFCP1.Text + txtFCP2.Text + txtFCP3.Text + txtFCP4.Text + txtFCP5.Text + txtFCP6.Text;
+                        string checksumMessage = string.Empty;
                         // The checksum runs only after the text file was created, so it signs the
                         // file that was just written under OutputName.
-                        GenerateCrcCheckSum(OutputPath, OutputName, checkpass, out cekstat);
-                        if (!string.IsNullOrEmpty(cekstat))
+                        GenerateCrcCheckSum(OutputPath, OutputName, pin, out checksumMessage);
+                        if (!string.IsNullOrEmpty(checksumMessage))
                         {
                             ReadError++;
-                            errorMessageExcel(ReadError.ToString(), ExcelFile.Name, sheetname, "0", cekstat);
+                            errorMessageExcel(ReadError.ToString(), ExcelFile.Name, sheetname, "0", checksumMessage);
                         }
                     }
 
-                    StatusMessage1 = ReadError > 0 ? string.Format("There are some errors found and the file is not generated successfully. Please read the log file for details at {0}\\Log", Application.StartupPath) : "Converted Successfully.";
+                    summaryMessage = ReadError > 0 ? string.Format("There are some errors found and the file is not generated successfully. Please read the log file for details at {0}\\Log", Application.StartupPath) : "Converted Successfully.";
                 }
             }
             ShowStatus("Finished Converting");
             OutputLog(LogPath, OutputName);
-            MessageBox.Show(StatusMessage1, "Convert Summary", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            MessageBox.Show(summaryMessage, "Convert Summary", MessageBoxButtons.OK, MessageBoxIcon.Information);
             // Generate is disabled after every run, whether it succeeded or failed. Browsing a
             // file or picking a company enables it again.
             cmdGenerate.Enabled = false;
