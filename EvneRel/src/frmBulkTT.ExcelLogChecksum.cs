@@ -280,8 +280,7 @@ namespace EvneRel
                     processInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     if (isDebug) processInfo.WindowStyle = ProcessWindowStyle.Normal;
 
-                    Process process = new Process();
-                    process = Process.Start(processInfo);
+                    Process process = Process.Start(processInfo);
 
                     // Blocks the UI thread until the batch file ends; in debug mode the added
                     // pause keeps the window open and this call waits for a key press.
