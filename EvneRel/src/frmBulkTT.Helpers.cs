@@ -67,12 +67,12 @@ namespace EvneRel
                 this.thisSheet.Cells[3, 11] = _title;
 
                 // Draw Border At Row 7
-                Excel.Range border = this.thisSheet.get_Range("A7", "P7");
-                Excel.Borders kitchenborder = border.Borders;
+                Excel.Range borderRange = this.thisSheet.get_Range("A7", "P7");
+                Excel.Borders borders = borderRange.Borders;
                 // The bottom edge of A7:P7 separates the branded header block from the report body
                 // below it.
-                kitchenborder[Microsoft.Office.Interop.Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-                kitchenborder[Microsoft.Office.Interop.Excel.XlBordersIndex.xlEdgeBottom].Weight = "2";
+                borders[Microsoft.Office.Interop.Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
+                borders[Microsoft.Office.Interop.Excel.XlBordersIndex.xlEdgeBottom].Weight = "2";
 
                 return true;
             }
@@ -143,19 +143,19 @@ namespace EvneRel
         {
             /*Get Company CODE*/
             List<string> tempReturn = new List<string>();
-            string companyname = comboCompanyCode.SelectedItem.ToString();
+            string selectedText = comboCompanyCode.SelectedItem.ToString();
             // The selected item is expected to read "name (suffix)"; the text before the last " ("
             // is the company name, so "Acme (HK) (01)" gives "Acme (HK)". An item without " ("
             // makes LastIndexOf return -1 and Substring throws, outside the try below.
-            string companycode = companyname.Substring(0, companyname.LastIndexOf(" ("));
+            string companyName = selectedText.Substring(0, selectedText.LastIndexOf(" ("));
 
-            if (!string.IsNullOrEmpty(companycode))
+            if (!string.IsNullOrEmpty(companyName))
             {
                 try
                 {
                     // Quotes are doubled so a name such as O'Neil stays a valid DataTable.Select
                     // string literal.
-                    DataRow[] dr = dtCompany.Select("COMPNAME = '" + this.SQLEncode(companycode) + "'");
+                    DataRow[] dr = dtCompany.Select("COMPNAME = '" + this.SQLEncode(companyName) + "'");
                     if (dr.Length > 0)
                     {
                         foreach (DataRow drv in dr)
