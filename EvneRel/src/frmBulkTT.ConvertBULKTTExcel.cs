@@ -134,18 +134,18 @@ namespace EvneRel
                 // after a blank gap are never read.
                 for (int r = excelstartread; r <= xlsRange.Rows.Count; r++)
                 {
-                    bool ignore = false;
+                    bool hasData = false;
 
                     for (int j = 1; j <= ExcelColumnCount; j++)
                     {
                         if (xlsRange.Cells[r, j].Value != null)
                         {
-                            ignore = true;
+                            hasData = true;
                             break;
                         }
                     }
 
-                    if (!ignore)
+                    if (!hasData)
                     {
                         break;
                     }
@@ -159,16 +159,16 @@ namespace EvneRel
                         // Dropdown detection reads the cell's data validation through late
                         // binding; only list validation counts as DROPDOWN, every other cell is
                         // treated as free text.
-                        dynamic o = xlsRange.Cells[r, c];
-                        string ft = "FREETEXT";
+                        dynamic cell = xlsRange.Cells[r, c];
+                        string fieldType = "FREETEXT";
 
-                        if (o.Validation != null && o.Validation.Type != null)
+                        if (cell.Validation != null && cell.Validation.Type != null)
                         {
-                            if ((Microsoft.Office.Interop.Excel.XlDVType)o.Validation.Type == Microsoft.Office.Interop.Excel.XlDVType.xlValidateList)
-                                ft = "DROPDOWN";
+                            if ((Microsoft.Office.Interop.Excel.XlDVType)cell.Validation.Type == Microsoft.Office.Interop.Excel.XlDVType.xlValidateList)
+                                fieldType = "DROPDOWN";
                         }
 
-                        fieldvalidationtype.Add(ft);
+                        fieldvalidationtype.Add(fieldType);
 
                         if (xlsRange.Cells[r, c].Value != null)
                             txtvalue.Add(xlsRange.Cells[r, c].Value.ToString().Trim());
