@@ -65,18 +65,18 @@ namespace EvneRel
                 {
                     // Each amount goes through its string form, so a null or non-numeric REMITAMT
                     // throws and lands in the catch, which saves no file.
-                    decimal num = Convert.ToDecimal(row["REMITAMT"].ToString());
+                    decimal amount = Convert.ToDecimal(row["REMITAMT"].ToString());
                     thisSheet.Cells[_row, 1] = (object)row["BENENAME"].ToString();
                     thisSheet.Cells[_row, 5] = (object)row["BENEACC"].ToString();
-                    thisSheet.Cells[_row, 8] = (object)clsCom.FormatDecimaltoString(num.ToString(), 2, true);
+                    thisSheet.Cells[_row, 8] = (object)clsCom.FormatDecimaltoString(amount.ToString(), 2, true);
                     ++_row;
                 }
                 // TotalAmount and TotalCount are read from fields, not summed from _dt, so the
                 // footer matches the rows only if the caller set them for this same table. An
                 // empty table still gets a footer with those field values.
-                decimal num1 = Convert.ToDecimal(TotalAmount);
+                decimal total = Convert.ToDecimal(TotalAmount);
                 thisSheet.Cells[_row, 6] = (object)"TOTAL AMOUNT :";
-                thisSheet.Cells[_row, 8] = (object)clsCom.FormatDecimaltoString(num1.ToString(), 2, true);
+                thisSheet.Cells[_row, 8] = (object)clsCom.FormatDecimaltoString(total.ToString(), 2, true);
                 ++_row;
                 thisSheet.Cells[_row, 6] = (object)"TOTAL PAYMENTS :";
                 thisSheet.Cells[_row, 8] = (object)TotalCount.ToString();
