@@ -88,14 +88,14 @@ namespace EvneRel
         {
             // Closing swaps in the main page inside the same MDI parent and records its lowercase
             // name as the loaded form.
-            frmMainPage c = new frmMainPage();
-            frmMenu.frmLoaded = c.Name.ToLower();
-            c.MdiParent = this.MdiParent;
-            c.ControlBox = false;
-            c.MaximizeBox = false;
-            c.MinimizeBox = false;
-            c.WindowState = FormWindowState.Maximized;
-            c.Show();
+            frmMainPage mainPage = new frmMainPage();
+            frmMenu.frmLoaded = mainPage.Name.ToLower();
+            mainPage.MdiParent = this.MdiParent;
+            mainPage.ControlBox = false;
+            mainPage.MaximizeBox = false;
+            mainPage.MinimizeBox = false;
+            mainPage.WindowState = FormWindowState.Maximized;
+            mainPage.Show();
         }
 
         private void cmdBrowseFile_Click(object sender, EventArgs e)
