@@ -62,10 +62,10 @@ namespace EvneRel
                 // The bottom border under row 7 separates the logo and title block from the report
                 // body.
                 Range rng = thisSheet.get_Range("A7", "P7");
-                Borders b = rng.Borders;
+                Borders borders = rng.Borders;
 
-                b[XlBordersIndex.xlEdgeBottom].LineStyle = XlLineStyle.xlContinuous;
-                b[XlBordersIndex.xlEdgeBottom].Weight = "2";
+                borders[XlBordersIndex.xlEdgeBottom].LineStyle = XlLineStyle.xlContinuous;
+                borders[XlBordersIndex.xlEdgeBottom].Weight = "2";
 
                 return true;
             }
@@ -129,8 +129,8 @@ namespace EvneRel
 
             // Throws if no item is selected; the item text must contain " (", otherwise
             // LastIndexOf returns -1 and Substring throws.
-            string text = comboCompanyCode.SelectedItem.ToString();
-            string compName = text.Substring(0, text.LastIndexOf(" ("));
+            string selectedText = comboCompanyCode.SelectedItem.ToString();
+            string compName = selectedText.Substring(0, selectedText.LastIndexOf(" ("));
 
             if (!string.IsNullOrEmpty(compName))
             {
