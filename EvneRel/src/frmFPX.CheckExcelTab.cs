@@ -28,12 +28,12 @@ namespace EvneRel
             // the list.
             comboCompanyCode.Items.Clear();
             _status = string.Empty;
-            bool flag;
+            bool isValid;
 
             if (!ExcelStartUp(ExcelFile.FullName, null, out _status))
             {
                 KillExcel(xlsApp, xlsWB, xlsWSs, out _);
-                flag = false;
+                isValid = false;
             }
             else
             {
@@ -114,7 +114,7 @@ namespace EvneRel
                                         CompanyTab = true;
                                         fieldname = new List<string>();
                                         fieldlength = new List<int>();
-                                        string strFLen = string.Empty;
+                                        string numericMessage = string.Empty;
 
                                         // One pass builds fieldlength and fieldname for the same
                                         // three columns. Index 0 maps to column 1, index 1 to
@@ -132,7 +132,7 @@ namespace EvneRel
                                             {
                                                 // The length cell must hold a number, otherwise the
                                                 // sheet is rejected after this loop.
-                                                if (clsCom.isNumeric(xlRange.Cells[compfieldengthrow, iCol].Value.ToString().Trim(), false, out strFLen))
+                                                if (clsCom.isNumeric(xlRange.Cells[compfieldengthrow, iCol].Value.ToString().Trim(), false, out numericMessage))
                                                 {
                                                     fieldlength.Add(Convert.ToInt32(xlRange.Cells[compfieldengthrow, iCol].Value));
                                                 }
@@ -295,13 +295,13 @@ namespace EvneRel
                 {
                     ReadError += 1;
                     _status = "Company Info Sheet cannot found. Please download the updated template.";
-                    flag = false;
+                    isValid = false;
                 }
                 else
-                    flag = true;
+                    isValid = true;
             }
 
-            return flag;
+            return isValid;
         }
     }
 }
