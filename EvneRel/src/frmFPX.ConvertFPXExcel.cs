@@ -11,7 +11,7 @@ namespace EvneRel
     {
         private bool ConvertFPXExcel(string _tabname, out string _status)
         {
-            int i = 0, j = 0;
+            int sequenceNo = 0, j = 0;
             _status = string.Empty;
             if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status)) { KillExcel(xlsApp, xlsWB, xlsWSs, out _); return false; }
 
@@ -76,8 +76,8 @@ namespace EvneRel
                 if (xlsRange.Rows.Count >= topfieldrow)
                 {
                     //to read length of each column and validate the length, 
-                    bool isValidFieldLength = true, isValidFieldName = true; int k = 0; char[] charSeparators = new char[] { '\n', '\t' }; char charseparators = ' ';
-                    string strFieldLength = string.Empty;
+                    bool isValidFieldLength = true, isValidFieldName = true; int k = 0; char[] charSeparators = new char[] { '\n', '\t' }; char charToSpace = ' ';
+                    string numericMessage = string.Empty;
 
                     for (k = 1; k <= ExcelColumnCount; k++)
                     {
@@ -116,18 +116,18 @@ namespace EvneRel
                             // Line breaks and tabs in header names are replaced with a space
                             // before matching, so a header wrapped onto two lines still matches
                             // "bank id".
-                            fieldname.Add(ReplaceSpecialCharacter(xlsRange.Cells[fieldnamerow, k].Value.ToString().Trim(), charSeparators, charseparators));
+                            fieldname.Add(ReplaceSpecialCharacter(xlsRange.Cells[fieldnamerow, k].Value.ToString().Trim(), charSeparators, charToSpace));
                         }
                         //read field length and make sure data entered are all number
                         fieldlength = new List<int>();
-                        isValidFieldLength = true; strFieldLength = string.Empty;
+                        isValidFieldLength = true; numericMessage = string.Empty;
                         // Every column is checked even after one fails, so each bad length gets
                         // its own error before the method returns.
                         for (j = 1; j <= ExcelColumnCount; j++)
                         {
                             // The text in fieldlengthrow is checked for being numeric, and the
                             // stored length is converted from the same cell.
-                            if (clsCom.isNumeric(xlsRange.Cells[fieldlengthrow, j].Value.ToString().Trim(), false, out strFieldLength)) fieldlength.Add(Convert.ToInt32(xlsRange.Cells[fieldlengthrow, j].Value));
+                            if (clsCom.isNumeric(xlsRange.Cells[fieldlengthrow, j].Value.ToString().Trim(), false, out numericMessage)) fieldlength.Add(Convert.ToInt32(xlsRange.Cells[fieldlengthrow, j].Value));
                             else
                             {
                                 isValidFieldLength = false;
@@ -166,16 +166,16 @@ namespace EvneRel
                         for (int row = excelstartread; row <= xlsRange.Rows.Count; row++)
                         {
                             //if current row is empty then halt the next row
-                            bool allcellblank = false; 
+                            bool hasData = false; 
                             for(int col=1; col<=ExcelColumnCount; col++) 
                             {
-                                // The flag is set to true when any cell holds a value, so despite
-                                // its name it means the row has data. The first row with every
+                                // The flag is set to true when any cell holds a value, so
+                                // it means the row has data. The first row with every
                                 // column null ends the whole read, so any rows after a blank line
                                 // are never processed.
-                                if (xlsRange.Cells[row, col].Value != null) { allcellblank = true; break; }
+                                if (xlsRange.Cells[row, col].Value != null) { hasData = true; break; }
                             }
-                            if (!allcellblank) { break; }
+                            if (!hasData) { break; }
                             else 
                             {
                                 txtvalue = new List<string>();
@@ -220,7 +220,7 @@ namespace EvneRel
                                         // The sequence runs from 1 to 999 and then wraps to 1, so
                                         // it always fits the three-digit, zero-padded first field;
                                         // the 1000th valid row gets sequence 1 again.
-                                        i++; if (i >= 1000) { i = 1; }
+                                        sequenceNo++; if (sequenceNo >= 1000) { sequenceNo = 1; }
                                         // SellerBankCode is set before GetCompanyCode is called,
                                         // and the company unit for each row is taken from index 1
                                         // of the result.
@@ -231,7 +231,7 @@ namespace EvneRel
                                         // The order of these values must match the strlength,
                                         // strpattern and strpadding lists built above, and it also
                                         // fills dtFPX columns by position.
-                                        strvalue.Add(i.ToString()); strvalue.Add(txtvalue[1]); strvalue.Add(units[1].ToString()); strvalue.Add(txtvalue[0]);
+                                        strvalue.Add(sequenceNo.ToString()); strvalue.Add(txtvalue[1]); strvalue.Add(units[1].ToString()); strvalue.Add(txtvalue[0]);
                                         strvalue.Add(txtvalue[2]); strvalue.Add(txtvalue[5]); strvalue.Add(txtvalue[7]); strvalue.Add(txtvalue[4]);
                                         strvalue.Add(txtvalue[3]); strvalue.Add(" "); strvalue.Add("MYR"); strvalue.Add(txtvalue[6]);
 
