@@ -295,7 +295,7 @@ namespace EvneRel
                         // TotalAmount is turned into whole cents with no decimal point, so 1234.50
                         // becomes "123450". Convert.ToInt64 rounds to the nearest whole number,
                         // and a tie goes to the even one.
-                        var rowContent = Convert.ToInt64(this.TotalAmount * 100).ToString();
+                        var totalCents = Convert.ToInt64(this.TotalAmount * 100).ToString();
                         // headerRef joins the seller bank code padded to 2, companyCode[1], the
                         // payment date as ddMMyy and the file ID padded to 4.
                         var headerRef = SellerBankCode.PadLeft(2, '0') + companyCode[1] + this.PaymentDate.ToString("ddMMyy") + this.FileID.PadLeft(4, '0');
@@ -309,7 +309,7 @@ namespace EvneRel
                         // The trailer is the record count padded to 4 digits, then the amount in
                         // cents padded to 12. For example, 25 records totalling 1234.50 give
                         // "0025000000123450".
-                        strFooter = TotalCount.ToString().PadLeft(4, '0') + rowContent.PadLeft(12, '0') ;
+                        strFooter = TotalCount.ToString().PadLeft(4, '0') + totalCents.PadLeft(12, '0') ;
 
                         this.ShowStatus("Generating Text File");
                         if (this.CreateOutputFile(OutputPath, OutputName, strHeader, strDetail, strFooter, out this.StatusMessage) == false)
