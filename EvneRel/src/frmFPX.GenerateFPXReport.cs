@@ -116,7 +116,7 @@ namespace EvneRel
 
                 #endregion
 
-                string _fname = Path.Combine(OutputPath, _filename + ".xls"); ;
+                string _fname = Path.Combine(OutputPath, _filename + ".xls");
                 // xlWorkbookNormal writes the legacy binary format, which matches the ".xls"
                 // extension added above.
                 xlsWB.SaveAs(_fname, XlFileFormat.xlWorkbookNormal, Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSaveAsAccessMode.xlNoChange);
