@@ -117,16 +117,16 @@ namespace EvneRel
 
         private void cmdClose_Click(object sender, EventArgs e)
         {
-            frmMainPage main = new frmMainPage();
+            frmMainPage mainPage = new frmMainPage();
 
             //To ensure only 1 pop-up will be displayed
-            frmMenu.frmLoaded = main.Name.ToLower();
-            main.MdiParent = this.MdiParent;
-            main.ControlBox = false;
-            main.MaximizeBox = false;
-            main.MinimizeBox = false;
-            main.WindowState = FormWindowState.Maximized;
-            main.Show();
+            frmMenu.frmLoaded = mainPage.Name.ToLower();
+            mainPage.MdiParent = this.MdiParent;
+            mainPage.ControlBox = false;
+            mainPage.MaximizeBox = false;
+            mainPage.MinimizeBox = false;
+            mainPage.WindowState = FormWindowState.Maximized;
+            mainPage.Show();
         }
 
         protected override void Dispose(bool disposing)

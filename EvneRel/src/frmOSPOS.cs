@@ -199,14 +199,14 @@ namespace EvneRel
             // Closing this screen opens the main page inside the same MDI parent. Its name is
             // recorded in frmMenu.frmLoaded before it is shown, maximized and without window
             // buttons.
-            frmMainPage frm = new frmMainPage();
-            frmMenu.frmLoaded = frm.Name.ToLower();
-            frm.MdiParent = this.MdiParent;
-            frm.ControlBox = false;
-            frm.MaximizeBox = false;
-            frm.MinimizeBox = false;
-            frm.WindowState = FormWindowState.Maximized;
-            frm.Show();
+            frmMainPage mainPage = new frmMainPage();
+            frmMenu.frmLoaded = mainPage.Name.ToLower();
+            mainPage.MdiParent = this.MdiParent;
+            mainPage.ControlBox = false;
+            mainPage.MaximizeBox = false;
+            mainPage.MinimizeBox = false;
+            mainPage.WindowState = FormWindowState.Maximized;
+            mainPage.Show();
         }
 
         private void cmdBrowseFile_Click(object sender, EventArgs e)
