@@ -99,7 +99,7 @@ namespace EvneRel
                                 CompanyTab = true;
                                 fieldname = new List<string>();
                                 fieldlength = new List<int>();
-                                string str = string.Empty;
+                                string numericMessage = string.Empty;
                                 for (int iCol = 1; iCol <= companyusedcol; iCol++)
                                 {
                                     // Only columns 1, 16 and 17 are kept in every column loop, so
@@ -109,7 +109,7 @@ namespace EvneRel
                                         continue;
                                     if (UserRange.Cells[compfieldengthrow, iCol].Value != null)
                                     {
-                                        if (clsCom.isNumeric((UserRange.Cells[compfieldengthrow, iCol].Value.ToString().Trim()), false, out str))
+                                        if (clsCom.isNumeric((UserRange.Cells[compfieldengthrow, iCol].Value.ToString().Trim()), false, out numericMessage))
                                         {
                                             // The raw cell value is converted, so a number stored
                                             // as text is read as well as a numeric cell.
@@ -152,9 +152,9 @@ namespace EvneRel
 
                                 for (int i = compexcelstartread; i <= UserRange.Rows.Count; i++)
                                 {
-                                    bool isEmptyRow = false;
+                                    bool rowHasValue = false;
 
-                                    // Despite its name, isEmptyRow becomes true when any kept cell
+                                    // rowHasValue becomes true when any kept cell
                                     // holds a value, so a row counts as data if even one column is
                                     // filled.
                                     for (int j = 1; j <= companyusedcol; j++)
@@ -163,14 +163,14 @@ namespace EvneRel
                                             continue;
                                         if (UserRange.Cells[i, j].Value != null)
                                         {
-                                            isEmptyRow = true;
+                                            rowHasValue = true;
                                             break;
                                         }
                                     }
 
                                     // The first row with no value in any kept column ends the
                                     // read, so any rows below a blank gap are never loaded.
-                                    if (!isEmptyRow)
+                                    if (!rowHasValue)
                                         break;
 
                                     //standardization

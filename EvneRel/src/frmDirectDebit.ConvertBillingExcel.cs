@@ -112,12 +112,12 @@ namespace EvneRel
             fieldlength = new List<int>();
 
             checknull = true;
-            string value = string.Empty;
+            string numericMessage = string.Empty;
             for (int i = 1; i <= ExcelColumnCount; i++)
             {
                 // The cell value is converted to int, so a numeric cell and a number stored as
                 // text are both read.
-                if (clsCom.isNumeric(xlsRange.Cells[fieldlengthrow, i].Value.ToString().Trim(), false, out value))
+                if (clsCom.isNumeric(xlsRange.Cells[fieldlengthrow, i].Value.ToString().Trim(), false, out numericMessage))
                     fieldlength.Add(Convert.ToInt32(xlsRange.Cells[fieldlengthrow, i].Value));
                 else
                 {
@@ -156,21 +156,21 @@ namespace EvneRel
             //collection
             for (int i = excelstartread; i <= xlsRange.Rows.Count; i++)
             {
-                bool blank = false;
+                bool rowHasValue = false;
                 for (int j = 1; j <= ExcelColumnCount; j++)
                 {
                     if (xlsRange.Cells[i, j].Value != null)
                     {
-                        blank = true;
+                        rowHasValue = true;
                         break;
                     }
                 }
-                // Despite its name, blank is true when the row has at least one value, so this
+                // rowHasValue is true when the row has at least one value, so this
                 // stops at an all-empty row.
-                if (!blank) break;
+                if (!rowHasValue) break;
                 else
                 {
-                    if (blank)
+                    if (rowHasValue)
                     {
                         txtvalue = new List<string>();
                         for (int j = 1; j <= ExcelColumnCount; j++)

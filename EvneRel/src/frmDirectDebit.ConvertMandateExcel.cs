@@ -79,20 +79,20 @@ namespace EvneRel
                 KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                 _status = "Either field name or field length is empty. Please download the latest template."; return false;
             }
-            char[] MyChar = { '\n', '\t' }; char MyCharRemove = ' ';
+            char[] splitter = { '\n', '\t' }; char replacer = ' ';
             fieldname = new List<string>();
             // Names are trimmed and have newlines and tabs replaced by spaces so the "frequency"
             // match below works on wrapped header text.
             for (int f = 1; f <= ExcelColumnCount; f++) {
-                fieldname.Add(ReplaceSpecialCharacter((xlsRange.Cells[fieldnamerow, f] as Microsoft.Office.Interop.Excel.Range).Value.ToString().Trim(), MyChar, MyCharRemove));
+                fieldname.Add(ReplaceSpecialCharacter((xlsRange.Cells[fieldnamerow, f] as Microsoft.Office.Interop.Excel.Range).Value.ToString().Trim(), splitter, replacer));
             }
             fieldlength = new List<int>();
-            lengthcheckOK = true; string DataCheck = string.Empty;
+            lengthcheckOK = true; string numericMessage = string.Empty;
             for (int f = 1; f <= ExcelColumnCount; f++)
             {
                 // The raw cell value is converted to Int32 after the string check, so a numeric
                 // cell and numeric text are both read.
-                if (clsCom.isNumeric((xlsRange.Cells[fieldlengthrow, f] as Microsoft.Office.Interop.Excel.Range).Value.ToString().Trim(), false, out DataCheck))
+                if (clsCom.isNumeric((xlsRange.Cells[fieldlengthrow, f] as Microsoft.Office.Interop.Excel.Range).Value.ToString().Trim(), false, out numericMessage))
                 {
                     fieldlength.Add(
                         Convert.ToInt32((xlsRange.Cells[fieldlengthrow, f] as Microsoft.Office.Interop.Excel.Range).Value)
