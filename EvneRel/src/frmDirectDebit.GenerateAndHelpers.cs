@@ -97,10 +97,10 @@ namespace EvneRel
                 // The stored value is the last serial used, so the next one is that value plus
                 // one. With a maximum of 99, a stored 42 gives "43", and a stored 99 gives 100,
                 // which is not below 100, so the serial wraps back to "1".
-                int MaxNum = Convert.ToInt32(_BillingSerialNumber) + 1;
-                if (MaxNum < _maxno + 1)
+                int nextNum = Convert.ToInt32(_BillingSerialNumber) + 1;
+                if (nextNum < _maxno + 1)
                 {
-                    _Val = MaxNum.ToString();
+                    _Val = nextNum.ToString();
                 }
                 else
                 {
