@@ -39,9 +39,9 @@ namespace EvneRel
 
             //Write Excel Header
             StatusMessage = string.Empty;
-            int RecordCountBegin = 13;
+            int currentRow = 13;
 
-            if (!ExcelReportHeader("Direct Debit-CALDANO Mandate", RecordCountBegin, out StatusMessage))
+            if (!ExcelReportHeader("Direct Debit-CALDANO Mandate", currentRow, out StatusMessage))
             {
                 ExcelError += 1;
                 errorMessageExcel(ExcelError.ToString(), ExcelFile.Name, sheetname, "0", StatusMessage);
@@ -50,7 +50,7 @@ namespace EvneRel
             }
             #region Excel Formatting
 
-            List<string> billprofile = GetCompanyCode();
+            List<string> lstCompany = GetCompanyCode();
 
             try
             {
@@ -58,7 +58,7 @@ namespace EvneRel
                 //Company Name and Billing Profile (str1)
                 thisSheet.Cells[9, 1].Font.Bold = true;
                 thisSheet.Cells[9, 1] = "Company Name :";
-                thisSheet.Cells[9, 3] = billprofile[0] + " (Direct Debit Org Code - " + billprofile[1] + ")";//Company Name
+                thisSheet.Cells[9, 3] = lstCompany[0] + " (Direct Debit Org Code - " + lstCompany[1] + ")";//Company Name
                 
                 //For Period (str2)
                 thisSheet.Cells[9, 9].Font.Bold = true;
@@ -92,7 +92,7 @@ namespace EvneRel
 
                 // Data rows start below the last used row, not at the value 13 given to the
                 // header. With headers down to row 11 this is row 12.
-                RecordCountBegin = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count;
+                currentRow = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count;
 
                 //insert data
                 decimal amount;
@@ -102,13 +102,13 @@ namespace EvneRel
                     // non-numeric value throws and ends in the catch.
                     amount = Convert.ToDecimal(_dr["LIMITAMOUNT"].ToString()) / 100;
 
-                    thisSheet.Cells[RecordCountBegin, 1] = _dr["REFNO"].ToString();
-                    thisSheet.Cells[RecordCountBegin, 3] = _dr["ICNO"].ToString();
-                    thisSheet.Cells[RecordCountBegin, 5] = _dr["NAME"].ToString();
-                    thisSheet.Cells[RecordCountBegin, 9] = _dr["ACCNO"].ToString();
-                    thisSheet.Cells[RecordCountBegin, 11] = clsCom.FormatDecimaltoString(amount.ToString(), 2, true);
+                    thisSheet.Cells[currentRow, 1] = _dr["REFNO"].ToString();
+                    thisSheet.Cells[currentRow, 3] = _dr["ICNO"].ToString();
+                    thisSheet.Cells[currentRow, 5] = _dr["NAME"].ToString();
+                    thisSheet.Cells[currentRow, 9] = _dr["ACCNO"].ToString();
+                    thisSheet.Cells[currentRow, 11] = clsCom.FormatDecimaltoString(amount.ToString(), 2, true);
 
-                    RecordCountBegin++;
+                    currentRow++;
                 }
 
                 //Insert Footer (Total count)
@@ -116,14 +116,14 @@ namespace EvneRel
 
                 // Leaves one blank row between the last mandate and the total line, then one more
                 // before the end marker.
-                RecordCountBegin++;
-                thisSheet.Cells[RecordCountBegin, 9] = "TOTAL RECORDS :";
+                currentRow++;
+                thisSheet.Cells[currentRow, 9] = "TOTAL RECORDS :";
                 // TotalCount is written as given and is not checked against the number of rows in
                 // _dt, which may be empty.
-                thisSheet.Cells[RecordCountBegin, 11] = TotalCount.ToString();
-                RecordCountBegin++;
-                RecordCountBegin++;
-                thisSheet.Cells[RecordCountBegin, 1] = "*** End of Report ***";
+                thisSheet.Cells[currentRow, 11] = TotalCount.ToString();
+                currentRow++;
+                currentRow++;
+                thisSheet.Cells[currentRow, 1] = "*** End of Report ***";
 
                 // Protection must come before SaveAs so the saved file keeps it locked.
                 thisSheet.Protect("SHEET_PASSWORD_PLACEHOLDER");//To protect worksheet
