@@ -233,8 +233,7 @@ namespace EvneRel
                                     // The hash adds the numeric collection date to the amount for
                                     // each row; for example a date of 20240131 and an amount of
                                     // 150000 add 20390131.
-                                    long hash = Convert.ToInt64(txtvalue[3]) + Convert.ToInt64(txtvalue[4]);
-                                    HashTotal += hash;
+                                    HashTotal += Convert.ToInt64(txtvalue[3]) + Convert.ToInt64(txtvalue[4]);
                                     // strvalue has 11 entries, so dtBilling must have at least 11
                                     // columns in the same order.
                                     DataRow dr = dtBilling.NewRow();

@@ -138,7 +138,6 @@ namespace EvneRel
             // The combo text is the company name followed by " (...)". The part from the last " ("
             // onward is cut off so that the name matches COMPNAME.
             _CompName = _CompName.Substring(0, _CompName.LastIndexOf(" ("));
-            string SQLSTMT = string.Empty;
             if (!string.IsNullOrEmpty(_CompName))
             {
                 try
