@@ -38,8 +38,8 @@ namespace EvneRel
                         {
                             checktab = "CompanyInfo";
 
-                            Range CompanyTop = ws.UsedRange;
-                            int intHeader = 0;
+                            Range companyRange = ws.UsedRange;
+                            int ErrCount = 0;
                             needvalidate = new List<bool>();
                             mandatorycheck = new List<bool>();
                             datatype = new List<string>();
@@ -85,56 +85,56 @@ namespace EvneRel
                             regexPattern.Add("NONE");
                             // A sheet that is too narrow is logged as an error. A sheet with too
                             // few rows logs nothing, but CompanyTab stays false.
-                            if (CompanyTop.Columns.Count >= companyusedcol)
+                            if (companyRange.Columns.Count >= companyusedcol)
                             {
-                                if (CompanyTop.Rows.Count >= comptopfieldrow)
+                                if (companyRange.Rows.Count >= comptopfieldrow)
                                 {
                                     CompanyTab = true;
                                     fieldname = new List<string>();
                                     fieldlength = new List<int>();
-                                    string tmp = string.Empty;
+                                    string numericMessage = string.Empty;
                                     for (int i = 1; i <= companyusedcol; i++)
                                     {
                                         // Only columns 1, 20 and 21 are used, so fieldname,
                                         // fieldlength and txtvalue hold three entries in that
                                         // order.
                                         if (!(i == 1 || i == 20 || i == 21)) continue;
-                                        if (CompanyTop.Cells[compfieldengthrow, i].Value != null)
+                                        if (companyRange.Cells[compfieldengthrow, i].Value != null)
                                         {
                                             // The cell is checked as numeric before it is
                                             // converted, so text in the length row is logged rather
                                             // than thrown, and a number stored as text is read.
-                                            if (clsCom.isNumeric(CompanyTop.Cells[compfieldengthrow, i].Value.ToString().Trim(), false, out tmp))
-                                                fieldlength.Add(Convert.ToInt32(CompanyTop.Cells[compfieldengthrow, i].Value));
+                                            if (clsCom.isNumeric(companyRange.Cells[compfieldengthrow, i].Value.ToString().Trim(), false, out numericMessage))
+                                                fieldlength.Add(Convert.ToInt32(companyRange.Cells[compfieldengthrow, i].Value));
                                             else
                                             {
                                                 ReadError++;
-                                                intHeader++;
+                                                ErrCount++;
                                                 errorMessageExcel(ReadError.ToString(), ExcelFile.Name, ws.Name, "1", "Field length at column " + i + " not a valid numeric.");
                                             }
                                         }
                                         else
                                         {
                                             ReadError++;
-                                            intHeader++;
+                                            ErrCount++;
                                             errorMessageExcel(ReadError.ToString(), ExcelFile.Name, ws.Name, "1", "Field length at column " + i + " is empty.");
                                         }
 
-                                        if (CompanyTop.Cells[compfieldnamerow, i].Value != null)
+                                        if (companyRange.Cells[compfieldnamerow, i].Value != null)
                                         {
-                                            fieldname.Add(CompanyTop.Cells[compfieldnamerow, i].Value.ToString().Trim());
+                                            fieldname.Add(companyRange.Cells[compfieldnamerow, i].Value.ToString().Trim());
                                         }
                                         else
                                         {
                                             ReadError++;
-                                            intHeader++;
+                                            ErrCount++;
                                             errorMessageExcel(ReadError.ToString(), ExcelFile.Name, ws.Name, "1", "Field Name at column " + i + " is empty.");
                                         }
                                     }
                                     // Any missing or bad header cell stops the read before data
                                     // rows, because the rule lists would no longer line up with
                                     // the columns.
-                                    if (intHeader > 0)
+                                    if (ErrCount > 0)
                                     {
                                         KillExcel(xlsApp, xlsWB, xlsWSs, out StatusMessage);
                                         _status = "One of the field name or length is empty!";
@@ -143,22 +143,22 @@ namespace EvneRel
 
                                     // Data rows run from compexcelstartread to the last row of the
                                     // used range.
-                                    for (int row = compexcelstartread; row <= CompanyTop.Rows.Count; row++)
+                                    for (int row = compexcelstartread; row <= companyRange.Rows.Count; row++)
                                     {
-                                        bool start = false;
+                                        bool rowHasValue = false;
                                         for (int i = 1; i <= companyusedcol; i++)
                                         {
                                             if (!(i == 1 || i == 20 || i == 21)) continue;
-                                            if (CompanyTop.Cells[row, i].Value != null)
+                                            if (companyRange.Cells[row, i].Value != null)
                                             {
-                                                start = true;
+                                                rowHasValue = true;
                                                 break;
                                             }
                                         }
                                         // The first row with columns 1, 20 and 21 all empty ends
                                         // the read. Rows below it are ignored, even if they
                                         // contain data.
-                                        if (start == false) break;
+                                        if (rowHasValue == false) break;
 
                                         txtvalue = new List<string>();
                                         for (int i = 1; i <= companyusedcol; i++)
@@ -166,7 +166,7 @@ namespace EvneRel
                                             if (!(i == 1 || i == 20 || i == 21)) continue;
                                             // Empty cells become empty strings, so each value
                                             // keeps its position in the list.
-                                            if (CompanyTop.Cells[row, i].Value != null) txtvalue.Add(Convert.ToString(CompanyTop.Cells[row, i].Value).Trim());
+                                            if (companyRange.Cells[row, i].Value != null) txtvalue.Add(Convert.ToString(companyRange.Cells[row, i].Value).Trim());
                                             else txtvalue.Add(string.Empty);
                                         }
 

@@ -10,8 +10,6 @@ namespace EvneRel
     {
         private bool ConvertOSPOSExcel(string _tabname, out string _status)
         {
-            int c = 0;
-
             _status = string.Empty;
 
             if (!ExcelStartUp(ExcelFile.FullName, _tabname, out _status)) { KillExcel(xlsApp, xlsWB, xlsWSs, out _); return false; }
@@ -254,7 +252,7 @@ namespace EvneRel
 
                 
                 char[] delimiterChars = { '\n', '\t' };
-                char myChar = ' ';
+                char replacer = ' ';
 
                 fieldname = new List<string>();
 
@@ -262,7 +260,7 @@ namespace EvneRel
                 {
                     // Line breaks and tabs in the header names become spaces. These names appear
                     // in error messages and decide which columns are treated as country columns.
-                    fieldname.Add(ReplaceSpecialCharacter((xlsRange.Cells[fieldnamerow, y]).Value.ToString().Trim(), delimiterChars, myChar));
+                    fieldname.Add(ReplaceSpecialCharacter((xlsRange.Cells[fieldnamerow, y]).Value.ToString().Trim(), delimiterChars, replacer));
                 }
 
                 fieldlength = new List<int>();
@@ -271,12 +269,12 @@ namespace EvneRel
                  
                 isValid = true;
                 
-                string val = string.Empty;
+                string numericMessage = string.Empty;
                 for (int i=1;i <= ExcelColumnCount;i++)
                 {
                     // The cell text is checked as numeric first. Only then is the cell value
                     // converted, so a non-numeric length is logged and a number stored as text is read.
-                    if (clsCom.isNumeric((xlsRange.Cells[fieldlengthrow, i]).Value.ToString().Trim(), false, out val))
+                    if (clsCom.isNumeric((xlsRange.Cells[fieldlengthrow, i]).Value.ToString().Trim(), false, out numericMessage))
                     {
                         fieldlength.Add(Convert.ToInt32((xlsRange.Cells[fieldlengthrow, i]).Value));
                     }
@@ -435,8 +433,8 @@ namespace EvneRel
                                 // Philippines" becomes "PH". A value with no hyphen is kept whole.
                                 if (fieldname[i - 1].ToLower().IndexOf("country") > -1)
                                 {
-                                    string[] txt = (((xlsRange.Cells[r, i]).Value).ToString()).Trim().Split('-');
-                                    txtvalue.Add(txt[0].Trim());
+                                    string[] txtarraysplit = (((xlsRange.Cells[r, i]).Value).ToString()).Trim().Split('-');
+                                    txtvalue.Add(txtarraysplit[0].Trim());
                                 }
                                 else
                                 {
