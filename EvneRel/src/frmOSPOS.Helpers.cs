@@ -127,19 +127,18 @@ namespace EvneRel
         List<string> GetCompanyCode()
         {
             List<string> codes = new List<string>();
-            string combocom = comboCompanyCode.SelectedItem.ToString();
+            string selectedItem = comboCompanyCode.SelectedItem.ToString();
             // The selected item must contain " (" because the name is taken from everything before
             // its last occurrence. Otherwise LastIndexOf returns -1, and Substring throws outside
             // the try block.
-            string Findthis = combocom.Substring(0, combocom.LastIndexOf(" ("));
-            string ConfCode = string.Empty;
-            if (!string.IsNullOrEmpty(Findthis))
+            string sponsorName = selectedItem.Substring(0, selectedItem.LastIndexOf(" ("));
+            if (!string.IsNullOrEmpty(sponsorName))
             {
                 try
                 {
                     // Single quotes are doubled so that a name like O'Neil becomes 'O''Neil' and
                     // stays one literal in the DataTable filter expression.
-                    DataRow[] dr = dtCompany.Select("SPONNAME = '" + SQLEncode(Findthis) + "'");
+                    DataRow[] dr = dtCompany.Select("SPONNAME = '" + SQLEncode(sponsorName) + "'");
                     if (dr.Length > 0)
                     {
                         foreach (DataRow row in dr)

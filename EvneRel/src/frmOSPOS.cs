@@ -188,10 +188,10 @@ namespace EvneRel
             // will be opened through Interop.
             openFileDialog1.Filter = "Excel File(*.xls,*.xlsx)|*.xls;*.xlsx";
 
-            string value = "test1 - Copy.txt";
+            string fileName = "test1 - Copy.txt";
             string filePath = @"D:\CALDANO\CALDANO BizConverter\Code\OSPOS Encryption";
 
-            EncryptOSPOSFile(filePath, value);
+            EncryptOSPOSFile(filePath, fileName);
         }
 
         private void cmdClose_Click(object sender, EventArgs e)
@@ -244,15 +244,15 @@ namespace EvneRel
                     dtCompany.Columns.Add("SPONCODE");
 
                     // These tab names are passed to CheckExcelTab along with the company table.
-                    List<string> ExcludeTab = new List<string>();
-                    ExcludeTab.Add("CompanyInfo");
+                    List<string> checktabs = new List<string>();
+                    checktabs.Add("CompanyInfo");
 
 
                     ShowStatus(_message: "Validating Company Info");
                     // A false result means the workbook does not match the template. The reason
                     // comes back through StatusMessage, and Generate is disabled so that nothing
                     // read from an earlier workbook can be generated.
-                    if (!CheckExcelTab(ExcludeTab, dtCompany, out StatusMessage))
+                    if (!CheckExcelTab(checktabs, dtCompany, out StatusMessage))
                     {
                         cmdGenerate.Enabled = false;
                         ReadError++;
