@@ -178,9 +178,9 @@ namespace EvneRel
                 _message = "Success";
                 return true;
             }
-            catch (Exception ex8)
+            catch (Exception ex)
             {
-                _message = "Unexpected Error: " + ex8.Message;
+                _message = "Unexpected Error: " + ex.Message;
                 return false;
             }
         }
@@ -278,7 +278,7 @@ namespace EvneRel
             // entry and the log's Start Time all come from this value, so they agree with each
             // other.
             ConvertDate = DateTime.Now;
-            PaymentDate = (DateTime)dtpPaymentDate.Value;
+            PaymentDate = dtpPaymentDate.Value;
             StatusMessage = string.Empty;
             string headerStr = string.Empty;
             string trailor = string.Empty;
