@@ -112,12 +112,12 @@ namespace EvneRel
             fieldlength = new List<int>();
 
             checknull = true;
-            string value = string.Empty;
+            string numericMessage = string.Empty;
             for (int i = 1; i <= ExcelColumnCount; i++)
             {
                 // The cell value is converted to int, so a numeric cell and a number stored as
                 // text are both read.
-                if (clsCom.isNumeric(xlsRange.Cells[fieldlengthrow, i].Value.ToString().Trim(), false, out value))
+                if (clsCom.isNumeric(xlsRange.Cells[fieldlengthrow, i].Value.ToString().Trim(), false, out numericMessage))
                     fieldlength.Add(Convert.ToInt32(xlsRange.Cells[fieldlengthrow, i].Value));
                 else
                 {
@@ -156,21 +156,21 @@ namespace EvneRel
             //collection
             for (int i = excelstartread; i <= xlsRange.Rows.Count; i++)
             {
-                bool blank = false;
+                bool rowHasValue = false;
                 for (int j = 1; j <= ExcelColumnCount; j++)
                 {
                     if (xlsRange.Cells[i, j].Value != null)
                     {
-                        blank = true;
+                        rowHasValue = true;
                         break;
                     }
                 }
-                // Despite its name, blank is true when the row has at least one value, so this
+                // rowHasValue is true when the row has at least one value, so this
                 // stops at an all-empty row.
-                if (!blank) break;
+                if (!rowHasValue) break;
                 else
                 {
-                    if (blank)
+                    if (rowHasValue)
                     {
                         txtvalue = new List<string>();
                         for (int j = 1; j <= ExcelColumnCount; j++)
@@ -233,8 +233,7 @@ namespace EvneRel
                                     // The hash adds the numeric collection date to the amount for
                                     // each row; for example a date of 20240131 and an amount of
                                     // 150000 add 20390131.
-                                    long hash = Convert.ToInt64(txtvalue[3]) + Convert.ToInt64(txtvalue[4]);
-                                    HashTotal += hash;
+                                    HashTotal += Convert.ToInt64(txtvalue[3]) + Convert.ToInt64(txtvalue[4]);
                                     // strvalue has 11 entries, so dtBilling must have at least 11
                                     // columns in the same order.
                                     DataRow dr = dtBilling.NewRow();
