@@ -465,79 +465,78 @@ namespace EvneRel
             }
 
             message = "";
-            bool _isDebug = false;
-            string _isDebugStr = GetAppSetting("IsDebug");
-            if (!string.IsNullOrEmpty(_isDebugStr))
+            bool isDebug = false;
+            string flagDebug = GetAppSetting("IsDebug");
+            if (!string.IsNullOrEmpty(flagDebug))
             {
                 // Convert.ToBoolean throws on any text other than "true" or "false" (any case),
                 // and this line is outside the try block.
-                _isDebug = Convert.ToBoolean(_isDebugStr);
+                isDebug = Convert.ToBoolean(flagDebug);
             }
 
             filename += ".txt";
 
             try
             {
-                string extPath = Path.Combine("lib", "ext.jar");
+                string preJar = Path.Combine("lib", "ext.jar");
 
-                string pathApp = Path.Combine(outputpath, filename);
-                string tmpApp = Path.Combine("lib", filename);
-                string newFileName = Path.Combine("out", filename);
-                string battmpfile = Path.Combine("batchfile.bat");
+                string inputFile = Path.Combine(outputpath, filename);
+                string targetFile = Path.Combine("lib", filename);
+                string outputFile = Path.Combine("out", filename);
+                string batFile = Path.Combine("batchfile.bat");
 
-                if (File.Exists(pathApp) && File.Exists(extPath))
+                if (File.Exists(inputFile) && File.Exists(preJar))
                 {
-                    File.Copy(pathApp, tmpApp, true);
-                    if (File.Exists(battmpfile)) File.Delete(battmpfile);
+                    File.Copy(inputFile, targetFile, true);
+                    if (File.Exists(batFile)) File.Delete(batFile);
 
                     // create dynamic bat file
-                    String myString = "@echo off" + Environment.NewLine;
+                    String cmdline = "@echo off" + Environment.NewLine;
                     // Forward slashes are used in the paths passed to the tool; each argument goes
                     // through QuoteArgument so a space, quote or percent sign in a file name or
                     // pin cannot split or expand the batch line.
-                    myString += _createSum + " " + QuoteArgument(tmpApp.Replace("\\", "/")) + " " + QuoteArgument(newFileName.Replace("\\", "/")) + " " + QuoteArgument(pin) + Environment.NewLine;
+                    cmdline += _createSum + " " + QuoteArgument(targetFile.Replace("\\", "/")) + " " + QuoteArgument(outputFile.Replace("\\", "/")) + " " + QuoteArgument(pin) + Environment.NewLine;
 
-                    if (_isDebug)
+                    if (isDebug)
                     {
-                        myString += "pause" + Environment.NewLine;
+                        cmdline += "pause" + Environment.NewLine;
                     }
 
                     // write bat
-                    using (StreamWriter sw2 = new StreamWriter(battmpfile, false))
+                    using (StreamWriter sw2 = new StreamWriter(batFile, false))
                     {
-                        sw2.Write(myString);
+                        sw2.Write(cmdline);
                         sw2.Flush();
                     }
 
                     // Use ProcessStartInfo class
-                    var startInfo = new ProcessStartInfo();
-                    startInfo.WorkingDirectory = Application.StartupPath;
-                    startInfo.FileName = battmpfile;
-                    startInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                    var processInfo = new ProcessStartInfo();
+                    processInfo.WorkingDirectory = Application.StartupPath;
+                    processInfo.FileName = batFile;
+                    processInfo.WindowStyle = ProcessWindowStyle.Hidden;
 
                     // run cmd
                     // sample:    lib\ext.jar "Employer File.txt" out/outnew.txt 123456 
-                    if (_isDebug) startInfo.WindowStyle = ProcessWindowStyle.Normal;
-                    Process process = new Process();
-                    process = System.Diagnostics.Process.Start(startInfo);
+                    if (isDebug) processInfo.WindowStyle = ProcessWindowStyle.Normal;
+                    Process process = System.Diagnostics.Process.Start(processInfo);
                     // Blocks the UI thread until the batch, and the pause in debug mode, has
                     // finished, so the out file exists before it is read back.
                     process.WaitForExit();
 
 
                     // move out file to path and delete temp file
-                    if (File.Exists(newFileName))
+                    if (File.Exists(outputFile))
                     {
                         // The original file is only overwritten when the tool produced output;
-                        // otherwise pathApp is left unchanged and the temp copy is still removed.
-                        File.Copy(newFileName, pathApp, true);
-                        File.Delete(newFileName);
+                        // otherwise inputFile is left unchanged and the temp copy is still removed.
+                        File.Copy(outputFile, inputFile, true);
+                        File.Delete(outputFile);
                     }
-                    if (File.Exists(tmpApp))
+                    if (File.Exists(targetFile))
                     {
-                        File.Delete(tmpApp);
+                        File.Delete(targetFile);
                     }
-                    File.Delete(battmpfile);
+                    File.Delete(batFile);
                 }
             }
             catch (Exception ex)
