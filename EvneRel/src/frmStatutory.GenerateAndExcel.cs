@@ -366,8 +366,8 @@ namespace EvneRel
 
                                 // The six PIN boxes are joined in order and passed to every
                                 // checksum. Changing the order changes every checksum produced.
-                                string InputCheck = txtFCP1.Text + txtFCP2.Text + txtFCP3.Text + txtFCP4.Text + txtFCP5.Text + txtFCP6.Text;
-                                string ReturnCheckSum = string.Empty;
+                                string pin = txtFCP1.Text + txtFCP2.Text + txtFCP3.Text + txtFCP4.Text + txtFCP5.Text + txtFCP6.Text;
+                                string checksumMessage = string.Empty;
 
                                 List<string> strCompanyCode = GetCompanyCode();
 
@@ -460,7 +460,7 @@ namespace EvneRel
                                         GenerateEPFReport(dtEPF, OutputName);
                                     }
 
-                                    GenerateCrcCheckSum(OutputPath, OutputName, InputCheck, out ReturnCheckSum);
+                                    GenerateCrcCheckSum(OutputPath, OutputName, pin, out checksumMessage);
                                 }
 
                                 //SOCSO
@@ -515,7 +515,7 @@ namespace EvneRel
                                         GenerateSOCSOReport(dtSOCSO, OutputName);
                                     }
 
-                                    GenerateCrcCheckSum(OutputPath, OutputName, InputCheck, out ReturnCheckSum);
+                                    GenerateCrcCheckSum(OutputPath, OutputName, pin, out checksumMessage);
                                 }
                                 //SOCSO Ends
 
@@ -570,7 +570,7 @@ namespace EvneRel
                                         GenerateZAKATReport(dtZAKAT, OutputName);
                                     }
 
-                                    GenerateCrcCheckSum(OutputPath, OutputName, InputCheck, out ReturnCheckSum);
+                                    GenerateCrcCheckSum(OutputPath, OutputName, pin, out checksumMessage);
 
                                 }
                                 //Zakat Ends
@@ -605,7 +605,7 @@ namespace EvneRel
                                         GenerateLHDNReport(dtLHDN, OutputName);
                                     }
 
-                                    GenerateCrcCheckSum(OutputPath, OutputName, InputCheck, out ReturnCheckSum);
+                                    GenerateCrcCheckSum(OutputPath, OutputName, pin, out checksumMessage);
 
                                 }
                                 //LHDN Payment Ends
