@@ -167,14 +167,14 @@ namespace EvneRel
         {
             // Opens a new maximized main page in the same MDI parent; this form is not closed
             // here.
-            frmMainPage _frm = new frmMainPage();
-            frmMenu.frmLoaded = _frm.Name.ToLower();
-            _frm.MdiParent = this.MdiParent;
-            _frm.ControlBox = false;
-            _frm.MaximizeBox = false;
-            _frm.MinimizeBox = false;
-            _frm.WindowState = FormWindowState.Maximized;
-            _frm.Show();
+            frmMainPage mainPage = new frmMainPage();
+            frmMenu.frmLoaded = mainPage.Name.ToLower();
+            mainPage.MdiParent = this.MdiParent;
+            mainPage.ControlBox = false;
+            mainPage.MaximizeBox = false;
+            mainPage.MinimizeBox = false;
+            mainPage.WindowState = FormWindowState.Maximized;
+            mainPage.Show();
         }
 
         private void chk1EPF_CheckedChanged(object sender, EventArgs e)
