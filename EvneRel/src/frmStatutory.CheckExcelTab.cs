@@ -242,19 +242,19 @@ namespace EvneRel
                                     // ignored even if UsedRange goes further.
                                     for (int k = compexcelstartread; k <= range.Rows.Count; k++)
                                     {
-                                        bool Cellxist = false;
+                                        bool rowHasValue = false;
                                         for (int m = 1; m <= companyusedcol; m++)
                                         {
                                             if (m != 2) // Ignore second column
                                             {
                                                 if (range.Cells[k, m].Value != null)
                                                 {
-                                                    Cellxist = true;
+                                                    rowHasValue = true;
                                                     break;
                                                 }
                                             }
                                         }
-                                        if (!Cellxist)
+                                        if (!rowHasValue)
                                         {
                                             break;
                                         }

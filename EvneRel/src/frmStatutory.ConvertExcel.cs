@@ -853,23 +853,23 @@ namespace EvneRel
                         // Any rows after that gap are ignored even if they hold data.
                         for (int r = excelstartread; r <= xlsRange.Rows.Count; r++)
                         {
-                            // Despite its name, blank is true when the row has at least one
+                            // rowHasValue is true when the row has at least one
                             // non-null cell. The loop stops at the first such cell.
-                            bool blank = false;
+                            bool rowHasValue = false;
                             for (int c = 1; c <= ExcelColumnCount; c++)
                             {
                                 if (xlsRange.Cells[r, c].Value != null)
                                 {
-                                    blank = true;
+                                    rowHasValue = true;
                                     break;
                                 }
                             }
 
-                            if (!blank)
+                            if (!rowHasValue)
                                 break;
 
 
-                            if (blank)
+                            if (rowHasValue)
                             {
                                 #region Validate all fields
                                 // txtvalue is replaced for every data row. The EPF layout above
