@@ -416,13 +416,13 @@ namespace EvneRel
 
                         //Read Field Name
                         //Remove special characters LF(10) and TAB(9)
-                        char[] cSpace = new char[] { (char)10, (char)9 };
+                        char[] specialChars = new char[] { (char)10, (char)9 };
                         // Line feeds and tabs inside header cells, such as wrapped text, are
                         // replaced with a space. This keeps names readable in error messages.
-                        char cSopace = ' ';
+                        char spaceChar = ' ';
                         fieldname = new List<string>();
                         for (int c = 1; c <= ExcelColumnCount; c++)
-                            fieldname.Add(ReplaceSpecialCharacter(xlsRange.Cells[fieldnamerow, c].Value.ToString().Trim(), cSpace, cSopace));
+                            fieldname.Add(ReplaceSpecialCharacter(xlsRange.Cells[fieldnamerow, c].Value.ToString().Trim(), specialChars, spaceChar));
 
                         //Read Field Length
                         fieldlength = new List<int>();
