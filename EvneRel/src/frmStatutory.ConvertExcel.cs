@@ -906,7 +906,7 @@ namespace EvneRel
                                 StatusMessage = string.Empty;
                                 //Validation checking.
                                 if (!clsCom.ValidationField(
-                                    20,
+                                    ExcelColumnCount,
                                     txtvalue,
                                     fieldname,
                                     needvalidate,
@@ -938,7 +938,7 @@ namespace EvneRel
                                     // the service checks below with whatever ReformatData left in
                                     // txtvalue.
                                     if (!clsCom.ReformatData(
-                                        20,
+                                        ExcelColumnCount,
                                         txtvalue,
                                         needformat,
                                         datatype,
