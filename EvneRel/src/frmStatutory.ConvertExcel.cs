@@ -1360,8 +1360,7 @@ namespace EvneRel
                 // On any exception the Excel objects are released and the message becomes the
                 // status. Partly filled staging tables and totals are left as they are.
                 _status = ex.Message;
-                string _message = string.Empty;
-                KillExcel(xlsApp, xlsWB, xlsWSs, out _message);
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 return false;
             }
 
