@@ -182,7 +182,7 @@ namespace EvneRel
                                     CompanyTab = true;
                                     fieldname = new List<string>();
                                     fieldlength = new List<int>();
-                                    string fi = string.Empty;
+                                    string numericMessage = string.Empty;
                                     for (int m = 1; m <= companyusedcol; m++)
                                     {
                                         // Column 2 is skipped here and in both row loops below, so
@@ -194,7 +194,7 @@ namespace EvneRel
                                             {
                                                 // The text is checked as numeric, then the raw cell
                                                 // value is converted to int.
-                                                if (clsCom.isNumeric(range.Cells[compfieldengthrow, m].Value.ToString().Trim(), false, out fi))
+                                                if (clsCom.isNumeric(range.Cells[compfieldengthrow, m].Value.ToString().Trim(), false, out numericMessage))
                                                 {
                                                     fieldlength.Add(Convert.ToInt32(range.Cells[compfieldengthrow, m].Value));
                                                 }
