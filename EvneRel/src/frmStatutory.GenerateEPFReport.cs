@@ -128,9 +128,9 @@ namespace EvneRel
 
                         // The .xls extension matches the xlWorkbookNormal format passed to SaveAs;
                         // an existing file of the same name may trigger an Excel prompt or error.
-                        string _f = Path.Combine(OutputPath, _filename + ".xls");
+                        string reportFile = Path.Combine(OutputPath, _filename + ".xls");
 
-                        xlsWB.SaveAs(_f,
+                        xlsWB.SaveAs(reportFile,
                             Microsoft.Office.Interop.Excel.XlFileFormat.xlWorkbookNormal, System.Type.Missing,
                             System.Type.Missing, System.Type.Missing, System.Type.Missing,
                             Microsoft.Office.Interop.Excel.XlSaveAsAccessMode.xlNoChange, System.Type.Missing,
