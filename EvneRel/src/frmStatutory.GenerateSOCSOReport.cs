@@ -63,7 +63,7 @@ namespace EvneRel
 
                 // The first data row is below the last used row, not a fixed number. Any cell
                 // written further down by the header step moves the employee rows down with it.
-                int XDRows = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count;
+                int excelRow = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count;
                 decimal tmpAmt;
 
                 foreach (DataRow _dr in _dt.Rows)
@@ -72,37 +72,37 @@ namespace EvneRel
                     // throws and jumps to the catch, which leaves no saved file.
                     tmpAmt = Convert.ToDecimal(_dr["AMT"].ToString()) / 100;
 
-                    thisSheet.Cells[XDRows, 1] = _dr["SOCSOID"].ToString();
-                    thisSheet.Cells[XDRows, 4] = _dr["NAME"].ToString();
-                    thisSheet.Cells[XDRows, 8] = clsCom.FormatDecimaltoString(tmpAmt.ToString(), 2, true);
-                    XDRows++;
+                    thisSheet.Cells[excelRow, 1] = _dr["SOCSOID"].ToString();
+                    thisSheet.Cells[excelRow, 4] = _dr["NAME"].ToString();
+                    thisSheet.Cells[excelRow, 8] = clsCom.FormatDecimaltoString(tmpAmt.ToString(), 2, true);
+                    excelRow++;
                 }
 
                 // The total comes from SOCSOAmount, also in cents, and is not summed from the rows
                 // above. A mismatch between the two will show on the report as written.
                 tmpAmt = Convert.ToDecimal(SOCSOAmount) / 100;
 
-                thisSheet.Cells[XDRows, 6] = "TOTAL AMOUNT :";
-                thisSheet.Cells[XDRows, 8] = clsCom.FormatDecimaltoString(tmpAmt.ToString(), 2, true);
-                XDRows++;
+                thisSheet.Cells[excelRow, 6] = "TOTAL AMOUNT :";
+                thisSheet.Cells[excelRow, 8] = clsCom.FormatDecimaltoString(tmpAmt.ToString(), 2, true);
+                excelRow++;
 
-                thisSheet.Cells[XDRows, 6] = "TOTAL PAYMENTS :";
-                thisSheet.Cells[XDRows, 8] = SOCSOCount.ToString();
-                XDRows++;
-                XDRows++;
+                thisSheet.Cells[excelRow, 6] = "TOTAL PAYMENTS :";
+                thisSheet.Cells[excelRow, 8] = SOCSOCount.ToString();
+                excelRow++;
+                excelRow++;
 
                 // Together with the two increments above, this leaves five blank rows between the
                 // totals and the end marker.
-                thisSheet.Cells[XDRows + 3, 1] = "*** End of Report ***";
+                thisSheet.Cells[excelRow + 3, 1] = "*** End of Report ***";
                 // Protection comes after every cell is written, since writes to a protected sheet
                 // fail.
                 thisSheet.Protect("<SHEET_PROTECTION_PASSWORD>", Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
 
-                var SourceFile = Path.Combine(OutputPath, _filename + ".xls");
+                var reportFile = Path.Combine(OutputPath, _filename + ".xls");
 
                 // xlWorkbookNormal writes the older binary workbook format, which matches the
                 // ".xls" extension built above.
-                xlsWB.SaveAs(SourceFile,
+                xlsWB.SaveAs(reportFile,
                     XlFileFormat.xlWorkbookNormal,  // FileFormat
                     Type.Missing,                   // Password
                     Type.Missing,                   // WriteResPassword
