@@ -64,33 +64,33 @@ namespace EvneRel
             thisSheet.Columns[8].HorizontalAlignment = Excel.XlHAlign.xlHAlignLeft;
             int i = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count;
 
-            decimal dtot = 0, cp7;
+            decimal pcbAmt = 0, cp38Amt;
 
             foreach (DataRow thisRow in _dt.Rows)
             {
                // Amounts arrive in cents, so dividing by 100 gives currency units; for example,
                // 12345 becomes 123.45. Column 9 holds the PCB value and column 10 holds the CP38
                // value.
-               dtot = Convert.ToDecimal(thisRow[9].ToString()) / 100;
-               cp7 = Convert.ToDecimal(thisRow[10].ToString()) / 100;
+               pcbAmt = Convert.ToDecimal(thisRow[9].ToString()) / 100;
+               cp38Amt = Convert.ToDecimal(thisRow[10].ToString()) / 100;
 
                thisSheet.Cells[i, 1] = thisRow[1].ToString();
                thisSheet.Cells[i, 3] = thisRow[6].ToString();
                thisSheet.Cells[i, 5] = thisRow[3].ToString();
 
-               thisSheet.Cells[i, 9] = clsCom.FormatDecimaltoString(cp7.ToString(), 2, true);
-               thisSheet.Cells[i, 11] = clsCom.FormatDecimaltoString(dtot.ToString(), 2, true);
+               thisSheet.Cells[i, 9] = clsCom.FormatDecimaltoString(cp38Amt.ToString(), 2, true);
+               thisSheet.Cells[i, 11] = clsCom.FormatDecimaltoString(pcbAmt.ToString(), 2, true);
                i++;
             }
 
             // Totals come from the PCBAmount and CP38Amount fields rather than from summing the
             // rows above, and they are also in cents.
-            dtot = Convert.ToDecimal(PCBAmount) / 100;
-            cp7 = Convert.ToDecimal(CP38Amount) / 100;
+            pcbAmt = Convert.ToDecimal(PCBAmount) / 100;
+            cp38Amt = Convert.ToDecimal(CP38Amount) / 100;
 
             thisSheet.Cells[i, 7] = "TOTAL AMOUNT :";
-            thisSheet.Cells[i, 9] = clsCom.FormatDecimaltoString(cp7.ToString(), 2, true);
-            thisSheet.Cells[i, 11] = clsCom.FormatDecimaltoString(dtot.ToString(), 2, true);
+            thisSheet.Cells[i, 9] = clsCom.FormatDecimaltoString(cp38Amt.ToString(), 2, true);
+            thisSheet.Cells[i, 11] = clsCom.FormatDecimaltoString(pcbAmt.ToString(), 2, true);
 
             i++;
 
