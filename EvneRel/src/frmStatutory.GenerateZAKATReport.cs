@@ -38,9 +38,7 @@ namespace EvneRel
                 else
                 {
                     // Get Company details
-                    List<string> _listr = new List<string>();
-
-                    _listr = GetCompanyCode();
+                    List<string> companyInfo = GetCompanyCode();
 
                     try
                     {
@@ -48,7 +46,7 @@ namespace EvneRel
                         thisSheet.Cells[9, 1] = "Company Name :";
                         // Indexes 0 and 8 of the company list are read, so GetCompanyCode must
                         // return at least nine entries or this throws.
-                        thisSheet.Cells[9, 3] = _listr[0] + " (Zakat Employer Ref - " + _listr[8] + ")";
+                        thisSheet.Cells[9, 3] = companyInfo[0] + " (Zakat Employer Ref - " + companyInfo[8] + ")";
 
                         thisSheet.Cells[9, 9].Font.Bold = true;
                         thisSheet.Cells[9, 9] = "For Period :";
