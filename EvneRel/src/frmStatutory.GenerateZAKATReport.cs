@@ -75,7 +75,7 @@ namespace EvneRel
                         // already used, so the listing moves if the header grows.
                         int ixRow = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count;
                         string sPayClass = string.Empty;
-                        decimal invoicetotamt;
+                        decimal zakatAmt;
 
                         foreach (DataRow dtRow in _dt.Rows)
                         {
@@ -97,19 +97,19 @@ namespace EvneRel
 
                             // Converting through ToString throws on DBNull or non-numeric text;
                             // that drops to the catch below and no file is saved.
-                            invoicetotamt = Convert.ToDecimal(dtRow["AMOUNT"].ToString());
+                            zakatAmt = Convert.ToDecimal(dtRow["AMOUNT"].ToString());
 
                             thisSheet.Cells[ixRow, 1] = dtRow["OLDIC"].ToString();
                             thisSheet.Cells[ixRow, 3] = dtRow["ICNO"].ToString();
                             thisSheet.Cells[ixRow, 5] = dtRow["NAME"].ToString();
-                            thisSheet.Cells[ixRow, 9] = clsCom.FormatDecimaltoString(invoicetotamt.ToString(), 2, true);
+                            thisSheet.Cells[ixRow, 9] = clsCom.FormatDecimaltoString(zakatAmt.ToString(), 2, true);
                             ixRow++;
                         }
 
                         //Invoice Total Amount
-                        invoicetotamt = Convert.ToDecimal(ZAKATAmount);
+                        zakatAmt = Convert.ToDecimal(ZAKATAmount);
                         thisSheet.Cells[ixRow, 7] = "TOTAL AMOUNT :";
-                        thisSheet.Cells[ixRow, 9] = clsCom.FormatDecimaltoString(invoicetotamt.ToString(), 2, true);
+                        thisSheet.Cells[ixRow, 9] = clsCom.FormatDecimaltoString(zakatAmt.ToString(), 2, true);
                         ixRow++;
 
                         // Total payments
