@@ -219,10 +219,10 @@ namespace EvneRel
 
                 lblOrgCode.Text = string.Empty;
 
-                string _str = string.Empty;
+                string _orgCode = string.Empty;
                 if (chk1EPF.Checked)
                 {
-                    _str += ", EPF Employer No: " + ret[3];
+                    _orgCode += ", EPF Employer No: " + ret[3];
 
                     // The next EPF sequence number is the stored one plus one when a record exists
                     // for this company and payment month, for example 05 becomes 06. Above 99 it
@@ -251,21 +251,21 @@ namespace EvneRel
 
                 if (chk2SOCSO.Checked)
                 {
-                    _str += ", SOCSO Employer Code: " + ret[6];
+                    _orgCode += ", SOCSO Employer Code: " + ret[6];
                 }
                 if (chk3LHDN.Checked)
                 {
-                    _str += ", LHDN Employer No: " + ret[1];
+                    _orgCode += ", LHDN Employer No: " + ret[1];
                 }
                 if (chk4ZAKAT.Checked)
                 {
-                    _str += ", ZAKAT EmployerRef: " + ret[8];
+                    _orgCode += ", ZAKAT EmployerRef: " + ret[8];
                 }
-                if (!string.IsNullOrEmpty(_str))
+                if (!string.IsNullOrEmpty(_orgCode))
                 {
                     // Drops the leading comma of the first entry, for example ", EPF Employer No:
                     // X" becomes "EPF Employer No: X".
-                    lblOrgCode.Text = _str.Substring(1).Trim();
+                    lblOrgCode.Text = _orgCode.Substring(1).Trim();
                 }
             }
         }
@@ -414,11 +414,11 @@ namespace EvneRel
         {
             List<string> result = new List<string>();
             string _val = comboCompanyCode.SelectedItem.ToString();
-            string _val2 = dtpPaymentDate.Value.ToString("MMyyyy");
+            string _month = dtpPaymentDate.Value.ToString("MMyyyy");
             if (!string.IsNullOrEmpty(_val))
             {
                 DataRow[] foundRows = dtCompSeq.Select("CONAME = '" + SQLEncode(_val)
-                    + "' AND MONTH = '" + SQLEncode(_val2) + "'");
+                    + "' AND MONTH = '" + SQLEncode(_month) + "'");
 
                 if (foundRows.Length != 0)
                 {
