@@ -416,13 +416,13 @@ namespace EvneRel
 
                         //Read Field Name
                         //Remove special characters LF(10) and TAB(9)
-                        char[] cSpace = new char[] { (char)10, (char)9 };
+                        char[] specialChars = new char[] { (char)10, (char)9 };
                         // Line feeds and tabs inside header cells, such as wrapped text, are
                         // replaced with a space. This keeps names readable in error messages.
-                        char cSopace = ' ';
+                        char spaceChar = ' ';
                         fieldname = new List<string>();
                         for (int c = 1; c <= ExcelColumnCount; c++)
-                            fieldname.Add(ReplaceSpecialCharacter(xlsRange.Cells[fieldnamerow, c].Value.ToString().Trim(), cSpace, cSopace));
+                            fieldname.Add(ReplaceSpecialCharacter(xlsRange.Cells[fieldnamerow, c].Value.ToString().Trim(), specialChars, spaceChar));
 
                         //Read Field Length
                         fieldlength = new List<int>();
@@ -853,23 +853,23 @@ namespace EvneRel
                         // Any rows after that gap are ignored even if they hold data.
                         for (int r = excelstartread; r <= xlsRange.Rows.Count; r++)
                         {
-                            // Despite its name, blank is true when the row has at least one
+                            // rowHasValue is true when the row has at least one
                             // non-null cell. The loop stops at the first such cell.
-                            bool blank = false;
+                            bool rowHasValue = false;
                             for (int c = 1; c <= ExcelColumnCount; c++)
                             {
                                 if (xlsRange.Cells[r, c].Value != null)
                                 {
-                                    blank = true;
+                                    rowHasValue = true;
                                     break;
                                 }
                             }
 
-                            if (!blank)
+                            if (!rowHasValue)
                                 break;
 
 
-                            if (blank)
+                            if (rowHasValue)
                             {
                                 #region Validate all fields
                                 // txtvalue is replaced for every data row. The EPF layout above
@@ -906,7 +906,7 @@ namespace EvneRel
                                 StatusMessage = string.Empty;
                                 //Validation checking.
                                 if (!clsCom.ValidationField(
-                                    20,
+                                    ExcelColumnCount,
                                     txtvalue,
                                     fieldname,
                                     needvalidate,
@@ -938,7 +938,7 @@ namespace EvneRel
                                     // the service checks below with whatever ReformatData left in
                                     // txtvalue.
                                     if (!clsCom.ReformatData(
-                                        20,
+                                        ExcelColumnCount,
                                         txtvalue,
                                         needformat,
                                         datatype,
@@ -1360,8 +1360,7 @@ namespace EvneRel
                 // On any exception the Excel objects are released and the message becomes the
                 // status. Partly filled staging tables and totals are left as they are.
                 _status = ex.Message;
-                string _message = string.Empty;
-                KillExcel(xlsApp, xlsWB, xlsWSs, out _message);
+                KillExcel(xlsApp, xlsWB, xlsWSs, out _);
                 return false;
             }
 
