@@ -197,73 +197,69 @@ namespace EvneRel
                 Directory.CreateDirectory("out");
             }
             message = "";
-            var flag = false;
+            var isDebug = false;
             // Setting IsDebug to true keeps the console window visible and adds a pause so the
             // tool's output can be read; a value that is not a boolean makes Convert throw here,
             // outside the try.
             var appSetting = GetAppSetting("IsDebug");
             if (!string.IsNullOrEmpty(appSetting))
             {
-                flag = Convert.ToBoolean(appSetting);
+                isDebug = Convert.ToBoolean(appSetting);
             }
             filename += ".txt";
             try
             {
-                string text = Path.Combine("lib", "ext.jar");
-                string text2 = Path.Combine(outputpath, filename);
-                string text3 = Path.Combine("lib", filename);
-                string text4 = Path.Combine("out", filename);
-                string text5 = Path.Combine(new string[]
-				{
-					"batchfile.bat"
-				});
-                if (File.Exists(text2) && File.Exists(text))
+                string preJar = Path.Combine("lib", "ext.jar");
+                string inputFile = Path.Combine(outputpath, filename);
+                string targetFile = Path.Combine("lib", filename);
+                string outputFile = Path.Combine("out", filename);
+                string batFile = Path.Combine("batchfile.bat");
+                if (File.Exists(inputFile) && File.Exists(preJar))
                 {
                     // Work on a copy in lib so the file in the output folder is replaced only once
                     // the tool has produced a result.
-                    File.Copy(text2, text3, true);
-                    if (File.Exists(text5))
+                    File.Copy(inputFile, targetFile, true);
+                    if (File.Exists(batFile))
                     {
-                        File.Delete(text5);
+                        File.Delete(batFile);
                     }
-                    string text6 = "@echo off" + Environment.NewLine;
+                    string cmdline = "@echo off" + Environment.NewLine;
                     // Paths use forward slashes and each argument is quoted, so folder names with
                     // spaces reach the tool whole.
-                    text6 = text6 + _createSum + " \"" + text3.Replace("\\", "/") + "\" \"" + text4.Replace("\\", "/") + "\" \"" + pin + "\"" + Environment.NewLine;
-                    if (flag)
+                    cmdline = cmdline + _createSum + " \"" + targetFile.Replace("\\", "/") + "\" \"" + outputFile.Replace("\\", "/") + "\" \"" + pin + "\"" + Environment.NewLine;
+                    if (isDebug)
                     {
-                        text6 = text6 + "pause" + Environment.NewLine;
+                        cmdline = cmdline + "pause" + Environment.NewLine;
                     }
-                    using (var streamWriter = new StreamWriter(text5, false))
+                    using (var streamWriter = new StreamWriter(batFile, false))
                     {
-                        streamWriter.Write(text6);
+                        streamWriter.Write(cmdline);
                         streamWriter.Flush();
                     }
-                    var processStartInfo = new ProcessStartInfo();
-                    processStartInfo.WorkingDirectory = Application.StartupPath;
-                    processStartInfo.FileName = text5;
-                    processStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                    if (flag)
+                    var processInfo = new ProcessStartInfo();
+                    processInfo.WorkingDirectory = Application.StartupPath;
+                    processInfo.FileName = batFile;
+                    processInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                    if (isDebug)
                     {
-                        processStartInfo.WindowStyle = ProcessWindowStyle.Normal;
+                        processInfo.WindowStyle = ProcessWindowStyle.Normal;
                     }
-                    Process process = new Process();
-                    process = Process.Start(processStartInfo);
+                    Process process = Process.Start(processInfo);
                     // Blocks the form until the tool exits; copying back earlier would pick up a
                     // missing or half-written file.
                     process.WaitForExit();
                     // Without output from the tool the unstamped file in the output folder is left
                     // as it was.
-                    if (File.Exists(text4))
+                    if (File.Exists(outputFile))
                     {
-                        File.Copy(text4, text2, true);
-                        File.Delete(text4);
+                        File.Copy(outputFile, inputFile, true);
+                        File.Delete(outputFile);
                     }
-                    if (File.Exists(text3))
+                    if (File.Exists(targetFile))
                     {
-                        File.Delete(text3);
+                        File.Delete(targetFile);
                     }
-                    File.Delete(text5);
+                    File.Delete(batFile);
                 }
             }
             catch (Exception ex)

@@ -311,14 +311,14 @@ namespace EvneRel
                             }
 
                             #region CreateChecksum
-                            // The seal is the six PIN boxes joined in order 1 to 6, so a PIN
+                            // The pin is the six PIN boxes joined in order 1 to 6, so a PIN
                             // entered one digit per box becomes a six-character string.
-                            string seal = txtFCP1.Text + txtFCP2.Text + txtFCP3.Text + txtFCP4.Text + txtFCP5.Text + txtFCP6.Text;
-                            string whatsthat = string.Empty;
+                            string pin = txtFCP1.Text + txtFCP2.Text + txtFCP3.Text + txtFCP4.Text + txtFCP5.Text + txtFCP6.Text;
+                            string checksumMessage = string.Empty;
                             // The checksum is made only after the text file and the optional Excel
                             // report have been written, so it runs against the finished output.
                             // Its message is not read.
-                            GenerateCrcCheckSum(OutputPath, OutputName, seal, out whatsthat);
+                            GenerateCrcCheckSum(OutputPath, OutputName, pin, out checksumMessage);
                             #endregion
                         }
 
