@@ -274,18 +274,18 @@ namespace EvneRel
                                         for (int row = 5; row <= usedRange.Rows.Count; row++)
                                         {
                                             // no data or blank row, end loop
-                                            bool blankrow = false;
+                                            bool rowHasData = false;
                                             for (int col = 1; col <= 2; col++)
                                             {
                                                 if (usedRange.Cells[row, col].Value != null)
                                                 {
-                                                    // Despite its name, blankrow is set to true when the
+                                                    // rowHasData is set to true when the
                                                     // row has data.
-                                                    blankrow = true;
+                                                    rowHasData = true;
                                                     break;
                                                 }
                                             }
-                                            if (!blankrow)
+                                            if (!rowHasData)
                                             {
                                                 break;
                                             }

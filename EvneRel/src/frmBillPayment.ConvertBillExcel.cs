@@ -218,20 +218,20 @@ namespace EvneRel
                     // write for detail
                  for (int rowx = excelstartread; rowx <= xlsRange.Rows.Count; rowx++)
                  {
-                    // The flag is named as if it marks an empty row, but it becomes true when any
+                    // rowHasData becomes true when any
                     // cell in the row holds a value; a row with every cell null stops the whole
                     // read, so rows after the first blank row are never processed.
-                    Boolean isEmptyRow = false;
+                    Boolean rowHasData = false;
                     for (int colx = 1; colx <= ExcelColumnCount; colx++ )
                     {
                         if (xlsRange.Cells[rowx, colx].Value != null )
                         {
-                            isEmptyRow = true;
+                            rowHasData = true;
                             break;
                         }
                     }
 
-                    if (!isEmptyRow)
+                    if (!rowHasData)
                     {
                         break;
                     }
