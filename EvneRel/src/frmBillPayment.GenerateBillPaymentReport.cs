@@ -31,11 +31,11 @@ namespace EvneRel
             else
             {
                 StatusMessage = "";
-                // iCol is used as a row number here. It starts as the column-header row and later
+                // iRow starts as the column-header row and later
                 // becomes the next row to write.
-                int iCol = 7;
+                int iRow = 7;
 
-                if (!ExcelReportHeader("Bulk Bill Payment", iCol, out StatusMessage))
+                if (!ExcelReportHeader("Bulk Bill Payment", iRow, out StatusMessage))
                 {
                     ExcelError++;
                     errorMessageExcel(ExcelError.ToString(), ExcelFile.Name, sheetname, "0", StatusMessage);
@@ -53,50 +53,50 @@ namespace EvneRel
                         thisSheet.Cells[5, i + 6] = "Creditng Date :";
                         thisSheet.Cells[5, i + 7] = ConvertDate.ToString("dd/MM/yyyy");
 
-                        thisSheet.Cells[iCol, i].Font.Bold = true;
-                        thisSheet.Cells[iCol, i] = "Biller Name";
+                        thisSheet.Cells[iRow, i].Font.Bold = true;
+                        thisSheet.Cells[iRow, i] = "Biller Name";
                         thisSheet.Columns[i].HorizontalAlignment = XlHAlign.xlHAlignLeft;
                         thisSheet.Columns[i].WrapText = true;
 
-                        thisSheet.Cells[iCol, i + 1].Font.Bold = true;
-                        thisSheet.Cells[iCol, i + 1] = "Source Account";
+                        thisSheet.Cells[iRow, i + 1].Font.Bold = true;
+                        thisSheet.Cells[iRow, i + 1] = "Source Account";
                         thisSheet.Columns[i + 1].HorizontalAlignment = XlHAlign.xlHAlignLeft;
                         thisSheet.Columns[i + 1].WrapText = false;
 
-                        thisSheet.Cells[iCol, i + 2].Font.Bold = true;
-                        thisSheet.Cells[iCol, i + 2] = "Biller Reference ID 1";
+                        thisSheet.Cells[iRow, i + 2].Font.Bold = true;
+                        thisSheet.Cells[iRow, i + 2] = "Biller Reference ID 1";
                         thisSheet.Columns[i + 2].HorizontalAlignment = XlHAlign.xlHAlignLeft;
                         thisSheet.Columns[i + 2].WrapText = true;
 
-                        thisSheet.Cells[iCol, i + 3].Font.Bold = true;
-                        thisSheet.Cells[iCol, i + 3] = "Biller Reference ID 2";
+                        thisSheet.Cells[iRow, i + 3].Font.Bold = true;
+                        thisSheet.Cells[iRow, i + 3] = "Biller Reference ID 2";
                         thisSheet.Columns[i + 3].HorizontalAlignment = XlHAlign.xlHAlignLeft;
                         thisSheet.Columns[i + 3].WrapText = true;
 
-                        thisSheet.Cells[iCol, i + 4].Font.Bold = true;
-                        thisSheet.Cells[iCol, i + 4] = "Biller Reference ID 3";
+                        thisSheet.Cells[iRow, i + 4].Font.Bold = true;
+                        thisSheet.Cells[iRow, i + 4] = "Biller Reference ID 3";
                         thisSheet.Columns[i + 4].HorizontalAlignment = XlHAlign.xlHAlignLeft;
                         thisSheet.Columns[i + 4].WrapText = true;
 
-                        thisSheet.Cells[iCol, i + 5].Font.Bold = true;
-                        thisSheet.Cells[iCol, i + 5] = "Biller Reference ID 4";
+                        thisSheet.Cells[iRow, i + 5].Font.Bold = true;
+                        thisSheet.Cells[iRow, i + 5] = "Biller Reference ID 4";
                         thisSheet.Columns[i + 5].HorizontalAlignment = XlHAlign.xlHAlignLeft;
                         thisSheet.Columns[i + 5].WrapText = true;
 
-                        thisSheet.Cells[iCol, i + 6].Font.Bold = true;
-                        thisSheet.Cells[iCol, i + 6] = "Biller Reference ID 5";
+                        thisSheet.Cells[iRow, i + 6].Font.Bold = true;
+                        thisSheet.Cells[iRow, i + 6] = "Biller Reference ID 5";
                         thisSheet.Columns[i + 6].HorizontalAlignment = XlHAlign.xlHAlignLeft;
                         thisSheet.Columns[i + 6].WrapText = true;
 
-                        thisSheet.Cells[iCol, i + 7].Font.Bold = true;
-                        thisSheet.Cells[iCol, i + 7] = "Amount";
+                        thisSheet.Cells[iRow, i + 7].Font.Bold = true;
+                        thisSheet.Cells[iRow, i + 7] = "Amount";
                         thisSheet.Columns[i + 7].HorizontalAlignment = XlHAlign.xlHAlignRight;
                         thisSheet.Columns[i + 7].WrapText = false;
 
                         // UsedRange counts rows from the first used row, so its last row is found
                         // from its first. The header row is 7, so data starts at row 8.
-                        iCol = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count - 1;
-                        iCol += 1;
+                        iRow = thisSheet.UsedRange.Row + thisSheet.UsedRange.Rows.Count - 1;
+                        iRow += 1;
 
                         //add data
                         foreach (DataRow row in dt.Rows)
@@ -104,15 +104,15 @@ namespace EvneRel
                             // Amounts arrive in cents as text, so 12345 becomes 123.45. A blank or
                             // non-numeric value throws and ends in the catch below.
                             decimal amount = Convert.ToDecimal(row["Amount"].ToString()) / 100;
-                            thisSheet.Cells[iCol, i] = row["BillerName"].ToString();
-                            thisSheet.Cells[iCol, i + 1] = row["SourceAccount"].ToString();
-                            thisSheet.Cells[iCol, i + 2] = row["BillerRef1"].ToString();
-                            thisSheet.Cells[iCol, i + 3] = row["BillerRef2"].ToString();
-                            thisSheet.Cells[iCol, i + 4] = row["BillerRef3"].ToString();
-                            thisSheet.Cells[iCol, i + 5] = row["BillerRef4"].ToString();
-                            thisSheet.Cells[iCol, i + 6] = row["BillerRef5"].ToString();
-                            thisSheet.Cells[iCol, i + 7] = clsCom.FormatDecimaltoString(amount.ToString(), 2, true);
-                            iCol += 1;
+                            thisSheet.Cells[iRow, i] = row["BillerName"].ToString();
+                            thisSheet.Cells[iRow, i + 1] = row["SourceAccount"].ToString();
+                            thisSheet.Cells[iRow, i + 2] = row["BillerRef1"].ToString();
+                            thisSheet.Cells[iRow, i + 3] = row["BillerRef2"].ToString();
+                            thisSheet.Cells[iRow, i + 4] = row["BillerRef3"].ToString();
+                            thisSheet.Cells[iRow, i + 5] = row["BillerRef4"].ToString();
+                            thisSheet.Cells[iRow, i + 6] = row["BillerRef5"].ToString();
+                            thisSheet.Cells[iRow, i + 7] = clsCom.FormatDecimaltoString(amount.ToString(), 2, true);
+                            iRow += 1;
                         }
 
                         // TotalAmount comes from the caller and is also in cents. It is not summed
@@ -120,18 +120,18 @@ namespace EvneRel
                         decimal total = Convert.ToDecimal(TotalAmount) / 100;
 
                         //add footer
-                        iCol += 1;
-                        thisSheet.Cells[iCol, i + 6] = "TOTAL AMOUNT :";
-                        thisSheet.Cells[iCol, i + 7] = clsCom.FormatDecimaltoString(total.ToString(), 2, true);
-                        iCol += 1;
+                        iRow += 1;
+                        thisSheet.Cells[iRow, i + 6] = "TOTAL AMOUNT :";
+                        thisSheet.Cells[iRow, i + 7] = clsCom.FormatDecimaltoString(total.ToString(), 2, true);
+                        iRow += 1;
 
-                        thisSheet.Cells[iCol, i + 6] = "TOTAL RECORDS :";
-                        thisSheet.Cells[iCol, i + 7] = TotalCount.ToString();
-                        iCol += 1;
+                        thisSheet.Cells[iRow, i + 6] = "TOTAL RECORDS :";
+                        thisSheet.Cells[iRow, i + 7] = TotalCount.ToString();
+                        iRow += 1;
 
                         // Leaves one blank row before the end marker.
-                        iCol += 1;
-                        thisSheet.Cells[iCol, i] = "*** End of Report ***";
+                        iRow += 1;
+                        thisSheet.Cells[iRow, i] = "*** End of Report ***";
 
                         // Protection has to come before SaveAs, otherwise the file is written
                         // unlocked.
