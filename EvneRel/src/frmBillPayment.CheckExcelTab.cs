@@ -203,13 +203,13 @@ namespace EvneRel
                                 // errors restarts at this sheet.
                                 ReadError = 0;
                                 // column count cannot be less then 2
-                                if (usedRange.Columns.Count >= 2) //perform scanning on Column A and B
+                                if (usedRange.Columns.Count >= ExcelCompanyColumn) //perform scanning on Column A and B
                                 {
                                     // The sheet counts as found once it has two columns, before
                                     // the row count is checked.
                                     SetupTab = true;
                                     // row cannot be less then 4
-                                    if (usedRange.Rows.Count >= 4) //perform scanning on Column A and B
+                                    if (usedRange.Rows.Count >= topfieldrow) //perform scanning on Column A and B
                                     {
                                         //check first 2 column at field length row and field name row make sure have data.
                                         fieldname = new List<string>();
@@ -217,18 +217,18 @@ namespace EvneRel
                                         string converted = string.Empty;
                                         // Row 1 holds the field length and row 4 the field name
                                         // for columns A and B. Rows 2 and 3 are not read here.
-                                        for (int col = 1; col <= 2; col++)
+                                        for (int col = 1; col <= ExcelCompanyColumn; col++)
                                         {
                                             //field length is at row 1
-                                            if (usedRange.Cells[1, col].Value != null)
+                                            if (usedRange.Cells[fieldlengthrow, col].Value != null)
                                             {
 
                                                 // The cell text is checked as numeric first, and the
                                                 // cell value is then converted to int.
-                                                bool _bool = clsCom.isNumeric(usedRange.Cells[1, col].Value.ToString().Trim().ToString(), false, out converted);
+                                                bool _bool = clsCom.isNumeric(usedRange.Cells[fieldlengthrow, col].Value.ToString().Trim().ToString(), false, out converted);
                                                 if (_bool)
                                                 {
-                                                    fieldlength.Add(Convert.ToInt32(usedRange.Cells[1, col].Value));
+                                                    fieldlength.Add(Convert.ToInt32(usedRange.Cells[fieldlengthrow, col].Value));
                                                 }
                                                 else
                                                 {
@@ -246,9 +246,9 @@ namespace EvneRel
                                                 errorMessageExcel(ReadError.ToString(), ExcelFile.Name, thisSheet.Name, "1", "Field length at column " + col.ToString() + " is empty.");
                                             }
 
-                                            if (usedRange.Cells[4, col].Value != null)
+                                            if (usedRange.Cells[fieldnamerow, col].Value != null)
                                             {
-                                                fieldname.Add(usedRange.Cells[4, col].Value.ToString().Trim().ToString());
+                                                fieldname.Add(usedRange.Cells[fieldnamerow, col].Value.ToString().Trim().ToString());
                                             }
                                             else
                                             {
@@ -271,11 +271,11 @@ namespace EvneRel
                                         // Data starts at row 5. Reading stops at the first row
                                         // where both A and B are empty, so rows after a fully
                                         // blank row are never read.
-                                        for (int row = 5; row <= usedRange.Rows.Count; row++)
+                                        for (int row = excelstartread; row <= usedRange.Rows.Count; row++)
                                         {
                                             // no data or blank row, end loop
                                             bool rowHasData = false;
-                                            for (int col = 1; col <= 2; col++)
+                                            for (int col = 1; col <= ExcelCompanyColumn; col++)
                                             {
                                                 if (usedRange.Cells[row, col].Value != null)
                                                 {
@@ -292,7 +292,7 @@ namespace EvneRel
                                             txtvalue = new List<string>();
                                             // An empty cell becomes an empty string, so txtvalue
                                             // always holds two entries to match the rule lists.
-                                            for (int col = 1; col <= 2; col++)
+                                            for (int col = 1; col <= ExcelCompanyColumn; col++)
                                             {
                                                 if (usedRange.Cells[row, col].Value != null)
                                                 {
