@@ -225,8 +225,8 @@ namespace EvneRel
 
                                                 // The cell text is checked as numeric first, and the
                                                 // cell value is then converted to int.
-                                                bool _bool = clsCom.isNumeric(usedRange.Cells[fieldlengthrow, col].Value.ToString().Trim().ToString(), false, out converted);
-                                                if (_bool)
+                                                bool lengthIsNumeric = clsCom.isNumeric(usedRange.Cells[fieldlengthrow, col].Value.ToString().Trim().ToString(), false, out converted);
+                                                if (lengthIsNumeric)
                                                 {
                                                     fieldlength.Add(Convert.ToInt32(usedRange.Cells[fieldlengthrow, col].Value));
                                                 }
