@@ -12,16 +12,16 @@ namespace EvneRel
         /// </summary>
         private void cmdClose_Click(object sender, EventArgs e)
         {
-            frmMainPage frmMainPageNew = new frmMainPage();
+            frmMainPage mainPage = new frmMainPage();
             // Records the page's lowercase name as the one currently loaded.
-            frmMenu.frmLoaded = frmMainPageNew.Name.ToLower();
+            frmMenu.frmLoaded = mainPage.Name.ToLower();
             // Shares this form's MDI parent so the page opens inside the same shell.
-            frmMainPageNew.MdiParent = this.MdiParent;
-            frmMainPageNew.ControlBox = false;
-            frmMainPageNew.MaximizeBox = false;
-            frmMainPageNew.MinimizeBox = false;
-            frmMainPageNew.WindowState = FormWindowState.Maximized;
-            frmMainPageNew.Show();
+            mainPage.MdiParent = this.MdiParent;
+            mainPage.ControlBox = false;
+            mainPage.MaximizeBox = false;
+            mainPage.MinimizeBox = false;
+            mainPage.WindowState = FormWindowState.Maximized;
+            mainPage.Show();
         }
         #endregion
     }
