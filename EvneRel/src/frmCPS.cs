@@ -145,14 +145,14 @@ namespace EvneRel
                     dtBNM = new DataTable();
                     dtBNM.Columns.Add("BNMCODE");
                     dtBNM.Columns.Add("BANKNAME");
-                    List<string> list = new List<string>()
+                    List<string> tabList = new List<string>()
                         {
                             "BNM Code"
                         };
                     ShowStatus("Validating Company Info");
                     // The template check runs at browse time, so a bad workbook is rejected before
                     // Generate is enabled.
-                    if (!CheckExcelTab(list, out StatusMessage))
+                    if (!CheckExcelTab(tabList, out StatusMessage))
                     {
                         ReadError++;
                         errorMessageExcel(ReadError.ToString(), ExcelFile.Name, "", "0", StatusMessage);
