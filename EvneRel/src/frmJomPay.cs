@@ -880,67 +880,66 @@ namespace EvneRel
 
             // When the IsDebug app setting is "true", the batch pauses and its window is shown, so
             // tool output can be read. Convert.ToBoolean throws on any other non-empty value.
-            Boolean _debug = false;
-            String _apsetting = GetAppSetting(@"IsDebug");
-            if (!string.IsNullOrEmpty(_apsetting))
+            Boolean isDebug = false;
+            String appSetting = GetAppSetting(@"IsDebug");
+            if (!string.IsNullOrEmpty(appSetting))
             {
-                _debug = Convert.ToBoolean(_apsetting);
+                isDebug = Convert.ToBoolean(appSetting);
             }
 
             filename = filename + ".txt";
             try
             {
-                String lib = Path.Combine("lib", "ext.jar");
-                String InputFile = Path.Combine(outputpath, filename ?? "");
-                String LibFile = Path.Combine("lib", filename);
-                String OutputFile = Path.Combine("out", filename ?? "");
-                String batch = Path.Combine("batchfile.bat");
+                String preJar = Path.Combine("lib", "ext.jar");
+                String inputFile = Path.Combine(outputpath, filename);
+                String targetFile = Path.Combine("lib", filename);
+                String outputFile = Path.Combine("out", filename);
+                String batFile = Path.Combine("batchfile.bat");
                 // If either the text file or the jar is missing, nothing happens and message stays
                 // empty.
-                if (File.Exists(InputFile) && File.Exists(lib))
+                if (File.Exists(inputFile) && File.Exists(preJar))
                 {
-                    File.Copy(InputFile, LibFile, true);
-                    if (File.Exists(batch))
-                        File.Delete(batch);
-                    String content_batch = @"@echo off" + Environment.NewLine;
-                    content_batch = content_batch + _createSum + " " + LibFile.Replace("\\", "/") + " " + OutputFile.Replace("\\", "/") + " " + pin + Environment.NewLine;
-                    if (_debug)
+                    File.Copy(inputFile, targetFile, true);
+                    if (File.Exists(batFile))
+                        File.Delete(batFile);
+                    String cmdline = @"@echo off" + Environment.NewLine;
+                    cmdline = cmdline + _createSum + " " + targetFile.Replace("\\", "/") + " " + outputFile.Replace("\\", "/") + " " + pin + Environment.NewLine;
+                    if (isDebug)
                     {
-                        content_batch = content_batch + @"pause" + Environment.NewLine;
+                        cmdline = cmdline + @"pause" + Environment.NewLine;
                     }
 
-                    using (StreamWriter sw = new StreamWriter(batch, false))
+                    using (StreamWriter sw = new StreamWriter(batFile, false))
                     {
-                        sw.Write(content_batch);
+                        sw.Write(cmdline);
                         sw.Flush();
                     }
 
-                    ProcessStartInfo startInfo = new ProcessStartInfo();
-                    startInfo.WorkingDirectory = Application.StartupPath;
-                    startInfo.FileName = batch;
-                    startInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                    if (_debug)
-                        startInfo.WindowStyle = ProcessWindowStyle.Normal;
+                    ProcessStartInfo processInfo = new ProcessStartInfo();
+                    processInfo.WorkingDirectory = Application.StartupPath;
+                    processInfo.FileName = batFile;
+                    processInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                    if (isDebug)
+                        processInfo.WindowStyle = ProcessWindowStyle.Normal;
 
-                    Process proc = new Process();
-                    proc = Process.Start(startInfo);
+                    Process process = Process.Start(processInfo);
                     // This blocks the UI thread until the tool exits. A paused debug batch waits
                     // for a key press.
-                    proc.WaitForExit();
+                    process.WaitForExit();
 
                     // The signed file replaces the original only if the tool produced one.
                     // Otherwise the unsigned text file is left in place.
-                    if (File.Exists(OutputFile))
+                    if (File.Exists(outputFile))
                     {
-                        File.Copy(OutputFile, InputFile, true);
-                        File.Delete(OutputFile);
+                        File.Copy(outputFile, inputFile, true);
+                        File.Delete(outputFile);
                     }
 
-                    if (File.Exists(LibFile))
+                    if (File.Exists(targetFile))
                     {
-                        File.Delete(LibFile);
+                        File.Delete(targetFile);
                     }
-                    File.Delete(batch);
+                    File.Delete(batFile);
                 }
             }
             catch (Exception exc)
@@ -1206,14 +1205,14 @@ namespace EvneRel
                         }
 
                         String pin = txtFCP1.Text + txtFCP2.Text + txtFCP3.Text + txtFCP4.Text + txtFCP5.Text + txtFCP6.Text;
-                        String stat = string.Empty;
+                        String checksumMessage = string.Empty;
                         // The checksum step runs after the optional report, so the report is built
                         // from the data table, not from the signed file.
-                        GenerateCrcCheckSum(OutputPath, OutputName, pin, out stat);
-                        if (!String.IsNullOrEmpty(stat))
+                        GenerateCrcCheckSum(OutputPath, OutputName, pin, out checksumMessage);
+                        if (!String.IsNullOrEmpty(checksumMessage))
                         {
                             ReadError++;
-                            errorMessageExcel(ReadError.ToString(), ExcelFile.Name, sheetname, "0", stat);
+                            errorMessageExcel(ReadError.ToString(), ExcelFile.Name, sheetname, "0", checksumMessage);
                         }
                     }
 
