@@ -786,14 +786,14 @@ namespace EvneRel
         private void cmdClose_Click(object sender, EventArgs e)
         {
             // Closing opens the main page as a new MDI child. This form itself is not closed here.
-            frmMainPage mdiForm = new frmMainPage();
-            frmMenu.frmLoaded = mdiForm.Name.ToLower();
-            mdiForm.MdiParent = this.MdiParent;
-            mdiForm.ControlBox = false;
-            mdiForm.MaximizeBox = false;
-            mdiForm.MinimizeBox = false;
-            mdiForm.WindowState = FormWindowState.Maximized;
-            mdiForm.Show();
+            frmMainPage mainPage = new frmMainPage();
+            frmMenu.frmLoaded = mainPage.Name.ToLower();
+            mainPage.MdiParent = this.MdiParent;
+            mainPage.ControlBox = false;
+            mainPage.MaximizeBox = false;
+            mainPage.MinimizeBox = false;
+            mainPage.WindowState = FormWindowState.Maximized;
+            mainPage.Show();
         }
 
         #region Excel

@@ -1096,15 +1096,15 @@ namespace EvneRel
 
         private void cmdClose_Click(object sender, EventArgs e)
         {
-            frmMainPage newsubform = new frmMainPage();
-            frmMenu.frmLoaded = newsubform.Name.ToLower();
+            frmMainPage mainPage = new frmMainPage();
+            frmMenu.frmLoaded = mainPage.Name.ToLower();
 
-            newsubform.MdiParent = this.MdiParent;
-            newsubform.ControlBox = false;
-            newsubform.MaximizeBox = false;
-            newsubform.MinimizeBox = false;
-            newsubform.WindowState = FormWindowState.Maximized;
-            newsubform.Show();
+            mainPage.MdiParent = this.MdiParent;
+            mainPage.ControlBox = false;
+            mainPage.MaximizeBox = false;
+            mainPage.MinimizeBox = false;
+            mainPage.WindowState = FormWindowState.Maximized;
+            mainPage.Show();
         }
 
         private void cmdGenerate_Click(object sender, EventArgs e)
