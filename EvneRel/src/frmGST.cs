@@ -532,16 +532,16 @@ namespace EvneRel
             // gap are ignored.
             for (int a = excelstartread; a <= xlsRange.Rows.Count; a++)
             {
-                bool rowcheckempty = false;
+                bool hasvalue = false;
                 for (int x = 1; x <= ExcelColumnCount; x++)
                 {
                     if (xlsRange.Cells[a, x].Value != null)
                     {
-                        rowcheckempty = true;
+                        hasvalue = true;
                         break;
                     }
                 }
-                if (!rowcheckempty)
+                if (!hasvalue)
                 {
                     break;
                 }

@@ -452,13 +452,13 @@ namespace EvneRel
                     {
                         // Tabs and line breaks inside header names become spaces, so validation
                         // messages that quote the name stay on one line.
-                        char[] sqlencode = { '\n', '\t' };
-                        char sqlreplace = ' ';
+                        char[] charspace = { '\n', '\t' };
+                        char replacechar = ' ';
 
                         fieldname = new List<string>() { };
                         for (int j = 1; j <= ExcelColumnCount; j++)
                         {
-                            fieldname.Add(ReplaceSpecialCharacter(xlsRange.Cells[fieldnamerow, j].Value.ToString().Trim(), sqlencode, sqlreplace));
+                            fieldname.Add(ReplaceSpecialCharacter(xlsRange.Cells[fieldnamerow, j].Value.ToString().Trim(), charspace, replacechar));
                         }
 
                         fieldlength = new List<int>();
@@ -546,16 +546,16 @@ namespace EvneRel
                         {
 
 
-                            bool next = false;
+                            bool hasvalue = false;
                             for (int j = 1; j <= ExcelColumnCount; j++)
                             {
                                 if (xlsRange.Cells[i, j].Value != null)
                                 {
-                                    next = true;
+                                    hasvalue = true;
                                 }
                             }
 
-                            if (!next)
+                            if (!hasvalue)
                             {
                                 break;
                             }
