@@ -686,13 +686,13 @@ namespace EvneRel
                 {
                     // FilingPeriod holds yyyyMMdd text at this point, or nothing when the optional
                     // column was left blank; a blank period stays blank in the report.
-                    DateTime paymentDate = dr["FilingPeriod"].ToString() == string.Empty ? DateTime.MinValue : DateTime.ParseExact(dr["FilingPeriod"].ToString(), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
+                    DateTime filingPeriod = dr["FilingPeriod"].ToString() == string.Empty ? DateTime.MinValue : DateTime.ParseExact(dr["FilingPeriod"].ToString(), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
                     // Amounts are stored as hundredths, so "1250" becomes 12.50.
                     decimal inputPaymentAmt = Convert.ToDecimal(dr["Amount"].ToString()) / 100;
                     thisSheet.Cells[lastrow, 1] = dr["BillerName"].ToString();
                     thisSheet.Cells[lastrow, 2] = dr["SourceAccount"].ToString();
                     thisSheet.Cells[lastrow, 3] = dr["GSTNo"].ToString();
-                    thisSheet.Cells[lastrow, 4] = paymentDate == DateTime.MinValue ? string.Empty : paymentDate.ToString("dd/MM/yyyy", (new CultureInfo("en-US")));
+                    thisSheet.Cells[lastrow, 4] = filingPeriod == DateTime.MinValue ? string.Empty : filingPeriod.ToString("dd/MM/yyyy", (new CultureInfo("en-US")));
                     thisSheet.Cells[lastrow, 5] = dr["MediaNo"].ToString();
                     thisSheet.Cells[lastrow, 6] = clsCom.FormatDecimaltoString(inputPaymentAmt.ToString(), 2, true);
                     lastrow++;
@@ -713,10 +713,10 @@ namespace EvneRel
                 // The sheet is protected before saving, so the report opens read-only for cell
                 // edits.
                 thisSheet.Protect("REPLACE_WITH_SHEET_PASSWORD", Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
-                String OutputPath = Path.Combine(this.OutputPath, filename + ".xls");
+                String filePath = Path.Combine(this.OutputPath, filename + ".xls");
                 // xlWorkbookNormal writes the older .xls format, which matches the extension added
                 // above.
-                xlsWB.SaveAs(OutputPath,
+                xlsWB.SaveAs(filePath,
                 Excel.XlFileFormat.xlWorkbookNormal, Type.Missing, Type.Missing,
                 Type.Missing, Type.Missing, Excel.XlSaveAsAccessMode.xlNoChange,
                 Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
@@ -770,8 +770,8 @@ namespace EvneRel
                 thisSheet.Cells[3, 6].HorizontalAlignment = Excel.XlHAlign.xlHAlignRight;
                 thisSheet.Cells[3, 6] = title;
                 // A bottom border under A3:F3 separates the title block from the report body.
-                Excel.Range waterMarkRng = thisSheet.Range["A3", "F3"];
-                Excel.Borders border = waterMarkRng.Borders;
+                Excel.Range titleRange = thisSheet.Range["A3", "F3"];
+                Excel.Borders border = titleRange.Borders;
                 border[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
                 border[Excel.XlBordersIndex.xlEdgeBottom].Weight = "2";
                 return true;
