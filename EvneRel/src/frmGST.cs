@@ -965,29 +965,29 @@ namespace EvneRel
 
             // Opened in append mode, so each run on the same day adds a new block to the same
             // dated log.
-            using (StreamWriter _OutputTask = new StreamWriter(_logpath + "\\Log" + _fileName + ".txt", true))
+            using (StreamWriter _logstream = new StreamWriter(_logpath + "\\Log" + _fileName + ".txt", true))
             {
-                _OutputTask.WriteLine("Start Time: " + ConvertDate.ToString("dd MMM yyyy HH:mm:ss"));
-                _OutputTask.WriteLine("".PadRight(70, '-'));
-                _OutputTask.WriteLine("No.   Line  " + "Error".PadRight(60, ' '));
-                _OutputTask.WriteLine("".PadRight(70, '-'));
-                _OutputTask.WriteLine();
+                _logstream.WriteLine("Start Time: " + ConvertDate.ToString("dd MMM yyyy HH:mm:ss"));
+                _logstream.WriteLine("".PadRight(70, '-'));
+                _logstream.WriteLine("No.   Line  " + "Error".PadRight(60, ' '));
+                _logstream.WriteLine("".PadRight(70, '-'));
+                _logstream.WriteLine();
                 if (strReadErr.Length > 0)
                 {
-                    _OutputTask.Write(strReadErr.ToString());
+                    _logstream.Write(strReadErr.ToString());
                     // The buffer is cleared once written, so the next run does not repeat these
                     // errors.
                     strReadErr.Clear();
                 }
                 else {                 
-                    _OutputTask.WriteLine("         Successful! There are no error/warning found!            ");                
+                    _logstream.WriteLine("         Successful! There are no error/warning found!            ");                
                 }
                 //write summary
-                _OutputTask.WriteLine();
-                _OutputTask.WriteLine("".PadRight(70, '-'));
-                _OutputTask.WriteLine("End Time: " + DateTime.Now.ToString("dd MMM yyyy HH:mm:ss"));
-                _OutputTask.WriteLine();
-                _OutputTask.Flush();
+                _logstream.WriteLine();
+                _logstream.WriteLine("".PadRight(70, '-'));
+                _logstream.WriteLine("End Time: " + DateTime.Now.ToString("dd MMM yyyy HH:mm:ss"));
+                _logstream.WriteLine();
+                _logstream.Flush();
             }
         }
 
@@ -1012,22 +1012,22 @@ namespace EvneRel
             {
                 // Opened with append set to false, so an existing file of the same name is
                 // replaced. The detail text is written as it is, with no extra line break added.
-                using (StreamWriter _OutputTask = new StreamWriter(_outputpath + "\\" + _filename + _ext, false))
+                using (StreamWriter _outputstream = new StreamWriter(_outputpath + "\\" + _filename + _ext, false))
                 {
                     if ((_header != null))
                     {
-                        _OutputTask.WriteLine((_header));
+                        _outputstream.WriteLine((_header));
                     }
                     if ((_detail != null))
                     {
-                        _OutputTask.Write(_detail.ToString());
+                        _outputstream.Write(_detail.ToString());
                     }
 
                     if ((_footer != null))
                     {
-                        _OutputTask.WriteLine((_footer));
+                        _outputstream.WriteLine((_footer));
                     }
-                    _OutputTask.Flush();
+                    _outputstream.Flush();
                 }
                 return true;
             }
