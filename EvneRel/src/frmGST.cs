@@ -209,8 +209,6 @@ namespace EvneRel
         private void cmdGenerate_Click(object sender, EventArgs e)
         {
             string msg;
-            string strStatus;
-            string strErr = String.Empty;
 
             // Checked again here because the file may have been moved or deleted after it was
             // browsed.
@@ -259,9 +257,7 @@ namespace EvneRel
                 ReadError = 0;
                 strReadErr = new System.Text.StringBuilder();
                 ConvertDate = System.DateTime.Now;
-                strErr = String.Empty;
                 StatusMessage = String.Empty;
-                strStatus = String.Empty;
                 msg = String.Empty;
                 // The date stamp is ddMMyy, so a run on 5 March 2024 gives "050324". Runs on the
                 // same day reuse the name: the text file is overwritten and the log is appended
@@ -1050,7 +1046,6 @@ namespace EvneRel
             // Takes the text before the last " (", so "Name (A) (12)" gives "Name (A)". An item
             // without " (" makes LastIndexOf return -1, and Substring throws.
             String compname = invalue.Substring(0, invalue.LastIndexOf(" ("));
-            string str = String.Empty;
 
             if (!string.IsNullOrEmpty(compname))
             {
