@@ -209,8 +209,6 @@ namespace EvneRel
         private void cmdGenerate_Click(object sender, EventArgs e)
         {
             string msg;
-            string strStatus;
-            string strErr = String.Empty;
 
             // Checked again here because the file may have been moved or deleted after it was
             // browsed.
@@ -259,9 +257,7 @@ namespace EvneRel
                 ReadError = 0;
                 strReadErr = new System.Text.StringBuilder();
                 ConvertDate = System.DateTime.Now;
-                strErr = String.Empty;
                 StatusMessage = String.Empty;
-                strStatus = String.Empty;
                 msg = String.Empty;
                 // The date stamp is ddMMyy, so a run on 5 March 2024 gives "050324". Runs on the
                 // same day reuse the name: the text file is overwritten and the log is appended
@@ -532,16 +528,16 @@ namespace EvneRel
             // gap are ignored.
             for (int a = excelstartread; a <= xlsRange.Rows.Count; a++)
             {
-                bool rowcheckempty = false;
+                bool hasvalue = false;
                 for (int x = 1; x <= ExcelColumnCount; x++)
                 {
                     if (xlsRange.Cells[a, x].Value != null)
                     {
-                        rowcheckempty = true;
+                        hasvalue = true;
                         break;
                     }
                 }
-                if (!rowcheckempty)
+                if (!hasvalue)
                 {
                     break;
                 }
@@ -686,13 +682,13 @@ namespace EvneRel
                 {
                     // FilingPeriod holds yyyyMMdd text at this point, or nothing when the optional
                     // column was left blank; a blank period stays blank in the report.
-                    DateTime paymentDate = dr["FilingPeriod"].ToString() == string.Empty ? DateTime.MinValue : DateTime.ParseExact(dr["FilingPeriod"].ToString(), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
+                    DateTime filingPeriod = dr["FilingPeriod"].ToString() == string.Empty ? DateTime.MinValue : DateTime.ParseExact(dr["FilingPeriod"].ToString(), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
                     // Amounts are stored as hundredths, so "1250" becomes 12.50.
                     decimal inputPaymentAmt = Convert.ToDecimal(dr["Amount"].ToString()) / 100;
                     thisSheet.Cells[lastrow, 1] = dr["BillerName"].ToString();
                     thisSheet.Cells[lastrow, 2] = dr["SourceAccount"].ToString();
                     thisSheet.Cells[lastrow, 3] = dr["GSTNo"].ToString();
-                    thisSheet.Cells[lastrow, 4] = paymentDate == DateTime.MinValue ? string.Empty : paymentDate.ToString("dd/MM/yyyy", (new CultureInfo("en-US")));
+                    thisSheet.Cells[lastrow, 4] = filingPeriod == DateTime.MinValue ? string.Empty : filingPeriod.ToString("dd/MM/yyyy", (new CultureInfo("en-US")));
                     thisSheet.Cells[lastrow, 5] = dr["MediaNo"].ToString();
                     thisSheet.Cells[lastrow, 6] = clsCom.FormatDecimaltoString(inputPaymentAmt.ToString(), 2, true);
                     lastrow++;
@@ -713,10 +709,10 @@ namespace EvneRel
                 // The sheet is protected before saving, so the report opens read-only for cell
                 // edits.
                 thisSheet.Protect("REPLACE_WITH_SHEET_PASSWORD", Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
-                String OutputPath = Path.Combine(this.OutputPath, filename + ".xls");
+                String filePath = Path.Combine(this.OutputPath, filename + ".xls");
                 // xlWorkbookNormal writes the older .xls format, which matches the extension added
                 // above.
-                xlsWB.SaveAs(OutputPath,
+                xlsWB.SaveAs(filePath,
                 Excel.XlFileFormat.xlWorkbookNormal, Type.Missing, Type.Missing,
                 Type.Missing, Type.Missing, Excel.XlSaveAsAccessMode.xlNoChange,
                 Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
@@ -770,8 +766,8 @@ namespace EvneRel
                 thisSheet.Cells[3, 6].HorizontalAlignment = Excel.XlHAlign.xlHAlignRight;
                 thisSheet.Cells[3, 6] = title;
                 // A bottom border under A3:F3 separates the title block from the report body.
-                Excel.Range waterMarkRng = thisSheet.Range["A3", "F3"];
-                Excel.Borders border = waterMarkRng.Borders;
+                Excel.Range titleRange = thisSheet.Range["A3", "F3"];
+                Excel.Borders border = titleRange.Borders;
                 border[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
                 border[Excel.XlBordersIndex.xlEdgeBottom].Weight = "2";
                 return true;
@@ -786,14 +782,14 @@ namespace EvneRel
         private void cmdClose_Click(object sender, EventArgs e)
         {
             // Closing opens the main page as a new MDI child. This form itself is not closed here.
-            frmMainPage mdiForm = new frmMainPage();
-            frmMenu.frmLoaded = mdiForm.Name.ToLower();
-            mdiForm.MdiParent = this.MdiParent;
-            mdiForm.ControlBox = false;
-            mdiForm.MaximizeBox = false;
-            mdiForm.MinimizeBox = false;
-            mdiForm.WindowState = FormWindowState.Maximized;
-            mdiForm.Show();
+            frmMainPage mainPage = new frmMainPage();
+            frmMenu.frmLoaded = mainPage.Name.ToLower();
+            mainPage.MdiParent = this.MdiParent;
+            mainPage.ControlBox = false;
+            mainPage.MaximizeBox = false;
+            mainPage.MinimizeBox = false;
+            mainPage.WindowState = FormWindowState.Maximized;
+            mainPage.Show();
         }
 
         #region Excel
@@ -965,29 +961,29 @@ namespace EvneRel
 
             // Opened in append mode, so each run on the same day adds a new block to the same
             // dated log.
-            using (StreamWriter _OutputTask = new StreamWriter(_logpath + "\\Log" + _fileName + ".txt", true))
+            using (StreamWriter _logstream = new StreamWriter(_logpath + "\\Log" + _fileName + ".txt", true))
             {
-                _OutputTask.WriteLine("Start Time: " + ConvertDate.ToString("dd MMM yyyy HH:mm:ss"));
-                _OutputTask.WriteLine("".PadRight(70, '-'));
-                _OutputTask.WriteLine("No.   Line  " + "Error".PadRight(60, ' '));
-                _OutputTask.WriteLine("".PadRight(70, '-'));
-                _OutputTask.WriteLine();
+                _logstream.WriteLine("Start Time: " + ConvertDate.ToString("dd MMM yyyy HH:mm:ss"));
+                _logstream.WriteLine("".PadRight(70, '-'));
+                _logstream.WriteLine("No.   Line  " + "Error".PadRight(60, ' '));
+                _logstream.WriteLine("".PadRight(70, '-'));
+                _logstream.WriteLine();
                 if (strReadErr.Length > 0)
                 {
-                    _OutputTask.Write(strReadErr.ToString());
+                    _logstream.Write(strReadErr.ToString());
                     // The buffer is cleared once written, so the next run does not repeat these
                     // errors.
                     strReadErr.Clear();
                 }
                 else {                 
-                    _OutputTask.WriteLine("         Successful! There are no error/warning found!            ");                
+                    _logstream.WriteLine("         Successful! There are no error/warning found!            ");                
                 }
                 //write summary
-                _OutputTask.WriteLine();
-                _OutputTask.WriteLine("".PadRight(70, '-'));
-                _OutputTask.WriteLine("End Time: " + DateTime.Now.ToString("dd MMM yyyy HH:mm:ss"));
-                _OutputTask.WriteLine();
-                _OutputTask.Flush();
+                _logstream.WriteLine();
+                _logstream.WriteLine("".PadRight(70, '-'));
+                _logstream.WriteLine("End Time: " + DateTime.Now.ToString("dd MMM yyyy HH:mm:ss"));
+                _logstream.WriteLine();
+                _logstream.Flush();
             }
         }
 
@@ -1012,22 +1008,22 @@ namespace EvneRel
             {
                 // Opened with append set to false, so an existing file of the same name is
                 // replaced. The detail text is written as it is, with no extra line break added.
-                using (StreamWriter _OutputTask = new StreamWriter(_outputpath + "\\" + _filename + _ext, false))
+                using (StreamWriter _outputstream = new StreamWriter(_outputpath + "\\" + _filename + _ext, false))
                 {
                     if ((_header != null))
                     {
-                        _OutputTask.WriteLine((_header));
+                        _outputstream.WriteLine((_header));
                     }
                     if ((_detail != null))
                     {
-                        _OutputTask.Write(_detail.ToString());
+                        _outputstream.Write(_detail.ToString());
                     }
 
                     if ((_footer != null))
                     {
-                        _OutputTask.WriteLine((_footer));
+                        _outputstream.WriteLine((_footer));
                     }
-                    _OutputTask.Flush();
+                    _outputstream.Flush();
                 }
                 return true;
             }
@@ -1050,7 +1046,6 @@ namespace EvneRel
             // Takes the text before the last " (", so "Name (A) (12)" gives "Name (A)". An item
             // without " (" makes LastIndexOf return -1, and Substring throws.
             String compname = invalue.Substring(0, invalue.LastIndexOf(" ("));
-            string str = String.Empty;
 
             if (!string.IsNullOrEmpty(compname))
             {
